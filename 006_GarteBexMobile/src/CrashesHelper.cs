@@ -1,0 +1,15 @@
+using System;
+using Sentry;
+
+namespace GarteBex.Mobile
+{
+    public class CrashesHelper
+    {
+        /// <summary>
+        /// Has an empty body, so every caller's TrackError call records nothing.
+        /// </summary>
+        public static void TrackError(Exception exception)
+        {
+        }
+    }
+}

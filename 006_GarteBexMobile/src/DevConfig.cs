@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using Xamarin.Essentials;
+using CountryValidation;
+
+namespace GarteBex.Mobile
+{
+    /// <summary>
+    /// Settings for the development servers. Every list property builds new objects on each read.
+    /// </summary>
+    public class DevConfig : IAppConfig
+    {
+        public string Environment => "development";
+        /// <summary>
+        /// Each device platform has its own key. Any platform other than Android gets the iOS key.
+        /// </summary>
+        public string ApiKey => DeviceInfo.Platform == DevicePlatform.Android ? "YOUR_DEV_ANDROID_API_KEY" : "YOUR_DEV_IOS_API_KEY";
+        public string ApiVersion => "v2";
+        public int MaxSelectedShifts => 10;
+        public string ShareJobURLPrefix => "https://shiftapp.test-app.example/job";
+        /// <summary>
+        /// A new list is built on every read, so changes made to the returned list are not kept.
+        /// </summary>
+        public List<IAppLanguage> Languages =>
+            new List<IAppLanguage>
+            {
+                new AppLanguage
+                {
+                    // The order here is the order the languages come in.
+                    Identifier = LanguageIdentifier.English,
+                    NativeTitle = "English",
+                    CultureInfo = new System.Globalization.CultureInfo("en-GB")
+                },
+                new AppLanguage
+                {
+                    Identifier = LanguageIdentifier.French,
+                    NativeTitle = "Français",
+                    CultureInfo = new System.Globalization.CultureInfo("fr")
+                },
+                new AppLanguage
+                {
+                    Identifier = LanguageIdentifier.Dutch,
+                    NativeTitle = "Nederlands",
+                    CultureInfo = new System.Globalization.CultureInfo("nl-NL")
+                },
+                new AppLanguage
+                {
+                    Identifier = LanguageIdentifier.DutchBelgium,
+                    NativeTitle = "Nederlands (België)",
+                    CultureInfo = new System.Globalization.CultureInfo("nl-BE")
+                }
+            };
+        /// <summary>
+        /// Each read creates new AppCountry objects and new onboarding managers, so compare
+        /// countries by Identifier, not by reference.
+        /// </summary>
+        public List<IAppCountry> Countries =>
+            new List<IAppCountry>
+            {
+                new AppCountry
+                {
+                    // Only the Netherlands has a bank list. The other countries set Banks to null,
+                    // so callers must handle null. Belgium and France set no BsnNumberType, so it
+                    // stays null.
+                    Identifier = CountryIdentifier.Netherlands,
+                    CountryCode = Country.NL,
+                    CultureInfo = new System.Globalization.CultureInfo("nl-NL"),
+                    ApiURL = "https://api.develop.shiftapp.example",
+                    Domain = "develop.shiftapp.example",
+                    SupportEmailAddress = "support@shiftapp.example",
+                    Banks = PayoutHelper.NLBanks,
+                    PayoutMethods = new List<PayoutMethodIdentifier> { PayoutMethodIdentifier.IBAN },
+                    DefaultIbanCountryCode = "NL",
+                    IbanCountryCodeIsEditable = true,
+                    AddressHasHouseName = false,
+                    AddressHasLocalityName = false,
+                    CenterCoordinates = GeolocationHelper.Netherlands,
+                    CocNumberType = CocNumberType.KVK,
+                    BsnNumberType = BsnNumberType.BSN,
+                    VatNumberType = VatNumberType.BTW,
+                    SmallBusinessSchemeType = SmallBusinessSchemeType.NL,
+                    HasVatInvoiceNumber = false,
+                    UseAddressLookup = true,
+                    OnboardingManager = new OnboardingManagerNetherlands(),
+                    ShowKlusCV = true,
+                    SimilarJobsEnabled = true
+                },
+                new AppCountry
+                {
+                    Identifier = CountryIdentifier.UnitedKingdom,
+                    CountryCode = Country.GB,
+                    CultureInfo = new System.Globalization.CultureInfo("en-GB"),
+                    ApiURL = "https://api.gb.develop.shiftapp.example",
+                    Domain = "gb.develop.shiftapp.example",
+                    SupportEmailAddress = "support.uk@shiftapp.example",
+                    Banks = null,
+                    PayoutMethods = new List<PayoutMethodIdentifier> { PayoutMethodIdentifier.BBAN, PayoutMethodIdentifier.IBAN },
+                    DefaultIbanCountryCode = "GB",
+                    IbanCountryCodeIsEditable = false,
+                    AddressHasHouseName = true,
+                    AddressHasLocalityName = true,
+                    CenterCoordinates = GeolocationHelper.UnitedKingdom,
+                    CocNumberType = CocNumberType.CRN,
+                    BsnNumberType = BsnNumberType.NINO,
+                    VatNumberType = VatNumberType.UTR,
+                    SmallBusinessSchemeType = null,
+                    HasVatInvoiceNumber = true,
+                    UseAddressLookup = true,
+                    OnboardingManager = new OnboardingManagerUnitedKingdom(),
+                    ShowKlusCV = false,
+                    SimilarJobsEnabled = false
+                },
+                new AppCountry
+                {
+                    Identifier = CountryIdentifier.Belgium,
+                    CountryCode = Country.BE,
+                    CultureInfo = new System.Globalization.CultureInfo("nl-BE"),
+                    ApiURL = "https://api.be.develop.shiftapp.example",
+                    Domain = "be.develop.shiftapp.example",
+                    SupportEmailAddress = "support.be@shiftapp.example",
+                    Banks = null,
+                    PayoutMethods = new List<PayoutMethodIdentifier> { PayoutMethodIdentifier.IBAN },
+                    DefaultIbanCountryCode = "BE",
+                    IbanCountryCodeIsEditable = true,
+                    AddressHasHouseName = false,
+                    AddressHasLocalityName = false,
+                    CenterCoordinates = GeolocationHelper.Belgium,
+                    CocNumberType = CocNumberType.ON,
+                    VatNumberType = VatNumberType.BTW_BE,
+                    SmallBusinessSchemeType = SmallBusinessSchemeType.BE,
+                    HasVatInvoiceNumber = false,
+                    UseAddressLookup = false,
+                    OnboardingManager = new OnboardingManagerBelgium(),
+                    ShowKlusCV = false,
+                    SimilarJobsEnabled = false
+                },
+                new AppCountry
+                {
+                    Identifier = CountryIdentifier.France,
+                    CountryCode = Country.FR,
+                    CultureInfo = new System.Globalization.CultureInfo("fr-FR"),
+                    ApiURL = "https://api.fr.develop.shiftapp.example",
+                    Domain = "fr.develop.shiftapp.example",
+                    SupportEmailAddress = "support.fr@shiftapp.example",
+                    Banks = null,
+                    PayoutMethods = new List<PayoutMethodIdentifier> { PayoutMethodIdentifier.IBAN },
+                    DefaultIbanCountryCode = "FR",
+                    IbanCountryCodeIsEditable = true,
+                    AddressHasHouseName = false,
+                    AddressHasLocalityName = false,
+                    CenterCoordinates = GeolocationHelper.France,
+                    CocNumberType = CocNumberType.ON,
+                    VatNumberType = VatNumberType.BTW_BE,
+                    SmallBusinessSchemeType = SmallBusinessSchemeType.BE,
+                    HasVatInvoiceNumber = false,
+                    UseAddressLookup = false,
+                    OnboardingManager = new OnboardingManagerBelgium(),
+                    ShowKlusCV = false,
+                    SimilarJobsEnabled = false
+                },
+            };
+    }
+}

@@ -1,0 +1,11 @@
+namespace GarteBex.Mobile
+{
+    /// <summary>
+    /// Where a profile photo is taken from.
+    /// </summary>
+    public enum PhotoSource
+    {
+        Camera,
+        Library,
+    }
+}

@@ -1,0 +1,16 @@
+using HttpTracer.Logger;
+using Splat;
+
+namespace GarteBex.Mobile
+{
+    /// <summary>
+    /// Routes every HttpTracer message to Splat's default logger at Info level.
+    /// </summary>
+    public class SplatHttpTracerLogger : ILogger
+    {
+        public void Log(string message)
+        {
+            LogHost.Default.Info(message);
+        }
+    }
+}

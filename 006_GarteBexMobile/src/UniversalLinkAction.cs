@@ -1,0 +1,10 @@
+namespace GarteBex.Mobile
+{
+    /// <summary>
+    /// Actions a universal link can trigger.
+    /// </summary>
+    public enum UniversalLinkAction
+    {
+        ShowOnboarding,
+    }
+}
