@@ -1,0 +1,8 @@
+namespace ObvaTra.NotificationBanner
+{
+    public enum BannerPosition
+    {
+        Top,
+        Bottom
+    }
+}

@@ -1,0 +1,12 @@
+namespace ObvaTra.NotificationBanner
+{
+    public enum BannerStyle
+    {
+        Normal,
+        Info,
+        Success,
+        Warning,
+        Danger,
+        Error
+    }
+}

@@ -1,0 +1,10 @@
+namespace ObvaTra.NotificationBanner
+{
+    public enum IconPosition
+    {
+        Left,
+        Top,
+        Right,
+        Center
+    }
+}
