@@ -1,6 +1,7 @@
 using System;
 using Android.Content;
 using AndroidX.AppCompat.App;
+using static Pririrex.Dialogs.Dialogs;
 using AlertDialogBuilder = Google.Android.Material.Dialog.MaterialAlertDialogBuilder;
 
 namespace Pririrex.Dialogs.Droid

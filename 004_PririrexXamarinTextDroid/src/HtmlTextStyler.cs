@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Android.Graphics;
 using Android.Text.Style;
 using Android.Views;
+using Splat;
 using Text.Shared;
 
 namespace Pririrex.Xamarin.Text.Droid

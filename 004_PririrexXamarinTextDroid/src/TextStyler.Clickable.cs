@@ -27,6 +27,11 @@ namespace Pririrex.Xamarin.Text.Droid
             return textStyler.StyleEachMatch(text, (start, length) => textStyler.WithClickAction(action, useLinkLook, start, length), stringComparison);
         }
 
+        public static TextStyler WithClickAction(this TextStyler textStyler, Action<View> action, string text, StringComparison stringComparison = StringComparison.CurrentCulture)
+        {
+            return textStyler.WithClickAction(action, false, text, stringComparison);
+        }
+
         /// <summary>
         /// The range is startIndex to startIndex + length.
         /// </summary>

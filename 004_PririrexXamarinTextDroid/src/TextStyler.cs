@@ -103,6 +103,8 @@ namespace Pririrex.Xamarin.Text.Droid
 
     public static class Extensions
     {
+        public static TextStyler StyleText(this string text) => TextStyler.StyleText(text);
+
         public static void SetStyledText(this TextView textView, TextStyler textStyler)
         {
             if (textStyler is HtmlTextStyler styler) {
