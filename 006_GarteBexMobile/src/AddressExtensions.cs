@@ -1,4 +1,3 @@
-using GarteBex.Mobile.DataTransferObjects.Country;
 
 namespace GarteBex.Mobile
 {

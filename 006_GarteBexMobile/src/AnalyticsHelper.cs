@@ -5,15 +5,6 @@ using System.Reactive.Linq;
 using Xamarin.Essentials;
 using ReactiveUI;
 using Splat;
-using GarteBex.Mobile.Managers;
-using GarteBex.Mobile.Extensions;
-using GarteBex.Mobile.Services;
-using GarteBex.Mobile.ViewModels.Globals;
-using GarteBex.Mobile.Models.DataContracts.Jobs;
-using GarteBex.Mobile.Models.DataContracts.Contractors;
-using GarteBex.Mobile.Models.DataContracts.Shifts;
-using GarteBex.Mobile.Constants;
-using GarteBex.Mobile.Models.DataContracts.Global;
 using Akavache;
 
 namespace GarteBex.Mobile

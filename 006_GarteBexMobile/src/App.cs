@@ -4,7 +4,6 @@ using Akavache;
 using Akavache.Sqlite3;
 using Sentry;
 using Splat;
-using GarteBex.Mobile.Libraries.Shared.Http;
 using Xamarin.Essentials;
 using static GarteBex.Mobile.OnboardingViewModel;
 using static GarteBex.Mobile.AppResources;

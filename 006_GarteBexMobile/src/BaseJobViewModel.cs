@@ -101,9 +101,9 @@ namespace GarteBex.Mobile
                     ActionsMenuOptions.Add(ActionsMenuItemType.ClientReporting);
                 }
             }
-            if (this.Job.Section == Job.ListSection.All) ActionsMenuOptions.Add(ActionsMenuItemType.ShareJob);
+            if (this.Job.Section == JobSection.Open) ActionsMenuOptions.Add(ActionsMenuItemType.ShareJob);
             // The menu is hidden when no option applies, for example reporting disabled and a
-            // section other than All.
+            // section other than Open.
             ShowActionsMenu = ActionsMenuOptions.Any();
         }
         public readonly ReactiveCommand<Unit, Unit> ShareJob;

@@ -4,13 +4,6 @@ using System.Reactive.Linq;
 using Akavache;
 using ReactiveUI;
 using Splat;
-using GarteBex.Mobile.Extensions;
-using GarteBex.Mobile.Managers;
-using GarteBex.Mobile.Services;
-using GarteBex.Mobile.ViewModels.Globals;
-using GarteBex.Mobile.Models.DataContracts.Contractors;
-using GarteBex.Mobile.Models.DataContracts.Jobs;
-using GarteBex.Mobile.Models.DataContracts.Shifts;
 
 namespace GarteBex.Mobile
 {

@@ -1,5 +1,3 @@
-using GarteBex.Mobile.Services.Localization;
-using GarteBex.Mobile.Services.LocalizationManager;
 
 namespace GarteBex.Mobile
 {

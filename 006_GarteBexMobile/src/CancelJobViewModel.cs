@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using DynamicData;
 using Pririrex.Dialogs;
 using ReactiveUI;
@@ -161,7 +162,7 @@ namespace GarteBex.Mobile
 			// The job is removed from the list of its own section; if it is no longer there, the
 			// list is left unchanged.
 			var source = JobsManager.Instance.GetListForSection(Job.Section);
-			var index = source.IndexOf(Job);
+			var index = source.Items.Select(c => c.Job).IndexOf(Job);
 
 			if (index >= 0)
 			{

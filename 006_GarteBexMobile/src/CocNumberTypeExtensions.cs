@@ -1,6 +1,4 @@
 using System.Text.RegularExpressions;
-using GarteBex.Mobile.Services.Localization;
-using GarteBex.Mobile.Services.LocalizationManager;
 
 namespace GarteBex.Mobile
 {

@@ -3,12 +3,12 @@ using Sentry;
 
 namespace GarteBex.Mobile
 {
-    public class CrashesHelper
+    public static class CrashesHelper
     {
         /// <summary>
         /// Has an empty body, so every caller's TrackError call records nothing.
         /// </summary>
-        public static void TrackError(Exception exception)
+        public static void TrackError(this Exception exception)
         {
         }
     }

@@ -15,7 +15,7 @@ namespace GarteBex.Mobile
         /// Shows the server's AssertionFailed message as is. Any other error gets the generic text
         /// with its status code.
         /// </summary>
-        public static void ShowAssertionOrGenericError(Exception exception, string title)
+        public static void ShowAssertionOrGenericError(this Exception exception, string title)
         {
             if (exception is GarteBexRestRequestException restException && restException.HasErrorOfType(ExceptionIdentifier.AssertionFailed))
             {
@@ -35,7 +35,7 @@ namespace GarteBex.Mobile
             Dialogs.Instance.ShowError(GetErrorMessage(exception));
         }
 
-        public static void HandleGenericErrorAlert(Exception exception, string title)
+        public static void HandleGenericErrorAlert(this Exception exception, string title)
         {
             CrashesHelper.TrackError(exception);
 

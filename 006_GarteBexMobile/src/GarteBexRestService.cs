@@ -14,7 +14,6 @@ using System.IO;
 using Refit;
 using System.Collections.Generic;
 using System.Globalization;
-using GarteBex.Mobile.Resources.strings;
 using ReactiveUI;
 
 namespace GarteBex.Mobile

@@ -64,7 +64,7 @@ namespace GarteBex.Mobile
                 .TakeLast(1)
                 .Select(gd =>
                 {
-                    gd.Settings = gd.Settings ?? new SettingList();
+                    gd.Settings = gd.Settings ?? new SettingList(new Setting[0]);
 
                     return gd;
                 });

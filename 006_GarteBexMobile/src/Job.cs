@@ -219,7 +219,7 @@ namespace GarteBex.Mobile
         /// The key is scoped per user and per section, so the same job cached under Open and
         /// Pending does not collide; with no current contractor the prefix is empty.
         /// </summary>
-        public string CacheKey => $"{Managers.ContractorManager.Instance.CurrentContractor?.UserIdTag}_job_{Section.ToString().ToLower()}_{Id}";
+        public string CacheKey => $"{ContractorManager.Instance.CurrentContractor?.UserIdTag}_job_{Section.ToString().ToLower()}_{Id}";
 
         /// <summary>
         /// The expired text is used only strictly after the cancellation moment; at or before it,
@@ -246,7 +246,7 @@ namespace GarteBex.Mobile
                     {
                         // A banned contractor sees Banned on every open job, before the payout
                         // preference check.
-                        if (Managers.ContractorManager.Instance.CurrentContractor is { Banned: true })
+                        if (ContractorManager.Instance.CurrentContractor is { Banned: true })
                         {
                             return JobStatus.Banned;
                         }
@@ -499,8 +499,8 @@ namespace GarteBex.Mobile
         {
             // Falls back to 3 when the setting is absent; the unit is translated separately and
             // both are filled into the same status text.
-            var payoutGuaranteeWithin = Managers.GlobalDataManager.Instance.GlobalData?.Settings?.GetIntValue(SettingsIdentifiers.PayoutGuaranteeWithinValue, 3);
-            var payoutGuaranteeWithinUnit = Managers.GlobalDataManager.Instance.GlobalData?.Settings?.GetStringValue(SettingsIdentifiers.PayoutGuaranteeWithinUnit).Translate();
+            var payoutGuaranteeWithin = GlobalDataManager.Instance.GlobalData?.Settings?.GetIntValue(SettingsIdentifiers.PayoutGuaranteeWithinValue, 3);
+            var payoutGuaranteeWithinUnit = GlobalDataManager.Instance.GlobalData?.Settings?.GetStringValue(SettingsIdentifiers.PayoutGuaranteeWithinUnit).Translate();
 
             return "JobStatus_PayoutPreferencesDisabled".Translate(payoutGuaranteeWithin, payoutGuaranteeWithinUnit);
         }
@@ -589,8 +589,8 @@ namespace GarteBex.Mobile
             switch (this.Declaration.PayoutContract?.Preference)
             {
                 case PayoutPreference.WithinDaysGuarantee:
-                    var payoutGuaranteeWithin = Managers.GlobalDataManager.Instance.GlobalData?.Settings?.GetIntValue(SettingsIdentifiers.PayoutGuaranteeWithinValue, 3);
-                    var payoutGuaranteeWithinUnit = Managers.GlobalDataManager.Instance.GlobalData?.Settings?.GetStringValue(SettingsIdentifiers.PayoutGuaranteeWithinUnit).Translate();
+                    var payoutGuaranteeWithin = GlobalDataManager.Instance.GlobalData?.Settings?.GetIntValue(SettingsIdentifiers.PayoutGuaranteeWithinValue, 3);
+                    var payoutGuaranteeWithinUnit = GlobalDataManager.Instance.GlobalData?.Settings?.GetStringValue(SettingsIdentifiers.PayoutGuaranteeWithinUnit).Translate();
 
                     return "JobStatus_DeclarationAccepted_Description_WithinDaysGuarantee".Translate(payoutGuaranteeWithin, payoutGuaranteeWithinUnit);
 

@@ -84,7 +84,7 @@ namespace GarteBex.Mobile
                     GarteBexRestService.Instance.PostApplyForSubstituteJobThroughGarteBex(Job.SubstituteJobId.Value,
                         IgnoreOverlappingMatches))
                 .Switch()
-                .Do((_) => { JobsManager.Instance.SetRefreshRequired(JobSection.Pending); });
+                .Do((_) => { JobsManager.Instance.SetRefreshRequired(JobSection.Pending, true); });
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace GarteBex.Mobile
                     AppResources.Global_Cancel.FormatAppResource())
                 .ToObservable()
                 .ObserveOn(RxApp.MainThreadScheduler)
-                .Where((index) => index == ButtonType.Ok);
+                .Where((index) => index == ButtonType.Positive);
         }
 
         private void HandleSubmitException(Exception exception)

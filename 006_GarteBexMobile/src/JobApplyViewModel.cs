@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using DynamicData;
 using DynamicData.Binding;
 using Pririrex.Dialogs;
@@ -262,8 +263,8 @@ namespace GarteBex.Mobile {
             ApplyForJob.ThrownExceptions.Subscribe(HandleApplyForJobException);
             ApplyForJob.Subscribe(_ => OnApplyForJob());
 
-            ToggleAgreed = ReactiveCommand.Create(() => Agreed = !Agreed, null, RxApp.MainThreadScheduler);
-            ToggleAgreedDressCodes = ReactiveCommand.Create(() => AgreedDressCodes = !AgreedDressCodes, null, RxApp.MainThreadScheduler);
+            ToggleAgreed = ReactiveCommand.Create(() => { Agreed = !Agreed; }, null, RxApp.MainThreadScheduler);
+            ToggleAgreedDressCodes = ReactiveCommand.Create(() => { AgreedDressCodes = !AgreedDressCodes; }, null, RxApp.MainThreadScheduler);
             ShowHourlyRateInfo = ReactiveCommand.Create(ShowHourlyRateInfoAlert, null, RxApp.MainThreadScheduler);
             ShowAgreement = ReactiveCommand.Create(() => { }, null, RxApp.MainThreadScheduler);
             ShowAgreement.Subscribe(HandleShowAgreement);

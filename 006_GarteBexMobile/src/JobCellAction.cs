@@ -11,5 +11,6 @@ namespace GarteBex.Mobile
         SubmitHours,
         ViewCounterOffer,
         SelectSubstitute,
+        ViewSubstituteWorkIntents,
     }
 }

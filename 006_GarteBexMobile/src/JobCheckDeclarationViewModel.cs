@@ -110,7 +110,7 @@ namespace GarteBex.Mobile
 
             MessageBus.Current.SendMessage(new NotificationBannerEvent(
                 ObvaTra.NotificationBanner.BannerStyle.Success,
-                title: AppResources.Jobs_DetailSuccessMessage.FormatAppResource()
+                message: AppResources.Jobs_DetailSuccessMessage.FormatAppResource()
             ));
 
             // Marks the declarable list as stale so it reloads after acceptance.

@@ -234,20 +234,20 @@ namespace GarteBex.Mobile
             }, this.WhenAnyValue(vm => vm.CanExecuteSubmit), RxApp.MainThreadScheduler);
             Submit.ThrownExceptions.Subscribe(OnSubmitThrownExceptions);
 
-            SubmitNoShow = ReactiveCommand.CreateFromObservable(() => GarteBexRestService.Instance.PostJobNoShow(Job), scheduler:RxApp.MainThreadScheduler);
+            SubmitNoShow = ReactiveCommand.CreateFromObservable(() => GarteBexRestService.Instance.PostJobNoShow(Job), outputScheduler: RxApp.MainThreadScheduler);
             SubmitNoShow.IsExecuting.Subscribe(OnSubmitIsExecuting);
             SubmitNoShow.ThrownExceptions.Subscribe(OnSubmitThrownExceptions);
             SubmitNoShow.Subscribe(OnSubmitNoShow);
 
             // Start and end are read through .Value, so a declaration can only be posted once
             // HandleJob has filled both dates.
-            SubmitDeclaration = ReactiveCommand.CreateFromObservable(() => GarteBexRestService.Instance.PostJobDeclaration(Job, StartAtDate.Value, EndAtDate.Value, BreakDurationInMinutes, Comment, ReviewScore, ReviewRemark, PayoutPreference, AdditionalExpensesAmountFormatted, AdditionalExpensesRemark), scheduler:RxApp.MainThreadScheduler);
+            SubmitDeclaration = ReactiveCommand.CreateFromObservable(() => GarteBexRestService.Instance.PostJobDeclaration(Job, StartAtDate.Value, EndAtDate.Value, BreakDurationInMinutes, Comment, ReviewScore, ReviewRemark, PayoutPreference, AdditionalExpensesAmountFormatted, AdditionalExpensesRemark), outputScheduler: RxApp.MainThreadScheduler);
             SubmitDeclaration.IsExecuting.Subscribe(OnSubmitIsExecuting);
             SubmitDeclaration.ThrownExceptions.Subscribe(OnSubmitThrownExceptions);
             SubmitDeclaration.Subscribe(OnSubmitDeclaration);
 
             ShowPaymentTermInfo = ReactiveCommand.Create(() => { HandleShowPaymentTermInfo(); },
-                scheduler: RxApp.MainThreadScheduler);
+                outputScheduler: RxApp.MainThreadScheduler);
 
             OpenDeedOfAssignment = ReactiveCommand.CreateFromTask(async (cancellationToken) =>
             {
@@ -255,7 +255,7 @@ namespace GarteBex.Mobile
                     GlobalDataManager.Instance.GlobalData.Settings.GetStringValue(
                         SettingsIdentifiers.DeedOfAssignmentURL),
                     Xamarin.Essentials.BrowserLaunchMode.SystemPreferred);
-            }, scheduler: RxApp.MainThreadScheduler);
+            }, outputScheduler: RxApp.MainThreadScheduler);
 
             // The GlobalData, Contractor, ShowAdditionalExpensesRemarkError and
             // FactoringAuthorizationEnabled helpers are only created here, so those properties

@@ -627,7 +627,7 @@ namespace GarteBex.Mobile
 			return GarteBexRestService.Instance.PatchAcceptSubstituteRequest(Job)
 									   .Do((_) =>
 									   {
-										   JobsManager.Instance.SetRefreshRequired(JobSection.Open);
+										   JobsManager.Instance.SetRefreshRequired(JobSection.Open, true);
 									   })
                                        .Do((job) =>
                                        {
@@ -681,7 +681,7 @@ namespace GarteBex.Mobile
 			return GarteBexRestService.Instance.PatchDeclineSubstituteRequest(Job.TargetSubstituteRequest.Id)
 				.Do((_) =>
 				{
-					JobsManager.Instance.SetRefreshRequired(JobSection.Open);
+					JobsManager.Instance.SetRefreshRequired(JobSection.Open, true);
 				})
 				.Select(_ => ContractorManager.Instance.GetCurrentContractor())
 				.Switch();
@@ -832,7 +832,7 @@ namespace GarteBex.Mobile
 
 			MessageBus.Current.SendMessage(new NotificationBannerEvent(BannerStyle.Success, AppResources.Jobs_DetailSuccessMessage.FormatAppResource()));
 			// This marks the Declarable list stale so it reloads with this job's new status.
-			JobsManager.Instance.SetRefreshRequired(JobSection.Declarable);
+			JobsManager.Instance.SetRefreshRequired(JobSection.Declarable, true);
 		}
 
 		#endregion
@@ -909,7 +909,7 @@ namespace GarteBex.Mobile
 
 			MessageBus.Current.SendMessage(new NotificationBannerEvent(BannerStyle.Success, AppResources.CancelJob_SuccesMessage.FormatAppResource()));
 			// This marks the Pending list stale after the work intent is removed.
-			JobsManager.Instance.SetRefreshRequired(JobSection.Pending);
+			JobsManager.Instance.SetRefreshRequired(JobSection.Pending, true);
 		}
     }
 }

@@ -8,7 +8,6 @@ using Pririrex.Dialogs;
 using ReactiveUI;
 using Splat;
 using Xamarin.Essentials;
-using Xamarin.Forms;
 using ObvaTra.NotificationBanner;
 
 namespace GarteBex.Mobile

@@ -10,7 +10,6 @@ using System.Reactive.Subjects;
 using DynamicData;
 using DynamicData.Binding;
 using ReactiveUI;
-using Xamarin.Forms;
 
 namespace GarteBex.Mobile
 {
@@ -61,7 +60,7 @@ namespace GarteBex.Mobile
 			// notifyInitial makes the tab activated in CreateTabs select itself on connect. Only
 			// changes to true are passed on; deactivations are ignored.
 			tabsSource.Connect()
-					  .WhenPropertyChanged(item => item.Active, notifyInitial: true)
+					  .WhenPropertyChanged(item => item.Active, notifyOnInitialValue: true)
 					  .Where(active => active.Value)
 					  .Subscribe(TabItemChanged);
 

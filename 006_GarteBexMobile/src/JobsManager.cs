@@ -341,12 +341,12 @@ namespace GarteBex.Mobile
         {
             // Re-fetches one job and merges it into the lists, unlike DoGetJobDetails, which
             // leaves the lists untouched.
-            return GarteBexRestService.Instance.GetJob(id: job.Id, type: job.Type, substitutionJobId: job.SubstituteJobId).Select(HandleJobDetails);
+            return GarteBexRestService.Instance.GetJob(jobId: job.Id, type: job.Type, substituteJobId: job.SubstituteJobId).Select(HandleJobDetails);
         }
 
         private IObservable<Job> DoGetJobDetails(int jobId)
         {
-            return GarteBexRestService.Instance.GetJob(id: jobId)
+            return GarteBexRestService.Instance.GetJob(jobId: jobId)
                 .Select(job => 
                 {
                     // A null response passes through as null.
@@ -373,19 +373,19 @@ namespace GarteBex.Mobile
                 if (existingJob == null)
                 {
                     // No need to update section, since it doesn't exist already.
-                    GetListForSection(job.Section).Add(job);
+                    GetListForSection(job.Section).Add(new JobTableCellViewModel(job));
                 }
                 else if (!job.Equals(existingJob))
                 {
                     // Update section in case it has changed.
                     if (job.Section != existingJob.Section)
                     {
-                        GetListForSection(existingJob.Section).Remove(existingJob);
-                        GetListForSection(job.Section).Add(job);
+                        GetListForSection(existingJob.Section).RemoveMany(GetListForSection(existingJob.Section).Items.Where(c => c.Job == existingJob));
+                        GetListForSection(job.Section).Add(new JobTableCellViewModel(job));
                     }
                     else
                     {
-                        GetListForSection(job.Section).Update(job);
+                        GetListForSection(job.Section).ReplaceAt(GetListForSection(job.Section).Items.Select(c => c.Job).IndexOf(existingJob), new JobTableCellViewModel(job));
                     }
                 }
             }
@@ -460,7 +460,7 @@ namespace GarteBex.Mobile
             try
             {
                 var list = GetListForSection(job.Section);
-                int index = list.IndexOf(job);
+                int index = list.Items.Select(c => c.Job).IndexOf(job);
                 if (index >= 0)
                 {
                     list.RemoveAt(index);

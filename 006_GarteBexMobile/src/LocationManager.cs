@@ -108,7 +108,7 @@ namespace GarteBex.Mobile
             if (permissionAlert != null)
                 return;
 
-            permissionAlert = Dialogs.Instance.CreateAlert(AppResources.Global_PermissionAlertTitle.FormatAppResource(), AppResources.Global_PermissionAlertLocation.FormatAppResource(), buttonTextNeutral: null);
+            permissionAlert = Dialogs.Instance.CreateAlert(AppResources.Global_PermissionAlertTitle.FormatAppResource(), AppResources.Global_PermissionAlertLocation.FormatAppResource(), button: null);
             permissionAlert.SetNeutralButton(AppResources.Global_Settings.FormatAppResource(), (buttonIndex) =>
             {
                 AppInfo.ShowSettingsUI();

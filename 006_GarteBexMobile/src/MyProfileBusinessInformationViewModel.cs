@@ -198,11 +198,11 @@ namespace GarteBex.Mobile
             // false until the first evaluation.
             _canExecuteSubmit = this
                 .WhenAnyValue(vm => vm.CocNumber, vm => vm.VatNumber, vm => vm.SelectedPayoutMethod, vm => vm.PayoutNumber, vm => vm.VatInvoiceNumber, vm => vm.SortCode, vm => vm.AccountNumber, HasValidInputFields)
-                .ToProperty(this, vm => vm.CanExecuteSubmit, false);
+                .ToProperty(this, vm => vm.CanExecuteSubmit, initialValue: false);
 
             _canSelectSmallBusinessScheme = this
                 .WhenAnyValue(vm => vm.VatNumber, HasValidVatNumber)
-                .ToProperty(this, vm => vm.CanSelectSmallBusinessScheme, false);
+                .ToProperty(this, vm => vm.CanSelectSmallBusinessScheme, initialValue: false);
 
             // SelectedPayoutMethod.Value is safe to read here because CanExecuteSubmit is false
             // whenever the method is null.

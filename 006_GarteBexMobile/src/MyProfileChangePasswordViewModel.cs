@@ -59,7 +59,7 @@ namespace GarteBex.Mobile
                 vm => vm.NewPassword,
                 vm => vm.ConfirmNewPassword,
                 HasValidInputFields
-            ).ToProperty(this, vm => vm.CanExecuteSubmit, out _canExecuteSubmit, false);
+            ).ToProperty(this, vm => vm.CanExecuteSubmit, out _canExecuteSubmit, initialValue: false);
 
             Submit = ReactiveCommand.CreateFromObservable(
                 () => GarteBexRestService.Instance.PostUpdateContractor(new PostUpdateContractor(new PostChangePassword(NewPassword, CurrentPassword))),

@@ -17,7 +17,7 @@ namespace GarteBex.Mobile
         {
             // The command delivers results and state on the main thread, so the loading dialog and
             // banner are shown from there.
-            RequestKlusCV = ReactiveCommand.CreateFromObservable<Unit, string>(_ => GarteBexRestService.Instance.GetContractorKlusCV(), scheduler: RxApp.MainThreadScheduler);
+            RequestKlusCV = ReactiveCommand.CreateFromObservable<Unit, string>(_ => GarteBexRestService.Instance.GetContractorKlusCV(), outputScheduler: RxApp.MainThreadScheduler);
             
             // While the request runs a loading dialog blocks the screen; it is dismissed on both
             // success and failure.

@@ -55,7 +55,7 @@ namespace GarteBex.Mobile
             
             // The command's results and state are delivered on the main thread, where the dialog
             // and banner calls run.
-            Submit = ReactiveCommand.CreateFromObservable<Contractor>(DoSubmit, scheduler: RxApp.MainThreadScheduler);
+            Submit = ReactiveCommand.CreateFromObservable<Contractor>(DoSubmit, outputScheduler: RxApp.MainThreadScheduler);
             Submit.IsExecuting.Subscribe(OnSubmitIsExecuting);
             Submit.ThrownExceptions.Subscribe(OnSubmitThrownExceptions);
             Submit.Subscribe(OnSubmit);

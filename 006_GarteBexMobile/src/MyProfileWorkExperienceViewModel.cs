@@ -3,10 +3,8 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
-using Contractor.Mobile.Helpers;
 
 using Pririrex.MobileArchitecture.Common;
-using Pririrex.MobileArchitecture.Common.Utilities;
 
 using ReactiveUI;
 using ReactiveUI.Validation.Contexts;

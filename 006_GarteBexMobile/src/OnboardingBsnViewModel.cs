@@ -145,8 +145,8 @@ namespace GarteBex.Mobile
             // copied from the current contractor to keep it unchanged; BirthDate.Value throws if
             // the contractor has no birth date.
             return GarteBexRestService.Instance.PostUpdateContractor(new PostUpdateContractor(new PersonalInformation(
-                firstname: currentContractor.FirstName,
-                lastname: currentContractor.LastName,
+                firstName: currentContractor.FirstName,
+                lastName: currentContractor.LastName,
                 birthDate: currentContractor.BirthDate.Value,
                 phoneNumber: currentContractor.PhoneNumber,
                 bsn: Bsn,

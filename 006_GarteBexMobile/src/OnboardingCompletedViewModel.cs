@@ -84,7 +84,7 @@ namespace GarteBex.Mobile
             FacebookHelper.LogEvent("profile_completed", true);
             // Marks the open jobs list for refresh, since a newly active contractor may now see
             // other jobs.
-            JobsManager.Instance.SetRefreshRequired(JobSection.Open);
+            JobsManager.Instance.SetRefreshRequired(JobSection.Open, true);
         }
 
         private void HandleCurrentContractorUpdated(Contractor contractor)

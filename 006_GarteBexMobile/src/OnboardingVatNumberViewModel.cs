@@ -224,7 +224,7 @@ namespace GarteBex.Mobile
 			ContractorManager.Instance.CurrentContractor = contractor;
 
 			AnalyticsHelper.SetUserProperty("HasVatNumber", true.ToString());
-			AnalyticsHelper.TrackEvent("entered_vat_number", trackFirebase: true);
+			AnalyticsHelper.TrackEvent("entered_vat_number");
 			FacebookHelper.LogEvent("entered_vat_number", true);
 			BranchHelper.LogEvent("entered_vat_number", true);
 		}
@@ -246,13 +246,13 @@ namespace GarteBex.Mobile
 
 		private async Task HandleShowSmallBusinessScheme()
 		{
-			AnalyticsHelper.TrackEvent("show_small_business_scheme", trackFirebase: true);
+			AnalyticsHelper.TrackEvent("show_small_business_scheme");
 			await BrowserHelper.OpenUrl(GlobalDataManager.Instance.GlobalData.Settings.GetStringValue(SettingsIdentifiers.SmallBusinessSchemeURL), BrowserLaunchMode.SystemPreferred);
 		}
 
 		private async Task HandleShowVatInfo()
 		{
-			AnalyticsHelper.TrackEvent("show_vat_info", trackFirebase: true);
+			AnalyticsHelper.TrackEvent("show_vat_info");
 			await BrowserHelper.OpenUrl(GlobalDataManager.Instance.GlobalData.Settings.GetStringValue(SettingsIdentifiers.VatInfoURL), BrowserLaunchMode.SystemPreferred);
 		}
 	}

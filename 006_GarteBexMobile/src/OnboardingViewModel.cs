@@ -32,7 +32,7 @@ namespace GarteBex.Mobile
 		{
 			ActiveStep = LocalizationManager.Instance.ActiveCountry.OnboardingManager.GetFirstIncompleteStep();
 
-			AnalyticsHelper.TrackEvent("tutorial_begin", trackFirebase: false);
+			AnalyticsHelper.TrackEvent("tutorial_begin");
 			FacebookHelper.LogEvent("StartTrial", false);
 			BranchHelper.LogEvent("onboarding_begin", false);
 

@@ -131,7 +131,7 @@ namespace GarteBex.Mobile
             // shared by several sectors are sent once.
             var jobTitleIds = selectedBranchIds.SelectMany(id => GlobalData.Branches.FirstOrDefault(b => b.Id == id).JobTitleIds).Distinct().ToList();
             return GarteBexRestService.Instance.PostUpdateContractor(
-                new Models.PostUpdateContractor(
+                new PostUpdateContractor(
                     new JobPreferences(ContractorManager.Instance.CurrentContractor?.JobRadius ?? 0, jobTitleIds)));
         }
 

@@ -6,7 +6,6 @@ using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 
-using Contractor.Mobile.Helpers;
 
 using DynamicData;
 using DynamicData.Binding;
@@ -17,7 +16,6 @@ using ReactiveUI;
 using ReactiveUI.Validation.Helpers;
 using Splat;
 using ObvaTra.NotificationBanner;
-using GarteBex.Mobile.Helpers;
 
 namespace GarteBex.Mobile
 {

@@ -137,7 +137,7 @@ namespace GarteBex.Mobile
 
             // IndexOf is -1 when the job is no longer in that section's list, so removal is
             // skipped rather than throwing.
-            int index = jobListViewModel.IndexOf(Job);
+            int index = jobListViewModel.Items.Select(c => c.Job).IndexOf(Job);
             if (index >= 0)
             {
                 jobListViewModel.RemoveAt(index);

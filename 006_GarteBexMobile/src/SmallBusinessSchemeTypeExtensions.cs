@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GarteBex.Mobile.Services.Localization;
 
 namespace GarteBex.Mobile
 {

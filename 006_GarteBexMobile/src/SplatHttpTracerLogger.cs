@@ -6,7 +6,7 @@ namespace GarteBex.Mobile
     /// <summary>
     /// Routes every HttpTracer message to Splat's default logger at Info level.
     /// </summary>
-    public class SplatHttpTracerLogger : ILogger
+    public class SplatHttpTracerLogger : HttpTracer.Logger.ILogger
     {
         public void Log(string message)
         {

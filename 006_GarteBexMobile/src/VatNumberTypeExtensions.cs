@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using GarteBex.Mobile.Services.Localization;
 
 namespace GarteBex.Mobile
 {
