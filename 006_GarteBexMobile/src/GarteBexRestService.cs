@@ -71,7 +71,7 @@ namespace GarteBex.Mobile
         {
             // The version is appended after a slash, so an ApiURL ending in a slash yields a
             // double slash in every path.
-            var apiURL = $"{appCountry.ApiURL}/{App.Config.ApiVersion}";
+            var apiURL = $"{System.Environment.GetEnvironmentVariable("GARTEBEX_API_URL") ?? appCountry.ApiURL}/{App.Config.ApiVersion}";
             // Each country change builds a new HttpClient and Refit client. Authorization,
             // Accept-Language and API key headers set on the previous client are not carried over.
             httpClient = new HttpClient(new GarteBexHttpClientHandler())
