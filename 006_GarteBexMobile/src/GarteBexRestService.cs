@@ -94,7 +94,8 @@ namespace GarteBex.Mobile
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 }),
-                UrlParameterFormatter = new GarteBexParameterFormatter()
+                UrlParameterFormatter = new GarteBexParameterFormatter(),
+                TransportExceptionFactory = (request, exception, cancellationToken) => exception
             });
         }
 
