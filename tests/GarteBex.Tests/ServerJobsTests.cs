@@ -71,6 +71,8 @@ namespace GarteBex.Tests
         {
             foreach (var service in new[] { typeof(IAlertBuilder), typeof(IProgressHUD), typeof(IRemoteConfigService), typeof(IAnalyticsService), typeof(IFacebookService) })
                 Locator.CurrentMutable.RegisterConstant(Platform, service);
+            // The Application listens for maintenance mode from its start.
+            GlobalDataManager.MaintenanceModeEnabled += (sender, enabled) => { };
             server = GarteBexServer.Program.Start("http://127.0.0.1:0");
             Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
             // Picking a country builds the REST client on the API URL, as the start screen does.
