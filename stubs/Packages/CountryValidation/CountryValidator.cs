@@ -92,7 +92,7 @@ namespace CountryValidation
                         if (!IsDigits(code) || code.Length != 11)
                             return new ValidationResult(false);
                         var siren = code.Substring(2);
-                        return new ValidationResult((siren.StartsWith("000") || IsLuhnValid(siren))
+                        return new ValidationResult((siren.StartsWith("000") || CreditCardValidator.CreditCardDetector.IsLuhnValid(siren))
                             && int.Parse(code.Substring(0, 2)) == (long.Parse(siren) * 100 + 12) % 97);
                     }
                 default:
@@ -141,22 +141,6 @@ namespace CountryValidation
             foreach (var c in value)
                 remainder = char.IsDigit(c) ? (remainder * 10 + (c - '0')) % 97 : (remainder * 100 + (c - 'A' + 10)) % 97;
             return remainder;
-        }
-
-        /// <summary>
-        /// From the right, every second digit doubled (less 9 above 9); the sum is a multiple of 10.
-        /// </summary>
-        private static bool IsLuhnValid(string digits)
-        {
-            var sum = 0;
-            for (var i = 0; i < digits.Length; i++)
-            {
-                var digit = digits[digits.Length - 1 - i] - '0';
-                if (i % 2 == 1)
-                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
-                sum += digit;
-            }
-            return sum % 10 == 0;
         }
     }
 }

@@ -32,7 +32,7 @@ namespace CreditCardValidator
         /// <summary>
         /// From the right, every second digit doubled (less 9 above 9); the sum is a multiple of 10.
         /// </summary>
-        private static bool IsLuhnValid(string digits)
+        internal static bool IsLuhnValid(string digits)
         {
             var sum = 0;
             for (var i = 0; i < digits.Length; i++)
