@@ -9,7 +9,6 @@ using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using System;
-using Java.Net;
 using Java.Lang;
 
 namespace GarteBex.Droid

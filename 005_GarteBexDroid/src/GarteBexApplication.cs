@@ -137,7 +137,7 @@ namespace GarteBex.Droid
                 switch (type)
                 {
                     case "update_password" when data.ContainsKey("hash"):
-                        intent = StartActivity.CreateIntent(this, false, true, (string)data["hash"]);
+                        intent = GarteBex.Droid.StartActivity.CreateIntent(this, false, true, (string)data["hash"]);
                         StartActivity(intent);
                         break;
 

@@ -6,7 +6,6 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
-using Android.Gms.Extensions;
 using Firebase.RemoteConfig;
 using Splat;
 using GarteBex.Mobile;

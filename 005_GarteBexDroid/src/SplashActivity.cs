@@ -12,11 +12,7 @@ using GarteBex.Mobile;
 using Splat;
 using AndroidX.AppCompat.App;
 using AndroidX.Core.Content;
-using GarteBex.Mobile.ResponseModels;
-using AndroidX.ConstraintLayout.Widget;
-using GarteBex.Droid.Adapters;
 using BranchXamarinSDK;
-using AndroidX.AppCompat.Widget;
 using System.Linq;
 using Activity = Android.App.Activity;
 using Bundle = Android.OS.Bundle;
@@ -87,7 +83,7 @@ namespace GarteBex.Droid
         {
             if (LocalizationManager.Instance.ActiveCountry == null)
             {
-                LocalizationManager.Instance.SetCountry(CountryIdentifier.Australia);
+                LocalizationManager.Instance.SetCountry(CountryIdentifier.Netherlands);
             }
 
             StartActivity(typeof(JobsActivity));
@@ -109,7 +105,7 @@ namespace GarteBex.Droid
 
                         if (notificationData.Identifier != null)
                         {
-                            if (notificationData.Identifier == PushNotificationIdentifier.CMSURLContainer)
+                            if (notificationData.Identifier == PushNotificationIdentifier.OpenUrl)
                             {
                                 if (!string.IsNullOrEmpty(notificationData.Url))
                                 {

@@ -70,7 +70,7 @@ namespace GarteBex.Droid
                     .DisposeWith(d);
 
                 // Register and login stay hidden until a country has been chosen.
-                this.OneWayBind(ViewModel, vm => vm.Country, v => v.ButtonLinearLayout.Visibility, country => country == CountryIdentifier.None ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, vm => vm.Country, v => v.ButtonLinearLayout.Visibility, country => country == CountryIdentifier.Unknown ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
                 this.WhenAnyValue(view => view.ViewModel.SelectCountryLabel)

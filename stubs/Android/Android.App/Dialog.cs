@@ -5,7 +5,7 @@ using Android.Views;
 
 namespace Android.App
 {
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         private static readonly List<Dialog> showing = new List<Dialog>();
         private IDialogInterfaceOnCancelListener cancelListener;

@@ -22,6 +22,12 @@ namespace Android.Runtime
         public bool Conditional;
     }
 
+    /// <summary>Marks an int that the binding turned into an enum.</summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+
     public static class ResourceIdManager
     {
         /// <summary>Resource ids are fixed in each part's designer here, so there is nothing to update.</summary>

@@ -8,7 +8,7 @@ using Android.Util;
 
 namespace Android.Views
 {
-    public class ContextThemeWrapper : ContextWrapper
+    public partial class ContextThemeWrapper : ContextWrapper
     {
         public ContextThemeWrapper(Context baseContext, int themeResId) : base(baseContext)
         {
@@ -78,7 +78,7 @@ namespace Android.Views
     {
     }
 
-    public class View : Java.Lang.Object
+    public partial class View : Java.Lang.Object
     {
         public const int NoId = -1;
 
@@ -120,7 +120,7 @@ namespace Android.Views
         public void SetOnClickListener(IOnClickListener l) => clickListener = l;
 
         /// <summary>Raises Click and tells the click listener; false when nobody listens.</summary>
-        public bool PerformClick()
+        public virtual bool PerformClick()
         {
             if (Click == null && clickListener == null)
                 return false;
@@ -158,7 +158,7 @@ namespace Android.Views
         }
     }
 
-    public class ViewGroup : View, IViewParent
+    public partial class ViewGroup : View, IViewParent
     {
         private readonly List<View> children = new List<View>();
 

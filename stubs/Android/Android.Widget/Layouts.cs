@@ -5,7 +5,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public class LinearLayout : ViewGroup
+    public partial class LinearLayout : ViewGroup
     {
         public LinearLayout(Context context) : base(context)
         {
@@ -25,7 +25,7 @@ namespace Android.Widget
         }
     }
 
-    public class FrameLayout : ViewGroup
+    public partial class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context)
         {

@@ -4,7 +4,7 @@ using Android.Views;
 
 namespace Android.Widget
 {
-    public class PopupWindow : Java.Lang.Object
+    public partial class PopupWindow : Java.Lang.Object
     {
         private static readonly List<PopupWindow> showing = new List<PopupWindow>();
 

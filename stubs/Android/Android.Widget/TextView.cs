@@ -10,7 +10,7 @@ using Java.Lang;
 
 namespace Android.Widget
 {
-    public class TextView : View
+    public partial class TextView : View
     {
         private ICharSequence text = new Java.Lang.String(string.Empty);
         private float textSize;
@@ -80,7 +80,7 @@ namespace Android.Widget
         }
     }
 
-    public class Button : TextView
+    public partial class Button : TextView
     {
         public Button(Context context) : base(context)
         {
@@ -91,7 +91,7 @@ namespace Android.Widget
         }
     }
 
-    public class ImageView : View
+    public partial class ImageView : View
     {
         public ImageView(Context context) : base(context)
         {

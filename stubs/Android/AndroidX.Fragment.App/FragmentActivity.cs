@@ -1,0 +1,9 @@
+// Stand-in for AndroidX Fragment: FragmentActivity, the activity that hosts fragments.
+using Android.App;
+
+namespace AndroidX.Fragment.App
+{
+    public partial class FragmentActivity : Activity
+    {
+    }
+}

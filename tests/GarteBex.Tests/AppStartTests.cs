@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Reactive.Linq;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// The app started through the host, as a user starts it, each time on an empty data folder.
+    /// </summary>
+    [Collection("App")]
+    public class AppStartTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly Host host = new Host();
+
+        public AppStartTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        [Theory]
+        [InlineData(false, typeof(StartActivity))]
+        [InlineData(true, typeof(JobsActivity))]
+        public void Start_GoesFromTheSplashToTheStartScreen_OrWithAStoredLoginToTheJobs(bool storedLogin, Type screen)
+        {
+            if (storedLogin)
+                BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+
+            host.Start();
+
+            Assert.IsType(screen, Assert.Single(host.Activities));
+        }
+
+        [Fact]
+        public void FirstStart_ShowsTheCountryChoiceWithoutLoginOrRegister()
+        {
+            host.Start();
+
+            var screen = host.Execute("screen");
+            Assert.StartsWith("StartActivity", screen);
+            Assert.Contains("SelectCountryEditText", screen);
+            Assert.DoesNotContain("LoginButton", screen);
+        }
+
+        [Fact]
+        public void ChoosingACountry_ShowsLoginAndRegister_AndMakesItTheActiveCountry()
+        {
+            host.Start();
+
+            host.Execute("tap SelectCountryEditText");
+            host.Execute("tap Country_Belgium");
+
+            var screen = host.Execute("screen");
+            Assert.Contains("LoginButton", screen);
+            Assert.Contains("RegisterButton", screen);
+            Assert.Contains("\"Country_Belgium\"", screen);
+            Assert.Equal(CountryIdentifier.Belgium, LocalizationManager.Instance.ActiveCountry.Identifier);
+        }
+    }
+}
