@@ -1,31 +1,38 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reactive.Linq;
 using Akavache;
 using AndroidHost;
 using GarteBex.Droid;
 using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// The app started through the host, as a user starts it, each time on an empty data folder.
+    /// The app started through the host, as a user starts it, each time on an empty data folder and
+    /// with the server replacement on a free loopback port.
     /// </summary>
     [Collection("App")]
     public class AppStartTests : IDisposable
     {
         private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
         private readonly Host host = new Host();
 
         public AppStartTests()
         {
             Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
         }
 
         public void Dispose()
         {
             host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
             Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
