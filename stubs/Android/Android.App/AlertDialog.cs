@@ -43,7 +43,7 @@ namespace Android.App
                 Dismiss();
         }
 
-        public class Builder : Java.Lang.Object
+        public partial class Builder : Java.Lang.Object
         {
             private readonly Context context;
             private readonly Dictionary<int, (string Text, EventHandler<DialogClickEventArgs> Handler)> buttons = new Dictionary<int, (string, EventHandler<DialogClickEventArgs>)>();

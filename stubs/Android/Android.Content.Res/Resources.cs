@@ -32,7 +32,7 @@ namespace Android.Content.Res
         }
     }
 
-    public class ColorStateList : Java.Lang.Object
+    public partial class ColorStateList : Java.Lang.Object
     {
         private ColorStateList(int color)
         {

@@ -6,7 +6,7 @@ using System.Threading;
 
 namespace Android.OS
 {
-    public sealed class Looper : Java.Lang.Object
+    public sealed partial class Looper : Java.Lang.Object
     {
         private readonly List<(long Due, long Seq, Action Work)> queue = new List<(long, long, Action)>();
         private long seq;
@@ -71,7 +71,7 @@ namespace Android.OS
         }
     }
 
-    public class Handler : Java.Lang.Object
+    public partial class Handler : Java.Lang.Object
     {
         public Handler() : this(Looper.MainLooper)
         {

@@ -12,7 +12,7 @@ using Android.Util;
 
 namespace Android.Views
 {
-    public class LayoutInflater : Java.Lang.Object
+    public partial class LayoutInflater : Java.Lang.Object
     {
         private static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
         private static readonly Dictionary<string, Type> viewTypes = new Dictionary<string, Type>();

@@ -5,7 +5,7 @@ using Android.Widget;
 
 namespace AndroidX.AppCompat.App
 {
-    public class AlertDialog : Android.App.Dialog
+    public partial class AlertDialog : Android.App.Dialog
     {
         private readonly Dictionary<int, Button> buttons = new Dictionary<int, Button>();
 
@@ -22,7 +22,7 @@ namespace AndroidX.AppCompat.App
         /// <summary>The button for DialogButtonType Positive, Negative or Neutral, or null; clicking it tells the listener, then dismisses.</summary>
         public Button GetButton(int whichButton) => buttons.TryGetValue(whichButton, out var button) ? button : null;
 
-        public class Builder : Java.Lang.Object
+        public partial class Builder : Java.Lang.Object
         {
             private readonly Context context;
             private readonly Dictionary<int, (string Text, IDialogInterfaceOnClickListener Listener)> buttons = new Dictionary<int, (string, IDialogInterfaceOnClickListener)>();

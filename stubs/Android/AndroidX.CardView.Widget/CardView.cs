@@ -7,7 +7,7 @@ using Android.Widget;
 
 namespace AndroidX.CardView.Widget
 {
-    public class CardView : FrameLayout
+    public partial class CardView : FrameLayout
     {
         public CardView(Context context) : base(context)
         {

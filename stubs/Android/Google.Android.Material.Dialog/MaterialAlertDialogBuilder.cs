@@ -3,7 +3,7 @@ using Android.Content;
 
 namespace Google.Android.Material.Dialog
 {
-    public class MaterialAlertDialogBuilder : AndroidX.AppCompat.App.AlertDialog.Builder
+    public partial class MaterialAlertDialogBuilder : AndroidX.AppCompat.App.AlertDialog.Builder
     {
         public MaterialAlertDialogBuilder(Context context) : base(context)
         {

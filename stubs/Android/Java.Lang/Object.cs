@@ -7,7 +7,7 @@ using Android.Runtime;
 
 namespace Java.Lang
 {
-    public class Object : IJavaObject
+    public partial class Object : IJavaObject
     {
         /// <summary>The .NET value an implicit conversion wrapped, if any.</summary>
         private readonly object value;
