@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using Activity = Android.App.Activity;
 using System.IO;
 using System.Linq;
@@ -19,6 +20,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidHUD;
+using AndroidX.Fragment.App;
+using Google.Android.Material.BottomSheet;
 using ReactiveUI;
 using Splat;
 
@@ -365,6 +368,14 @@ namespace AndroidHost
             var dialogs = Dialogs();
             for (var i = 0; i < dialogs.Count; i++)
             {
+                if (dialogs[i].ContentView != null)
+                {
+                    // A sheet or a dialog fragment: its views, as the activity's.
+                    Say($"{(dialogs[i] is BottomSheetDialog ? "sheet" : "dialog")} {FragmentOf(dialogs[i])?.GetType().Name ?? (i + 1).ToString()}");
+                    foreach (var view in Views(dialogs[i].ContentView).Where(v => IdName(v) != null))
+                        Say("  " + Describe(view));
+                    continue;
+                }
                 Say($"dialog {i + 1}{Quoted(Alert(dialogs[i]).Title)}{Quoted(Alert(dialogs[i]).Message)}");
                 var items = Alert(dialogs[i]).Items;
                 for (var n = 0; n < items.Count; n++)
@@ -388,7 +399,7 @@ namespace AndroidHost
         private void Tap(string target)
         {
             var dialog = Dialogs().LastOrDefault();
-            if (dialog != null)
+            if (AlertInFront())
             {
                 var alert = Alert(dialog);
                 var button = new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral }
@@ -414,7 +425,7 @@ namespace AndroidHost
 
         private void Type(string id, string text)
         {
-            if (Dialogs().Count > 0)
+            if (AlertInFront())
             {
                 Say("a dialog is in front: answer it or go back");
                 return;
@@ -427,15 +438,27 @@ namespace AndroidHost
                 textView.RequestFocus();
                 textView.Text = text;
             }
+            else if (view is DatePicker date && DateTime.TryParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
+            {
+                date.UpdateDate(day.Year, day.Month - 1, day.Day);
+            }
+            else if (view is TimePicker time && TimeSpan.TryParseExact(text, @"h\:mm", CultureInfo.InvariantCulture, out var clock))
+            {
+                (time.Hour, time.Minute) = (clock.Hours, clock.Minutes);
+            }
+            else if (view is NumberPicker number && int.TryParse(text, out var value))
+            {
+                number.Value = value;
+            }
             else
             {
-                Say($"{id} takes no text");
+                Say($"{id} takes {(view is DatePicker ? "a date: yyyy-MM-dd" : view is TimePicker ? "a time: HH:mm" : view is NumberPicker ? "a number" : "no text")}");
             }
         }
 
         private void Check(string id)
         {
-            if (Dialogs().Count > 0)
+            if (AlertInFront())
             {
                 Say("a dialog is in front: answer it or go back");
                 return;
@@ -460,7 +483,7 @@ namespace AndroidHost
                     Alert(dialog).PerformItemClick(number - 1);
                 return;
             }
-            if (dialog != null)
+            if (AlertInFront())
             {
                 Say("a dialog is in front: answer it or go back");
                 return;
@@ -484,10 +507,19 @@ namespace AndroidHost
                 Foreground?.OnBackPressed();
         }
 
-        /// <summary>The visible view with that id name on the activity in front or a popup, or null (said).</summary>
+        /// <summary>Whether an alert (a dialog of buttons and items, not a sheet of views) is in front.</summary>
+        private bool AlertInFront() => Dialogs().LastOrDefault() is Dialog dialog && dialog.ContentView == null;
+
+        /// <summary>The dialog fragment showing in the dialog, or null.</summary>
+        private DialogFragment FragmentOf(Dialog dialog) =>
+            (Foreground as FragmentActivity)?.SupportFragmentManager.Fragments.OfType<DialogFragment>().FirstOrDefault(f => f.Dialog == dialog);
+
+        /// <summary>The visible view with that id name on a popup, or on the sheet in front, else on the activity in front;
+        /// or null (said).</summary>
         private View Find(string id)
         {
-            var roots = PopupWindow.ShowingPopups.Select(p => p.ContentView).Reverse().Append(Foreground?.ContentView).Where(r => r != null);
+            var front = Dialogs().LastOrDefault()?.ContentView ?? Foreground?.ContentView;
+            var roots = PopupWindow.ShowingPopups.Select(p => p.ContentView).Reverse().Append(front).Where(r => r != null);
             var view = roots.SelectMany(Views).FirstOrDefault(v => string.Equals(IdName(v), id, StringComparison.OrdinalIgnoreCase));
             if (view == null)
                 Say($"no view \"{id}\" on the screen");
@@ -560,6 +592,12 @@ namespace AndroidHost
                 line.Append("  hint" + Quoted(layout.Hint));
             if (view is CompoundButton button)
                 line.Append(button.Checked ? "  [x]" : "  [ ]");
+            if (view is DatePicker date)
+                line.Append($" {date.Year:0000}-{date.Month + 1:00}-{date.DayOfMonth:00}");
+            if (view is TimePicker time)
+                line.Append($" {time.Hour:00}:{time.Minute:00}");
+            if (view is NumberPicker number)
+                line.Append($" {number.Value}");
             if (!view.Enabled)
                 line.Append("  (disabled)");
             return line.ToString();

@@ -111,7 +111,11 @@ namespace Android.App
         public void PerformStart() => OnStart();
 
         /// <summary>Stand-in hook.</summary>
-        public void PerformResume() => OnResume();
+        public void PerformResume()
+        {
+            OnResume();
+            OnPostResume();
+        }
 
         /// <summary>Stand-in hook.</summary>
         public void PerformPause() => OnPause();

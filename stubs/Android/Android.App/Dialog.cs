@@ -56,6 +56,7 @@ namespace Android.App
                 return;
             IsShowing = false;
             lock (showing) showing.Remove(this);
+            dismissListener?.OnDismiss(this);
         }
 
         /// <summary>Closes the dialog as a back press or an outside touch does, telling the cancel listener.</summary>
