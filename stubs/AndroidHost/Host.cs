@@ -19,6 +19,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using AndroidHUD;
+using AndroidX.RecyclerView.Widget;
 using ReactiveUI;
 using Splat;
 
@@ -26,7 +27,7 @@ namespace AndroidHost
 {
     public class Host : IActivityHost, IDisposable
     {
-        private const string Commands = "screen | tap ID-or-TEXT | type ID TEXT | check ID | item ID N | back | wait MS | quit";
+        private const string Commands = "screen | tap ID-or-TEXT | type ID TEXT | check ID | item ID N [VIEW] | back | wait MS | quit";
 
         private readonly Assembly app;
         private readonly TextWriter writer;
@@ -99,10 +100,10 @@ namespace AndroidHost
                         break;
                     case "item":
                         var idAndNumber = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        if (idAndNumber.Length == 2 && int.TryParse(idAndNumber[1], out var number))
-                            Item(idAndNumber[0], number);
+                        if ((idAndNumber.Length == 2 || idAndNumber.Length == 3) && int.TryParse(idAndNumber[1], out var number))
+                            Item(idAndNumber[0], number, idAndNumber.ElementAtOrDefault(2));
                         else
-                            Say("item takes a list's id (or \"dialog\") and a number: item ID N");
+                            Say("item takes a list's id (or \"dialog\") and a number, and a view of the item if you like: item ID N [VIEW]");
                         break;
                     case "back":
                         Back();
@@ -427,6 +428,14 @@ namespace AndroidHost
                 textView.RequestFocus();
                 textView.Text = text;
             }
+            else if (view is RatingBar rating)
+            {
+                // A touch on the stars: the number is how many.
+                if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var stars))
+                    Say($"{id} takes a number of stars");
+                else if (!rating.PerformRate(stars))
+                    Say($"{id} only shows a rating");
+            }
             else
             {
                 Say($"{id} takes no text");
@@ -449,7 +458,8 @@ namespace AndroidHost
                 Say($"{id} is not a check box or switch");
         }
 
-        private void Item(string id, int number)
+        /// <summary>Taps item N of a list (its view, or the view of it with that id name), or child N of another view.</summary>
+        private void Item(string id, int number, string child)
         {
             var dialog = Dialogs().LastOrDefault();
             if (string.Equals(id, "dialog", StringComparison.OrdinalIgnoreCase))
@@ -468,11 +478,26 @@ namespace AndroidHost
             var list = Find(id);
             if (list == null || !Usable(list))
                 return;
-            var items = list is ViewGroup group ? Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt).Where(v => v.Visibility == ViewStates.Visible).ToList() : new List<View>();
+            var items = Items(ListOf(list) ?? list);
             if (number < 1 || number > items.Count)
+            {
                 Say($"{id} has no item {number} ({items.Count} items)");
-            else
-                items[number - 1].PerformClick();
+                return;
+            }
+            var item = items[number - 1];
+            if (child != null)
+            {
+                var view = Views(item).FirstOrDefault(v => string.Equals(IdName(v), child, StringComparison.OrdinalIgnoreCase));
+                if (view == null)
+                    Say($"item {number} of {id} has no view \"{child}\"");
+                else if (Usable(view))
+                    view.PerformClick();
+                return;
+            }
+            // A finger on the item lands on the item's view, or, when that takes no taps, on the first view in it that does.
+            var target = item.HasOnClickListeners ? item : Views(item).FirstOrDefault(v => v.Enabled && (v.HasOnClickListeners || v is CompoundButton)) ?? item;
+            if (Usable(target))
+                target.PerformClick();
         }
 
         private void Back()
@@ -518,7 +543,7 @@ namespace AndroidHost
             if (root == null || root.Visibility != ViewStates.Visible)
                 yield break;
             yield return root;
-            if (root is ViewGroup group)
+            if (root is ViewGroup group && ListOf(root) == null)
             {
                 for (var i = 0; i < group.ChildCount; i++)
                 {
@@ -527,6 +552,14 @@ namespace AndroidHost
                 }
             }
         }
+
+        /// <summary>The list a view shows: a RecyclerView itself, or the unnamed one inside a pager; null for another view.
+        /// Its items are shown under it, numbered, not among the screen's views.</summary>
+        private static RecyclerView ListOf(View view) =>
+            view as RecyclerView ?? (view is ViewGroup group && group.ChildCount == 1 && group.GetChildAt(0) is RecyclerView inner && inner.Id == View.NoId ? inner : null);
+
+        private static List<View> Items(View list) =>
+            list is ViewGroup group ? Enumerable.Range(0, group.ChildCount).Select(group.GetChildAt).Where(v => v.Visibility == ViewStates.Visible).ToList() : new List<View>();
 
         /// <summary>The name of the view's id: the app's Resource.Id field first, then the libraries'; null for none.</summary>
         private string IdName(View view)
@@ -552,7 +585,7 @@ namespace AndroidHost
             var line = new StringBuilder($"{IdName(view),-34} {view.GetType().Name}");
             if (view is TextView text)
             {
-                line.Append(Quoted(text.Text));
+                line.Append(Quoted(text.TransformationMethod?.GetTransformationFormatted(text.TextFormatted, text)?.ToString() ?? text.Text));
                 if (string.IsNullOrEmpty(text.Text) && !string.IsNullOrEmpty(text.Hint))
                     line.Append("  hint" + Quoted(text.Hint));
             }
@@ -560,8 +593,22 @@ namespace AndroidHost
                 line.Append("  hint" + Quoted(layout.Hint));
             if (view is CompoundButton button)
                 line.Append(button.Checked ? "  [x]" : "  [ ]");
+            if (view is ImageView image && image.Source != null)
+                line.Append("  image" + Quoted(image.Source));
+            if (view is RatingBar rating)
+                line.Append($"  rating {rating.Rating.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture)}/{rating.NumStars}");
             if (!view.Enabled)
                 line.Append("  (disabled)");
+            if (ListOf(view) != null)
+            {
+                var items = Items(ListOf(view));
+                line.Append($"  {items.Count} items");
+                for (var n = 0; n < items.Count; n++)
+                {
+                    var views = Views(items[n]).Where(v => IdName(v) != null).Select(Describe).DefaultIfEmpty("(no views)");
+                    line.Append($"\n    {n + 1}. " + string.Join("\n       ", views));
+                }
+            }
             return line.ToString();
         }
 

@@ -76,6 +76,7 @@ namespace Android.Views
 
     public interface IViewParent : IJavaObject
     {
+        IViewParent Parent { get; }
     }
 
     public partial class View : Java.Lang.Object

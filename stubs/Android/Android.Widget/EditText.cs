@@ -68,7 +68,7 @@ namespace Android.Widget
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
-        public void Toggle() => Checked = !Checked;
+        public virtual void Toggle() => Checked = !Checked;
 
         /// <summary>A click toggles the button, then tells the listeners.</summary>
         public override bool PerformClick()

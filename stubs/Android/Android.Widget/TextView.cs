@@ -55,7 +55,7 @@ namespace Android.Widget
         public void SetText(ICharSequence text, BufferType type)
         {
             var before = this.text.Length();
-            this.text = text ?? new Java.Lang.String(string.Empty);
+            this.text = Filter(text ?? new Java.Lang.String(string.Empty));
             TextChanged?.Invoke(this, new TextChangedEventArgs(this.text, 0, before, this.text.Length()));
             OnTextChanged(this.text, 0, before, this.text.Length());
         }
@@ -104,6 +104,6 @@ namespace Android.Widget
         /// <summary>Stand-in hook: the drawable resource set last (0 for none).</summary>
         public int ImageResource { get; private set; }
 
-        public void SetImageResource(int resId) => ImageResource = resId;
+        public void SetImageResource(int resId) => (ImageResource, source) = (resId, null);
     }
 }
