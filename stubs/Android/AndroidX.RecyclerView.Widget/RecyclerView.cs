@@ -1,6 +1,6 @@
 // Stand-in for AndroidX RecyclerView: a list view that asks its adapter for a holder per item, binds it and keeps the
 // items' views as its children in adapter order. Nothing is measured or scrolled off screen here: every item is laid
-// out, at once, when the adapter is set and on each of its Notify* calls.
+// out, at once, when the adapter or the layout manager is set and on each of the adapter's Notify* calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,12 +44,8 @@ namespace AndroidX.RecyclerView.Widget
         {
             this.adapter?.Detach(this);
             this.adapter = adapter;
-            holders.Clear();
-            RemoveAllViews();
-            if (adapter == null)
-                return;
-            adapter.Attach(this);
-            InsertItems(0, adapter.ItemCount);
+            adapter?.Attach(this);
+            LayOutAgain();
         }
 
         public LayoutManager GetLayoutManager() => layoutManager;
@@ -59,6 +55,7 @@ namespace AndroidX.RecyclerView.Widget
             layoutManager = layout;
             if (layout != null)
                 layout.RecyclerView = this;
+            LayOutAgain();
         }
 
         /// <summary>Items appear and go at once here; the animator is only kept.</summary>
@@ -79,9 +76,20 @@ namespace AndroidX.RecyclerView.Widget
 
         public int GetChildAdapterPosition(View child) => holders.FirstOrDefault(h => h.ItemView == child)?.AdapterPosition ?? NoPosition;
 
+        /// <summary>As on Android, a list without a layout manager lays out nothing.</summary>
+        private void LayOutAgain()
+        {
+            holders.Clear();
+            RemoveAllViews();
+            if (adapter != null)
+                InsertItems(0, adapter.ItemCount);
+        }
+
         /// <summary>Creates and binds the holders of the items now at [start, start + count), and moves the later ones down.</summary>
         internal void InsertItems(int start, int count)
         {
+            if (layoutManager == null)
+                return;
             start = Math.Min(Math.Max(start, 0), holders.Count);
             for (var position = start; position < start + count; position++)
             {
@@ -140,6 +148,8 @@ namespace AndroidX.RecyclerView.Widget
         /// <summary>Everything may have changed: the holders are bound again, and made or dropped to match the item count.</summary>
         internal void ChangeAll()
         {
+            if (layoutManager == null)
+                return;
             var count = adapter.ItemCount;
             if (holders.Count > count)
                 RemoveItems(count, holders.Count - count);
