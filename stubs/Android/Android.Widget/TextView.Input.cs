@@ -1,6 +1,6 @@
 // Stand-in for the Android platform: what Android.Widget text views take for input: input type, transformation method,
-// input filters, the keyboard's action key (its label and the EditorAction it raises), compound drawables, and how many
-// lines it shows.
+// input filters, the keyboard's action key (its label and the EditorAction it raises), compound drawables, how many
+// lines it shows and whether its text is sized to fit.
 using System;
 using Android.Text;
 using Android.Text.Method;
@@ -47,8 +47,6 @@ namespace Android.Widget
 
         /// <summary>The filters run on every text set from then on.</summary>
         public void SetFilters(IInputFilter[] filters) => this.filters = filters ?? new IInputFilter[0];
-
-        public IInputFilter[] GetFilters() => filters;
 
         public void SetImeActionLabel(string label, ImeAction actionId)
         {

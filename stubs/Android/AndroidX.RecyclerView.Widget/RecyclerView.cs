@@ -163,14 +163,11 @@ namespace AndroidX.RecyclerView.Widget
             var holder = adapter.OnCreateViewHolder(this, viewType);
             holder.ItemViewType = viewType;
             // As RecyclerView does: an item without layout params gets the layout manager's, and foreign ones are converted.
-            if (layoutManager != null)
-            {
-                var lp = holder.ItemView.LayoutParameters;
-                if (lp == null)
-                    holder.ItemView.LayoutParameters = layoutManager.GenerateDefaultLayoutParams();
-                else if (!(lp is LayoutParams own && layoutManager.CheckLayoutParams(own)))
-                    holder.ItemView.LayoutParameters = layoutManager.GenerateLayoutParams(lp);
-            }
+            var lp = holder.ItemView.LayoutParameters;
+            if (lp == null)
+                holder.ItemView.LayoutParameters = layoutManager.GenerateDefaultLayoutParams();
+            else if (!(lp is LayoutParams own && layoutManager.CheckLayoutParams(own)))
+                holder.ItemView.LayoutParameters = layoutManager.GenerateLayoutParams(lp);
             return holder;
         }
 
@@ -205,8 +202,6 @@ namespace AndroidX.RecyclerView.Widget
             }
 
             public abstract int ItemCount { get; }
-
-            public bool HasStableIds { get; set; }
 
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
