@@ -3,7 +3,7 @@ using Android.App;
 
 namespace AndroidX.Fragment.App
 {
-    public partial class FragmentActivity : Activity
+    public partial class FragmentActivity : global::Android.App.Activity
     {
     }
 }
