@@ -47,8 +47,8 @@ namespace GarteBex.Droid
             if (backingList.ElementAtOrDefault(position) is JobTitleRowViewModel viewModel)
                 return (int)viewModel.JobTitleRow.RowType;
 
-            // Positions with no row fall back to the Suggestions layout.
-            return (int)JobTitleRowType.Suggestions;
+            // Positions with no row fall back to the single-title layout.
+            return (int)JobTitleRowType.JobTitleSingle;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -59,7 +59,7 @@ namespace GarteBex.Droid
             // never toggles anything.
             switch ((JobTitleRowType)viewType)
             {
-                case JobTitleRowType.Header:
+                case JobTitleRowType.SectionHeader:
                     return new JobTitleViewHolder(v.Inflate(2131492994, parent, false));
                 default:
                     {
@@ -69,13 +69,13 @@ namespace GarteBex.Droid
 
                         switch ((JobTitleRowType)viewType)
                         {
-                            case JobTitleRowType.Toggle:
+                            case JobTitleRowType.JobTitleTop:
                                 view = v.Inflate(2131492993, parent, false);
                                 break;
-                            case JobTitleRowType.Selected:
+                            case JobTitleRowType.JobTitleBottom:
                                 view = v.Inflate(2131492990, parent, false);
                                 break;
-                            case JobTitleRowType.Suggestions:
+                            case JobTitleRowType.JobTitleSingle:
                                 view = v.Inflate(2131492992, parent, false);
                                 break;
                         }

@@ -130,7 +130,7 @@ namespace GarteBex.Droid
         {
             base.OnResume();
 
-            AnalyticsHelper.TrackScreen(global::GarteBex.Mobile.Screen.SearchFilters, ToString());
+            AnalyticsHelper.TrackScreen(global::GarteBex.Mobile.Screen.JobFilter, ToString());
         }
 
         #endregion

@@ -1636,10 +1636,16 @@ namespace GarteBex.Droid {
 			public const int tab_item = 2131492927;
 			
 			// aapt resource value: 0x7f0c0040
-			public const int viewcell_client_report_row = 2131492928;
+			public const int viewcell_calendar_day = 2131492928;
 			
 			// aapt resource value: 0x7f0c0041
-			public const int viewcell_quick_filter = 2131492929;
+			public const int viewcell_calendar_day_name = 2131492929;
+			
+			// aapt resource value: 0x7f0c0042
+			public const int viewcell_client_report_row = 2131492930;
+			
+			// aapt resource value: 0x7f0c0043
+			public const int viewcell_quick_filter = 2131492931;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -633,6 +633,8 @@ namespace AndroidHost
                 line.Append($" {number.Value}");
             if (view is ImageView image && image.Source != null)
                 line.Append("  image" + Quoted(image.Source));
+            if (view.Background?.Name != null)
+                line.Append("  background" + Quoted(view.Background.Name));
             if (view is RatingBar rating)
                 line.Append($"  rating {rating.Rating.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture)}/{rating.NumStars}");
             if (!view.Enabled)
@@ -660,7 +662,7 @@ namespace AndroidHost
                 case Android.App.AlertDialog alert:
                     return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 case AndroidX.AppCompat.App.AlertDialog alert:
-                    return new AlertView(alert.Title, alert.Message, new string[0], -1, alert.GetButton, _ => { });
+                    return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 default:
                     return new AlertView(null, null, new string[0], -1, _ => null, _ => { });
             }
