@@ -19,7 +19,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using AndroidX.ConstraintLayout.Widget;
 using AndroidX.Core.Content;
 using AndroidX.Core.Content.Resources;
 using AndroidX.Fragment.App;
@@ -154,7 +153,7 @@ namespace GarteBex.Droid
         protected override void OnResume()
         {
             base.OnResume();
-            AnalyticsHelper.TrackScreen(Screen.Main, ToString());
+            AnalyticsHelper.TrackScreen(Screen.Jobs, ToString());
         }
 
         private void OnBack()
@@ -177,9 +176,9 @@ namespace GarteBex.Droid
                 switch (requestCode)
                 {
                     // A JobDetail result whose IntentExtraAction is present and equals 0 switches
-                    // to the Inquire tab. Any other value, or no extra at all, changes nothing.
+                    // to the Open tab. Any other value, or no extra at all, changes nothing.
                     case JobDetailRequest when data.HasExtra("IntentExtraAction") && data.GetIntExtra("IntentExtraAction", 0) == 0:
-                        ViewModel.SelectTab(JobSection.Inquire);
+                        ViewModel.SelectTab(JobSection.Open);
                         break;
 
                     // Logout, theme and language flags are checked one after another, so a single
@@ -217,14 +216,14 @@ namespace GarteBex.Droid
         {
             switch (tab.Section)
             {
-                case JobSection.Inquire:
-                    ShowFragment(JobSection.Inquire);
+                case JobSection.Open:
+                    ShowFragment(JobSection.Open);
                     break;
-                case JobSection.PendingApproval:
-                    ShowFragment(JobSection.PendingApproval);
+                case JobSection.Pending:
+                    ShowFragment(JobSection.Pending);
                     break;
-                case JobSection.InProgress:
-                    ShowFragment(JobSection.InProgress);
+                case JobSection.ReadyForExecution:
+                    ShowFragment(JobSection.ReadyForExecution);
                     break;
                 case JobSection.Declarable:
                     ShowFragment(JobSection.Declarable);
@@ -346,13 +345,13 @@ namespace GarteBex.Droid
             // send the user to the proper screen based on the declaration state
             if (job.Section == JobSection.Declarable)
             {
-                if (job.ContractorData?.ClaimStatus == ClaimStatus.ClaimedByContractor)
+                if (job.ContractorData?.ClaimStatus == ClaimStatus.Submitted)
                 {
                     StartActivityForResult(JobDetailActivity.CreateIntent(this, job, true), JobDetailRequest);
                     return;
                 }
 
-                if (job.JobStatus == JobStatus.ClientServicesDeclarationRejected)
+                if (job.JobStatus == JobStatus.ClaimRejected)
                 {
                     StartActivityForResult(JobDetailActivity.CreateIntent(this, job, true), JobDetailRequest);
                     return;
@@ -366,7 +365,7 @@ namespace GarteBex.Droid
                 }
 
                 // pending approval
-                if (job.ClientData?.DeclarationStatus == DeclarationStatus.SubmittedPendingApproval)
+                if (job.ClientData?.DeclarationStatus == DeclarationStatus.Declined)
                 {
                     StartActivity(JobCheckDeclarationActivity.CreateIntent(this, job));
                     return;
@@ -387,7 +386,7 @@ namespace GarteBex.Droid
             var transaction = SupportFragmentManager.BeginTransaction();
             switch (section)
             {
-                case JobSection.Inquire:
+                case JobSection.Open:
                     if (FragmentOpen == null)
                     {
                         FragmentOpen = JobsFragment.NewInstance(section);
@@ -399,7 +398,7 @@ namespace GarteBex.Droid
                     }
                     break;
 
-                case JobSection.PendingApproval:
+                case JobSection.Pending:
                     if (FragmentPending == null)
                     {
                         FragmentPending = JobsFragment.NewInstance(section);
@@ -411,7 +410,7 @@ namespace GarteBex.Droid
                     }
                     break;
 
-                case JobSection.InProgress:
+                case JobSection.ReadyForExecution:
                     if (FragmentReadyForExecution == null)
                     {
                         FragmentReadyForExecution = JobsFragment.NewInstance(section);
@@ -487,7 +486,7 @@ namespace GarteBex.Droid
         private void HandleIncomingUniversalLinkAction(UniversalLinkAction universalLinkAction)
         {
             // If this happens, we definitely need the onboarding.
-            ShowOnboarding |= universalLinkAction == UniversalLinkAction.Onboarding;
+            ShowOnboarding |= universalLinkAction == UniversalLinkAction.ShowOnboarding;
             // Clearing the Url marks the link as consumed.
             UniversalLinksManager.Instance.Url = string.Empty;
         }
@@ -503,7 +502,7 @@ namespace GarteBex.Droid
             switch (branchType)
             {
                 case "search_jobs":
-                    ViewModel.SelectTab(JobSection.Inquire);
+                    ViewModel.SelectTab(JobSection.Open);
                     break;
                 case "open_screen":
                     if (data.ContainsKey("action"))
@@ -513,10 +512,10 @@ namespace GarteBex.Droid
                         Enum.TryParse((string)data["action"], out BranchHelper.Action enumStatus);
                         switch (enumStatus)
                         {
-                            case BranchHelper.Action.OpenFilter:
+                            case BranchHelper.Action.job_preferences:
                                 OpenJobFilter();
                                 break;
-                            case BranchHelper.Action.OpenProfile:
+                            case BranchHelper.Action.profile:
                                 OpenProfile();
                                 break;
                         }
@@ -528,7 +527,7 @@ namespace GarteBex.Droid
         private bool didShowAppUpdateModal;
         private bool didShowPlayStoreReviewAlert;
 
-        private void HandleUserAgentStatus(InteractionContext<UserAgentStatus, Unit> interaction)
+        private void HandleUserAgentStatus(IInteractionContext<UserAgentStatus, Unit> interaction)
         {
             // The output is set immediately so the view model is not held waiting on the modal.
             interaction.SetOutput(Unit.Default);

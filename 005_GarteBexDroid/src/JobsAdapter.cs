@@ -144,7 +144,7 @@ namespace GarteBex.Droid
             }
         }
 
-        void HandleJobCellAction(InteractionContext<JobCellAction, System.Reactive.Unit> context, int position)
+        void HandleJobCellAction(IInteractionContext<JobCellAction, System.Reactive.Unit> context, int position)
         {
             // The output is set first so that the interaction always completes, even when the
             // position no longer maps to a job; ReactiveUI throws for an interaction that no
@@ -163,16 +163,16 @@ namespace GarteBex.Droid
 
             switch (context.Input)
             {
-                // Calendar and save go to the row button handler; apply and report are treated
-                // like a tap on the row.
-                case JobCellAction.ViewOnCalendar:
-                case JobCellAction.SaveJob:
+                // Claim and substitute selection go to the row button handler; submitting hours and
+                // viewing a counter offer are treated like a tap on the row.
+                case JobCellAction.ClaimJob:
+                case JobCellAction.ViewSubstituteWorkIntents:
                     rowButtonAction?.Invoke((context.Input, Job: job));
                     break;
-                case JobCellAction.ApplyForJob:
+                case JobCellAction.SubmitHours:
                     this.rowsSelectedAction(job);
                     break;
-                case JobCellAction.ReportJob:
+                case JobCellAction.ViewCounterOffer:
                     this.rowsSelectedAction(job);
                     break;
                 default:

@@ -184,15 +184,15 @@ namespace GarteBex.Droid
 
             this.WhenActivated(disposables =>
             {
-                // A deferred search applies only to the Available section and only when a query is
+                // A deferred search applies only to the Open section and only when a query is
                 // set. The handler clears the query afterwards, which stops it from running a
                 // second time.
                 disposables(JobsManager
                     .Instance
-                    .WhenAnyValue(x => x.DeferredSearchSection, x => x.DeferredSearchQuery, (section, searchQuery) => (section, searchQuery))
-                    .Where(t => t.section == JobSection.Available && t.searchQuery != null)
+                    .WhenAnyValue(x => x.DeferredSearchQuery)
+                    .Where(searchQuery => JobSection == JobSection.Open && searchQuery != null)
                     .ObserveOn(RxApp.MainThreadScheduler)
-                    .Subscribe(t => HandleDeferredSearchQuery(t.searchQuery)));
+                    .Subscribe(HandleDeferredSearchQuery));
 
                 disposables(Observable.FromEventPattern(h => SearchImageButton.Click += h, h => SearchImageButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => HandleSearchImageButtonClick()));
                 disposables(Observable.FromEventPattern(h => SearchClearImageView.Click += h, h => SearchClearImageView.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.SearchActive = false));
@@ -222,7 +222,7 @@ namespace GarteBex.Droid
                 disposables(Observable.FromEventPattern(h => MyProfileImageView.Click += h, h => MyProfileImageView.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => JobsActivity.OpenProfile()));
 
                 disposables(this
-                    .WhenAnyValue(x => x.ViewModel.ShowOnboarding)
+                    .WhenAnyValue(x => x.ViewModel.ShowOnboardingNotCompleted)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, x => x.OnboardingNotCompletedLinearLayout.Visibility));
@@ -230,21 +230,21 @@ namespace GarteBex.Droid
                 disposables(Observable.FromEventPattern(h => CompleteProfileButton.Click += h, h => CompleteProfileButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => HandleShowOnboarding()));
                 
                 disposables(this
-                    .WhenAnyValue(x => x.ViewModel.ShowNotVerified)
+                    .WhenAnyValue(x => x.ViewModel.ShowNotVerifiedView)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, x => x.NotVerifiedLinearLayout.Visibility));
 
-                disposables(Observable.FromEventPattern(h => PlanWelcomeCallButton.Click += h, h => PlanWelcomeCallButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.OpenPlanWelcomeCallCommand.Execute().Subscribe()));
+                disposables(Observable.FromEventPattern(h => PlanWelcomeCallButton.Click += h, h => PlanWelcomeCallButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.PlanWelcomeCall.Execute().Subscribe()));
                 
                 disposables(this
-                    .WhenAnyValue(x => x.ViewModel.ShowMinor)
+                    .WhenAnyValue(x => x.ViewModel.ShowMinorView)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, x => x.MinorLinearLayout.Visibility));
                 
                 disposables(this
-                    .WhenAnyValue(x => x.ViewModel.Cells)
+                    .WhenAnyValue(x => x.ViewModel.JobTableCells)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Where(cells => Adapter == null)
                     .Subscribe(InitializeRecyclerView));
@@ -264,7 +264,7 @@ namespace GarteBex.Droid
                     .Subscribe(_ => ViewModel.JobDetail = null));
                 
                 disposables(this
-                    .WhenAnyValue(v => v.ViewModel.SectionConfig.ShowFilterButton)
+                    .WhenAnyValue(v => v.ViewModel.ShowFilterButton)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, v => v.FilterButton.Visibility));
@@ -278,7 +278,7 @@ namespace GarteBex.Droid
                     .BindTo(this, v => v.NoJobsTitleTextView.Text));
                 
                 disposables(this
-                    .WhenAnyValue(v => v.ViewModel.SectionConfig.ShowEditPreferencesButton)
+                    .WhenAnyValue(v => v.ViewModel.ShowJobPreferencesButton)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, v => v.NoJobsPreferencesButton.Visibility));
@@ -398,7 +398,7 @@ namespace GarteBex.Droid
                         .Subscribe(_ => OpenClaimJob());
 
                     break;
-                case JobCellAction.SelectSubstituteThroughGarteBex:
+                case JobCellAction.ViewSubstituteWorkIntents:
                     ViewModel
                         .GetJobForJobDetail(t.jobViewModel.Job)
                         .ObserveOn(RxApp.MainThreadScheduler)
@@ -423,7 +423,7 @@ namespace GarteBex.Droid
 
         private void OpenJobDetail(Job job)
         {
-            AnalyticsHelper.TrackEvent(AnalyticsHelper.Events.OpenJobDetailWithSorting, categories: AnalyticsHelper.ItemCategories.Sorting, jsonData: JobsFilterManager.GetInstanceForSection(ViewModel.Section).SortOption.Identifier.ToString());
+            AnalyticsHelper.TrackEvent(AnalyticsHelper.Events.OpenJobDetailWithSorting, itemCategory: AnalyticsHelper.ItemCategories.Sorting, itemName: JobsFilterManager.GetInstanceForSection(ViewModel.Section).SortOption.Identifier.ToString());
 
             JobsActivity.OpenJobDetail(job: job);
         }
@@ -475,7 +475,7 @@ namespace GarteBex.Droid
             }
         }
 
-        private void HandleShowJobUnavailable(InteractionContext<System.Reactive.Unit, System.Reactive.Unit> context)
+        private void HandleShowJobUnavailable(IInteractionContext<System.Reactive.Unit, System.Reactive.Unit> context)
         {
             // The interaction is answered right away, so the view model does not wait for the
             // unavailable screen.

@@ -92,11 +92,11 @@ namespace GarteBex.Droid
         {
             return section switch
             {
-                JobSection.Information => Resource.Drawable.ic_info_red,
-                JobSection.Experience => Resource.Drawable.ic_experience_red,
-                JobSection.Contacts => Resource.Drawable.ic_contacts_red,
-                JobSection.Location => Resource.Drawable.ic_location_red,
-                JobSection.Activate => Resource.Drawable.ic_activate_red,
+                JobSection.Open => Resource.Drawable.ic_info_red,
+                JobSection.Pending => Resource.Drawable.ic_experience_red,
+                JobSection.ReadyForExecution => Resource.Drawable.ic_contacts_red,
+                JobSection.Declarable => Resource.Drawable.ic_location_red,
+                JobSection.Archived => Resource.Drawable.ic_activate_red,
 
                 _ =>
                     throw

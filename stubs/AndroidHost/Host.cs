@@ -28,7 +28,7 @@ using Splat;
 
 namespace AndroidHost
 {
-    public class Host : IActivityHost, IDisposable
+    public class Host : IActivityHost, IActivityRecreateHost, IDisposable
     {
         private const string Commands = "screen | tap ID-or-TEXT | type ID TEXT | check ID | item ID N [VIEW] | back | wait MS | quit";
 
@@ -139,6 +139,30 @@ namespace AndroidHost
         void IActivityHost.StartActivity(Context from, Intent intent, int requestCode) => Post(() => Launch(from, intent, requestCode));
 
         void IActivityHost.Finish(Activity activity) => Post(() => Remove(activity));
+
+        /// <summary>The activity is destroyed and a new one of its type, with its intent, takes its place.</summary>
+        void IActivityRecreateHost.Recreate(Activity activity) => Post(() =>
+        {
+            var record = stack.FirstOrDefault(r => r.Activity == activity);
+            if (record == null)
+                return;
+            var (index, resumed) = (stack.IndexOf(record), record.Resumed);
+            Destroy(record);
+            var renewed = new Record { Activity = (Activity)Activator.CreateInstance(activity.GetType()), ResultTo = record.ResultTo, RequestCode = record.RequestCode, NoHistory = record.NoHistory };
+            stack.Where(r => r.ResultTo == record).ToList().ForEach(r => r.ResultTo = renewed);
+            stack.Insert(index, renewed);
+            renewed.Activity.PerformCreate(Application, activity.Intent, null);
+            renewed.Activity.PerformStart();
+            if (resumed)
+            {
+                renewed.Activity.PerformResume();
+                renewed.Resumed = true;
+            }
+            else
+            {
+                Stop(renewed);
+            }
+        });
 
         private string Run(Action action)
         {

@@ -42,7 +42,7 @@ namespace GarteBex.Tests
         public void Start_GoesFromTheSplashToTheStartScreen_OrWithAStoredLoginToTheJobs(bool storedLogin, Type screen)
         {
             if (storedLogin)
-                BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+                BlobCache.Secure.SaveLogin("sam@example.com", "Secret123!").Wait();
 
             host.Start();
 

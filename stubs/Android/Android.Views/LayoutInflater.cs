@@ -32,7 +32,10 @@ namespace Android.Views
         public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
             var (resourceClass, path) = FindLayout(resource);
-            var view = Create(XDocument.Load(path).Root, resourceClass);
+            var element = XDocument.Load(path).Root;
+            var view = Create(element, resourceClass);
+            if (root != null)
+                view.LayoutParameters = LayoutParamsOf(element);
             if (root != null && attachToRoot)
             {
                 root.AddView(view);
@@ -54,7 +57,11 @@ namespace Android.Views
                 view.Id = IdOf(resourceClass, id.Substring(id.IndexOf('/') + 1));
 
             foreach (var child in element.Elements())
-                ((ViewGroup)view).AddView(Create(child, resourceClass));
+            {
+                var childView = Create(child, resourceClass);
+                childView.LayoutParameters = LayoutParamsOf(child);
+                ((ViewGroup)view).AddView(childView);
+            }
             return view;
         }
 

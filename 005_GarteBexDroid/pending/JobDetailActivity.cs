@@ -1,0 +1,12 @@
+// Placeholder for the job detail screen (src/JobDetailActivity.cs), which the jobs screen names: it shows nothing.
+// The issue that brings that screen into the build deletes this file (README, "Files left out of the build").
+using Android.Content;
+using GarteBex.Mobile;
+
+namespace GarteBex.Droid
+{
+    public class JobDetailActivity : BaseActivity
+    {
+        public static Intent CreateIntent(Context context, Job job, bool allowBack = true) => new Intent(context, typeof(JobDetailActivity));
+    }
+}
