@@ -24,6 +24,8 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
+            // The app's start (in other tests) sets its own HUD defaults; these tests are of the library's.
+            (AndHUDImpl.DefaultMaskType, AndHUDImpl.MinimumDismissTimeInterval) = (MaskType.Gradient, 5);
             Locator.CurrentMutable.InitializeDialogs();
             dialogs = new Dialogs();
         }
