@@ -80,7 +80,7 @@ namespace GarteBex.Droid
         {
             base.OnResume();
             // Logged on every resume, so returning to the sheet counts as another view.
-            AnalyticsHelper.TrackScreen(Screen.JobCallClientMenu, ToString());
+            AnalyticsHelper.TrackScreen(Screen.JobCallClient, ToString());
         }
     }
 }

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
-using Dialogs;
 using FFImageLoading;
 using FFImageLoading.Transformations;
 using Pririrex.Xamarin.Text.Droid;
@@ -272,7 +271,7 @@ namespace GarteBex.Droid
         {
             base.OnResume();
 
-            AnalyticsHelper.TrackScreen(Mobile.Screen.CallForWork, ToString());
+            AnalyticsHelper.TrackScreen(Mobile.Screen.JobCheckDeclaration, ToString());
         }
 
         /// <summary>
@@ -319,7 +318,7 @@ namespace GarteBex.Droid
         {
             // The fragment is told the intention is to decline, so the call is offered in that
             // context.
-            var callClientFragment = new JobCallClientFragment(this, null, Job, CallClientScreenIntention.DeclineJob);
+            var callClientFragment = new JobCallClientFragment(this, null, Job, CallClientScreenIntention.RejectCounterOffer);
             callClientFragment.Show(SupportFragmentManager, callClientFragment.Tag);
         }
     }

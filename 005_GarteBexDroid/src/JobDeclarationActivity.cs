@@ -25,7 +25,6 @@ using ReactiveUI;
 using GarteBex.Mobile;
 using Pririrex.Xamarin.Text.Droid;
 using FFImageLoading;
-using FFImageLoading.Cache;
 
 using Extensions = Pririrex.Xamarin.Text.Droid.Extensions;
 
@@ -351,7 +350,7 @@ namespace GarteBex.Droid
             base.OnResume();
 
             // Tracks the screen on every resume, not only when it is first created.
-            AnalyticsHelper.TrackScreen(Screen.Declaration, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.JobDeclaration, this.ToString());
         }
 
         private void ShowPayoutTermInfo()
@@ -386,14 +385,14 @@ namespace GarteBex.Droid
 
 		/// <summary>
 		/// Hides the hours, review and payout rows for a no-show. Payout rows also stay hidden
-		/// unless the ManageableFactoringAuthorization setting is true, which defaults to false
+		/// unless the payout guarantee feature flag is true, which defaults to false
 		/// when absent.
 		/// </summary>
 		private void HandleNoShowSwitchChanged(bool noShow)
 		{
 			NoShowSwitch.Checked = noShow;
 			HoursAndReviewRows.Visibility = noShow ? ViewStates.Gone : ViewStates.Visible;
-			PayoutPreferencesRows.Visibility = noShow || !GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.ManageableFactoringAuthorization, false)
+			PayoutPreferencesRows.Visibility = noShow || !GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.FeatureFlagPayoutGuaranteeEnabled, false)
 				? ViewStates.Gone : ViewStates.Visible;
 
 			// The expenses rows are forced hidden here rather than through the expenses handler,
@@ -514,7 +513,7 @@ namespace GarteBex.Droid
 
 		private void HandleCancelFactoringAuthorization()
 		{
-			ViewModel.PayoutPreference = PayoutPreference.None;
+			ViewModel.PayoutPreference = PayoutPreference.Unknown;
 		}
 
 		private ClientFavoriteButtonView ClientFavoriteButtonView { get; set; }

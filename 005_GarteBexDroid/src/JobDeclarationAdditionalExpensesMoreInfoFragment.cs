@@ -56,7 +56,7 @@ namespace GarteBex.Droid
             base.OnResume();
             // This runs on every resume, not only on first display, so returning to the sheet
             // records the screen again.
-            AnalyticsHelper.TrackScreen(Screen.Screen_JobDeclarationAdditionalExpensesMoreInfo, ToString());
+            AnalyticsHelper.TrackScreen(Screen.JobDeclarationAdditionalExpensesMoreInfo, ToString());
         }
 
         /// <summary>

@@ -1477,79 +1477,82 @@ namespace GarteBex.Droid {
 			public const int fragment_duration_picker = 2131492879;
 			
 			// aapt resource value: 0x7f0c0010
-			public const int fragment_info_modal = 2131492880;
+			public const int fragment_factoring_authorization = 2131492880;
 			
 			// aapt resource value: 0x7f0c0011
-			public const int fragment_job_apply = 2131492881;
+			public const int fragment_info_modal = 2131492881;
 			
 			// aapt resource value: 0x7f0c0012
-			public const int fragment_job_cannot_apply = 2131492882;
+			public const int fragment_job_apply = 2131492882;
 			
 			// aapt resource value: 0x7f0c0013
-			public const int fragment_jobs = 2131492883;
+			public const int fragment_job_cannot_apply = 2131492883;
 			
 			// aapt resource value: 0x7f0c0014
-			public const int fragment_my_profile_business_information = 2131492884;
+			public const int fragment_jobs = 2131492884;
 			
 			// aapt resource value: 0x7f0c0015
-			public const int fragment_my_profile_change_email_address = 2131492885;
+			public const int fragment_my_profile_business_information = 2131492885;
 			
 			// aapt resource value: 0x7f0c0016
-			public const int fragment_my_profile_delete_account = 2131492886;
+			public const int fragment_my_profile_change_email_address = 2131492886;
 			
 			// aapt resource value: 0x7f0c0017
-			public const int fragment_my_profile_favorite_clients = 2131492887;
+			public const int fragment_my_profile_delete_account = 2131492887;
 			
 			// aapt resource value: 0x7f0c0018
-			public const int fragment_my_profile_kluscv = 2131492888;
+			public const int fragment_my_profile_favorite_clients = 2131492888;
 			
 			// aapt resource value: 0x7f0c0019
-			public const int fragment_onboarding_coc = 2131492889;
+			public const int fragment_my_profile_kluscv = 2131492889;
 			
 			// aapt resource value: 0x7f0c001a
-			public const int fragment_onboarding_completed = 2131492890;
+			public const int fragment_onboarding_coc = 2131492890;
 			
 			// aapt resource value: 0x7f0c001b
-			public const int fragment_onboarding_photo = 2131492891;
+			public const int fragment_onboarding_completed = 2131492891;
 			
 			// aapt resource value: 0x7f0c001c
-			public const int fragment_onboarding_vat_number = 2131492892;
+			public const int fragment_onboarding_photo = 2131492892;
 			
 			// aapt resource value: 0x7f0c001d
-			public const int fragment_onboarding_work_experience = 2131492893;
+			public const int fragment_onboarding_vat_number = 2131492893;
 			
 			// aapt resource value: 0x7f0c001e
-			public const int fragment_report_client = 2131492894;
+			public const int fragment_onboarding_work_experience = 2131492894;
 			
 			// aapt resource value: 0x7f0c001f
-			public const int fragment_reset_password = 2131492895;
+			public const int fragment_report_client = 2131492895;
 			
 			// aapt resource value: 0x7f0c0020
-			public const int fragment_small_business_scheme = 2131492896;
+			public const int fragment_reset_password = 2131492896;
 			
 			// aapt resource value: 0x7f0c0021
-			public const int fragment_time_picker = 2131492897;
+			public const int fragment_small_business_scheme = 2131492897;
 			
 			// aapt resource value: 0x7f0c0022
-			public const int FragmentJobFilter = 2131492898;
+			public const int fragment_time_picker = 2131492898;
 			
 			// aapt resource value: 0x7f0c0023
-			public const int item_skill = 2131492899;
+			public const int FragmentJobFilter = 2131492899;
 			
 			// aapt resource value: 0x7f0c0024
-			public const int job_item = 2131492900;
+			public const int item_skill = 2131492900;
 			
 			// aapt resource value: 0x7f0c0025
-			public const int JobInfoView = 2131492901;
+			public const int job_item = 2131492901;
 			
 			// aapt resource value: 0x7f0c0026
-			public const int layout_register = 2131492902;
+			public const int JobInfoView = 2131492902;
 			
 			// aapt resource value: 0x7f0c0027
-			public const int layout_register_complete = 2131492903;
+			public const int layout_register = 2131492903;
 			
 			// aapt resource value: 0x7f0c0028
-			public const int list_item_branch = 2131492904;
+			public const int layout_register_complete = 2131492904;
+			
+			// aapt resource value: 0x7f0c0029
+			public const int list_item_branch = 2131492905;
 			
 			// aapt resource value: 0x7f0c007d
 			public const int list_item_job_title = 2131492989;
@@ -1566,80 +1569,80 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0c0081
 			public const int list_item_job_title_toggle = 2131492993;
 			
-			// aapt resource value: 0x7f0c0029
-			public const int list_item_notification_child = 2131492905;
-			
 			// aapt resource value: 0x7f0c002a
-			public const int list_item_notification_locked = 2131492906;
+			public const int list_item_notification_child = 2131492906;
 			
 			// aapt resource value: 0x7f0c002b
-			public const int list_item_notification_parent = 2131492907;
+			public const int list_item_notification_locked = 2131492907;
 			
 			// aapt resource value: 0x7f0c002c
-			public const int list_item_notification_toggle = 2131492908;
+			public const int list_item_notification_parent = 2131492908;
 			
 			// aapt resource value: 0x7f0c002d
-			public const int ListItem_NotificationPreferenceHeader = 2131492909;
+			public const int list_item_notification_toggle = 2131492909;
 			
 			// aapt resource value: 0x7f0c002e
-			public const int lo_app_update_modal_fragment = 2131492910;
+			public const int ListItem_NotificationPreferenceHeader = 2131492910;
 			
 			// aapt resource value: 0x7f0c002f
-			public const int modal_reviews = 2131492911;
+			public const int lo_app_update_modal_fragment = 2131492911;
 			
 			// aapt resource value: 0x7f0c0030
-			public const int my_profile_address_information_fragment = 2131492912;
+			public const int modal_reviews = 2131492912;
 			
 			// aapt resource value: 0x7f0c0031
-			public const int my_profile_change_password = 2131492913;
+			public const int my_profile_address_information_fragment = 2131492913;
 			
 			// aapt resource value: 0x7f0c0032
-			public const int myprofilelistview_row = 2131492914;
+			public const int my_profile_change_password = 2131492914;
 			
 			// aapt resource value: 0x7f0c0033
-			public const int MyProfileNotificationPreferencesFragment = 2131492915;
+			public const int myprofilelistview_row = 2131492915;
 			
 			// aapt resource value: 0x7f0c0034
-			public const int onboarding_personal_information = 2131492916;
+			public const int MyProfileNotificationPreferencesFragment = 2131492916;
 			
 			// aapt resource value: 0x7f0c0035
-			public const int OnboardingAddressInformationFragment = 2131492917;
+			public const int onboarding_personal_information = 2131492917;
 			
 			// aapt resource value: 0x7f0c0036
-			public const int OnboardingPayoutPreferenceFragment = 2131492918;
+			public const int OnboardingAddressInformationFragment = 2131492918;
 			
 			// aapt resource value: 0x7f0c0037
-			public const int page_onboarding_bsn = 2131492919;
+			public const int OnboardingPayoutPreferenceFragment = 2131492919;
 			
 			// aapt resource value: 0x7f0c0038
-			public const int PaymentTermInfo = 2131492920;
+			public const int page_onboarding_bsn = 2131492920;
 			
 			// aapt resource value: 0x7f0c0039
-			public const int PendingSubstituteRequestsActivity = 2131492921;
+			public const int PaymentTermInfo = 2131492921;
 			
 			// aapt resource value: 0x7f0c003a
-			public const int pushnotificationpermission_layout = 2131492922;
+			public const int PendingSubstituteRequestsActivity = 2131492922;
 			
 			// aapt resource value: 0x7f0c003b
-			public const int QuickCloseLayout = 2131492923;
+			public const int pushnotificationpermission_layout = 2131492923;
 			
 			// aapt resource value: 0x7f0c003c
-			public const int review_item = 2131492924;
+			public const int QuickCloseLayout = 2131492924;
 			
 			// aapt resource value: 0x7f0c003d
-			public const int similarjoblist_row = 2131492925;
+			public const int review_item = 2131492925;
 			
 			// aapt resource value: 0x7f0c003e
-			public const int Start_Activity = 2131492926;
+			public const int similarjoblist_row = 2131492926;
 			
 			// aapt resource value: 0x7f0c003f
-			public const int tab_item = 2131492927;
+			public const int Start_Activity = 2131492927;
 			
 			// aapt resource value: 0x7f0c0040
-			public const int viewcell_client_report_row = 2131492928;
+			public const int tab_item = 2131492928;
 			
 			// aapt resource value: 0x7f0c0041
-			public const int viewcell_quick_filter = 2131492929;
+			public const int viewcell_client_report_row = 2131492929;
+			
+			// aapt resource value: 0x7f0c0042
+			public const int viewcell_quick_filter = 2131492930;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

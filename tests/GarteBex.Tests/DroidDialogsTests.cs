@@ -24,6 +24,9 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
+            // The library's defaults, which the app's start (in the app tests) sets otherwise.
+            AndHUDImpl.DefaultMaskType = MaskType.Gradient;
+            AndHUDImpl.MinimumDismissTimeInterval = 5;
             Locator.CurrentMutable.InitializeDialogs();
             dialogs = new Dialogs();
         }

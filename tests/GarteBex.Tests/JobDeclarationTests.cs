@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// A13 through the host, logged in by a stored login: the declaration screens are started with the intent the
+    /// jobs list sends for a declarable job (JobsActivity.OpenJobDetail), against the server replacement.
+    /// </summary>
+    [Collection("App")]
+    public class JobDeclarationTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private readonly Host host = new Host();
+
+        public JobDeclarationTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        /// <summary>Starts the app logged in and opens the job as the jobs list does: fetched again, then its screen.</summary>
+        private void Open(int jobId, bool check)
+        {
+            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            host.Start();
+            ContractorManager.Instance.GetCurrentContractor().Wait();
+            GlobalDataManager.Instance.RefreshGlobalData.Execute(false).Subscribe();
+            host.Execute("");
+            var job = GarteBexRestService.Instance.GetJob(jobId).Wait();
+            var list = host.Foreground;
+            list.StartActivity(check ? JobCheckDeclarationActivity.CreateIntent(list, job) : JobDeclarationActivity.CreateIntent(list, job));
+            host.Execute("");
+        }
+
+        private static Job Stored(int jobId) => GarteBexRestService.Instance.GetJob(jobId).Wait();
+
+        private static bool Declarable(int jobId) => GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 50).Wait().Any(j => j.Id == jobId);
+
+        [Fact]
+        public void Declare_WithHoursExpensesReviewAndPayout_IsStored_AndTheJobLeavesTheDeclarableList()
+        {
+            Open(130, false);
+            var day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+
+            foreach (var command in new[]
+            {
+                "tap StartAtDateTextView", $"type DatePicker {day}", "tap SubmitButton", "type TimePicker 17:15", "tap SubmitButton",
+                "tap EndAtDateTextView", "tap SubmitButton", "type TimePicker 23:30", "tap SubmitButton",
+                "tap BreakTimeTextView", "type MinutesNumberPicker 45", "tap SubmitButton",
+                "check AdditionalExpensesSwitch", "type AdditionalExpensesAmountIntegralPartEditText 12",
+                "type AdditionalExpensesAmountFractionalPartEditText 50", "type AdditionalExpensesRemarkEditText Parking",
+                "type ReviewScoreStarView 4", "tap PayoutAfterClientPaidInvoiceRadioButton", "tap SubmitButton"
+            })
+                host.Execute(command);
+
+            Assert.IsNotType<JobDeclarationActivity>(host.Foreground);
+            var declaration = Stored(130).Declaration;
+            Assert.Equal(DateTime.Today.AddDays(-1).AddHours(17.25), declaration.StartedAt.Value.LocalDateTime);
+            Assert.Equal(45, declaration.BreakDuration);
+            Assert.Equal(330, declaration.TotalMinutes);
+            Assert.Equal(1250, declaration.AdditionalExpenses.Amount.Value);
+            Assert.Equal("Parking", declaration.AdditionalExpenses.Remark);
+            Assert.Equal(PayoutPreference.AfterClientPaidInvoice, declaration.PayoutContract.Preference);
+            Assert.False(Declarable(130));
+        }
+
+        [Fact]
+        public void Declare_ANoShow_IsStored_AndTheJobLeavesTheDeclarableList()
+        {
+            Open(133, false);
+
+            host.Execute("check NoShowSwitch");
+            Assert.DoesNotContain("StartAtDateTextView", host.Execute("screen"));
+            host.Execute("tap SubmitButton");
+
+            Assert.Equal(Discriminator.Contractor, Stored(133).NoShow.By);
+            Assert.False(Declarable(133));
+        }
+
+        [Fact]
+        public void Declare_AnExpenseWithoutItsRemark_ShowsTheMessage_AndCannotBeSent()
+        {
+            Open(130, false);
+            host.Execute("type ReviewScoreStarView 4");
+            host.Execute("tap PayoutAfterClientPaidInvoiceRadioButton");
+            host.Execute("check AdditionalExpensesSwitch");
+            host.Execute("type AdditionalExpensesAmountIntegralPartEditText 12");
+
+            var screen = host.Execute("screen");
+            Assert.Contains("AdditionalExpensesRemarkErrorTextView", screen);
+            Assert.Matches(@"SubmitButton +Button """" +\(disabled\)", screen);
+
+            host.Execute("type AdditionalExpensesRemarkEditText Parking");
+            screen = host.Execute("screen");
+            Assert.DoesNotContain("AdditionalExpensesRemarkErrorTextView", screen);
+            Assert.DoesNotContain("(disabled)", screen);
+        }
+
+        [Fact]
+        public void CheckDeclaration_Accept_AcceptsTheClientsCounterDeclaration()
+        {
+            Open(131, true);
+            Assert.Contains("\"You left at 14:00.\"", host.Execute("screen"));
+
+            host.Execute("tap AcceptButton");
+
+            Assert.IsNotType<JobCheckDeclarationActivity>(host.Foreground);
+            Assert.Equal(DeclarationStatus.Accepted, Stored(131).ClientData.DeclarationStatus);
+            Assert.False(Declarable(131));
+        }
+
+        [Fact]
+        public void CheckDeclaration_Decline_OffersToCallTheClient()
+        {
+            Open(131, true);
+            host.Execute("tap DeclineButton");
+            Assert.Contains("sheet JobCallClientFragment", host.Execute("screen"));
+
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                host.Execute("tap CallClientButton");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("[browser] tel:0031101234567", printed.ToString());
+            Assert.Equal(DeclarationStatus.Declined, Stored(131).ClientData.DeclarationStatus);
+        }
+    }
+}
