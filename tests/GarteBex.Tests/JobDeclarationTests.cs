@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Reactive.Linq;
+using System.Text;
 using Akavache;
 using AndroidHost;
 using GarteBex.Droid;
@@ -12,8 +15,8 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// A13 through the host, logged in by a stored login: the declaration screens are started with the intent the
-    /// jobs list sends for a declarable job (JobsActivity.OpenJobDetail), against the server replacement.
+    /// A13 through the host, logged in by a stored login, from the jobs screen's declarable tab, against the server
+    /// replacement.
     /// </summary>
     [Collection("App")]
     public class JobDeclarationTests : IDisposable
@@ -36,18 +39,19 @@ namespace GarteBex.Tests
             Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
-        /// <summary>Starts the app logged in and opens the job as the jobs list does: fetched again, then its screen.</summary>
-        private void Open(int jobId, bool check)
+        /// <summary>Starts the app logged in and opens item N of the declarable tab. The seed's substitute request for this
+        /// contractor is declined first, as its screen (issue 9) would: until then the jobs screen shows that screen.</summary>
+        private void Open(int item)
         {
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
+                http.PatchAsync(server.Urls.First() + "/v2/substitute-requests/sr-1/_decline", new StringContent("{}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+            }
             BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
             host.Start();
-            ContractorManager.Instance.GetCurrentContractor().Wait();
-            GlobalDataManager.Instance.RefreshGlobalData.Execute(false).Subscribe();
-            host.Execute("");
-            var job = GarteBexRestService.Instance.GetJob(jobId).Wait();
-            var list = host.Foreground;
-            list.StartActivity(check ? JobCheckDeclarationActivity.CreateIntent(list, job) : JobDeclarationActivity.CreateIntent(list, job));
-            host.Execute("");
+            host.Execute("item TabsRecyclerView 4");
+            host.Execute($"item RecyclerView {item}");
         }
 
         private static Job Stored(int jobId) => GarteBexRestService.Instance.GetJob(jobId).Wait();
@@ -57,7 +61,7 @@ namespace GarteBex.Tests
         [Fact]
         public void Declare_WithHoursExpensesReviewAndPayout_IsStored_AndTheJobLeavesTheDeclarableList()
         {
-            Open(130, false);
+            Open(1);
             var day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
 
             foreach (var command in new[]
@@ -85,7 +89,7 @@ namespace GarteBex.Tests
         [Fact]
         public void Declare_ANoShow_IsStored_AndTheJobLeavesTheDeclarableList()
         {
-            Open(133, false);
+            Open(2);
 
             host.Execute("check NoShowSwitch");
             Assert.DoesNotContain("StartAtDateTextView", host.Execute("screen"));
@@ -98,7 +102,7 @@ namespace GarteBex.Tests
         [Fact]
         public void Declare_AnExpenseWithoutItsRemark_ShowsTheMessage_AndCannotBeSent()
         {
-            Open(130, false);
+            Open(1);
             host.Execute("type ReviewScoreStarView 4");
             host.Execute("tap PayoutAfterClientPaidInvoiceRadioButton");
             host.Execute("check AdditionalExpensesSwitch");
@@ -117,7 +121,7 @@ namespace GarteBex.Tests
         [Fact]
         public void CheckDeclaration_Accept_AcceptsTheClientsCounterDeclaration()
         {
-            Open(131, true);
+            Open(3);
             Assert.Contains("\"You left at 14:00.\"", host.Execute("screen"));
 
             host.Execute("tap AcceptButton");
@@ -130,7 +134,7 @@ namespace GarteBex.Tests
         [Fact]
         public void CheckDeclaration_Decline_OffersToCallTheClient()
         {
-            Open(131, true);
+            Open(3);
             host.Execute("tap DeclineButton");
             Assert.Contains("sheet JobCallClientFragment", host.Execute("screen"));
 
