@@ -52,7 +52,7 @@ namespace GarteBex.Droid
             actionsMenuBottomSheetDialog.SetContentView(Resource.Layout.actions_menu_bottom_sheet);
             // Entries the view model doesn't offer are hidden, not removed, and they keep their
             // listeners.
-            actionsMenuBottomSheetDialog.FindViewById(Resource.Id.action_report_customer).Visibility = ViewModel.ActionsMenuOptions.Contains(ActionsMenuItemType.ReportCustomer) ? ViewStates.Visible : ViewStates.Gone;
+            actionsMenuBottomSheetDialog.FindViewById(Resource.Id.action_report_customer).Visibility = ViewModel.ActionsMenuOptions.Contains(ActionsMenuItemType.ClientReporting) ? ViewStates.Visible : ViewStates.Gone;
             actionsMenuBottomSheetDialog.FindViewById(Resource.Id.action_report_customer).SetOnClickListener(this);
             actionsMenuBottomSheetDialog.FindViewById(Resource.Id.action_share_job).Visibility = ViewModel.ActionsMenuOptions.Contains(ActionsMenuItemType.ShareJob) ? ViewStates.Visible : ViewStates.Gone;
             actionsMenuBottomSheetDialog.FindViewById(Resource.Id.action_share_job).SetOnClickListener(this);

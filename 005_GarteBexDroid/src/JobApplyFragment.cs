@@ -135,12 +135,12 @@ namespace GarteBex.Droid
 
             // Success is reported as Result.Ok with the job. HandleError reports Result.Canceled
             // with an "error" flag instead.
-            FragmentCompletedListener?.OnFragmentCompleted((int)Mode.ApplyForJob, Result.Ok, jobIntent);
+            FragmentCompletedListener?.OnFragmentCompleted(JobDetailActivity.ApplyForJobRequestCode, Result.Ok, jobIntent);
 
             Dismiss();
         }
 
-        private void HandleError(InteractionContext<Unit, Unit> context)
+        private void HandleError(IInteractionContext<Unit, Unit> context)
         {
             // A ReactiveUI interaction throws if no handler sets an output, so this must come
             // first.
@@ -150,7 +150,7 @@ namespace GarteBex.Droid
             jobIntent.PutExtra("error", true);
 
             // Callers tell an error from a plain cancel by the "error" extra being true.
-            FragmentCompletedListener?.OnFragmentCompleted((int)Mode.ApplyForJob, Result.Canceled, jobIntent);
+            FragmentCompletedListener?.OnFragmentCompleted(JobDetailActivity.ApplyForJobRequestCode, Result.Canceled, jobIntent);
 
             Dismiss();
         }

@@ -84,10 +84,10 @@ namespace GarteBex.Droid
         {
             base.OnResume();
             // Runs on every resume, so returning to the sheet logs the screen again.
-            AnalyticsHelper.TrackScreen(Screen.CannotApplyJobBottomSheet, ToString());
+            AnalyticsHelper.TrackScreen(Screen.JobCannotApply, ToString());
         }
 
-        void OpenCompleteProfile(InteractionContext<Unit, Unit> interaction)
+        void OpenCompleteProfile(IInteractionContext<Unit, Unit> interaction)
         {
             // The output is set before the activity starts, so the awaiting Submit command
             // completes.

@@ -329,53 +329,53 @@ namespace GarteBex.Droid
 
                 // Header
 
-                this.OneWayBind(ViewModel, model => model.ClientCompanyName, view => view.ClientCompanyNameTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Client.CompanyName, view => view.ClientCompanyNameTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobTitle, view => view.TitleTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Title, view => view.TitleTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DateCaption, view => view.DateTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.DateString, view => view.DateTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.TimeCaption, view => view.TimeTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.TimeRangeString, view => view.TimeTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ShiftIndicatorCaption, view => view.ShiftIndicatorTextView.Text)
+                this.OneWayBind(ViewModel, model => model.Job.AdditionalShiftsButtonText, view => view.ShiftIndicatorTextView.Text)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ShiftIndicatorCaptionVisible, view => view.ShiftIndicatorTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowShiftsIndicator, view => view.ShiftIndicatorTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.AddressCaption, view => view.LocationTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Address.City, view => view.LocationTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.HourlyRateCaption, view => view.HourlyRateTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.HourlyRateStringShort, view => view.HourlyRateTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.AddressCaptionVisible, view => view.LocationTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Address, view => view.LocationTextView.Visibility, address => address != null ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobStatusCaption, view => view.JobStatusTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.JobStatusString, view => view.JobStatusTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobStatusCaption, view => view.JobStatusTextView.Visibility, status => string.IsNullOrEmpty(status) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.Job.JobStatusString, view => view.JobStatusTextView.Visibility, status => string.IsNullOrEmpty(status) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobStatusDescriptionCaption, view => view.JobStatusDescriptionTextView.Visibility, status => string.IsNullOrEmpty(status) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.Job.JobStatusDescriptionString, view => view.JobStatusDescriptionTextView.Visibility, status => string.IsNullOrEmpty(status) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
-                this.WhenAnyValue(v => v.ViewModel.JobStatusDescriptionCaption)
+                this.WhenAnyValue(v => v.ViewModel.Job.JobStatusDescriptionString)
                     .Where(s => !string.IsNullOrWhiteSpace(s))
                     .Subscribe(HandleJobStatusDescriptionString)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobStatusHourlyRateCaption, view => view.JobStatusHourlyRateTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.JobStatusHourlyRateCaptionVisible, view => view.JobStatusHourlyRateLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.HourlyRateString, view => view.JobStatusHourlyRateTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.CanAdjustHourlyRate, view => view.JobStatusHourlyRateLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
                 Observable.FromEventPattern(h => JobStatusHourlyRateLinearLayout.Click += h, h => JobStatusHourlyRateLinearLayout.Click -= h)
                     .Subscribe(_ => ShowJobApply())
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayHideJobButton, view => view.HideJobButton.IsVisible).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ShowHideJobButton, view => view.HideJobButton.IsVisible).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayAddToCalendarButton, view => view.AddToCalendarButton.IsVisible).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ShowAddToCalendarButton, view => view.AddToCalendarButton.IsVisible).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplaySubstituteRequestInfoButton, view => view.SubstituteRequestInfoButton.IsVisible).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ShowSubstituteRequestInfoButton, view => view.SubstituteRequestInfoButton.IsVisible).DisposeWith(d);
 
                 Observable.FromEventPattern(h => SubstituteRequestInfoButton.Click += h, h => SubstituteRequestInfoButton.Click -= h)
                     .Subscribe(_ => HandleSubstituteRequestInfoButtonClicked())
@@ -387,19 +387,19 @@ namespace GarteBex.Droid
 
                 // Job Actions
 
-                this.OneWayBind(ViewModel, model => model.DisplaySubstituteThroughGarteBexActions, view => view.SubstituteThroughGarteBexLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowSubstituteThroughGarteBexButton, view => view.SubstituteThroughGarteBexLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayOpenFreeForAllSubstituteActions, view => view.SubstituteButtonLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowSubstituteButton, view => view.SubstituteButtonLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayDeleteOpenFreeForAllSubstituteRequestAction, view => view.DeleteSubstituteRequestButtonLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowDeleteSubstituteRequestButton, view => view.DeleteSubstituteRequestButtonLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayDeleteSubstituteThroughGarteBexRequestAction, view => view.DeleteSubstituteThroughGarteBexLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowDeleteSubstituteThroughGarteBexButton, view => view.DeleteSubstituteThroughGarteBexLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayCancelActions, view => view.CancelButton.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowCancel, view => view.CancelButton.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
                 // Scroll to shift
@@ -410,12 +410,12 @@ namespace GarteBex.Droid
 
                 // Map
 
-                this.OneWayBind(ViewModel, model => model.ShowMapContainer, view => view.MapWrapper.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Location, view => view.MapWrapper.Visibility, location => location != null ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
                 // The frame uses Invisible rather than Gone while the wrapper uses Gone. The map
                 // fragment's container then keeps a laid-out size even when hidden, and the
                 // wrapper alone collapses the space.
-                this.OneWayBind(ViewModel, model => model.ShowMapContainer, view => view.MapFrameLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Invisible)
+                this.OneWayBind(ViewModel, model => model.Location, view => view.MapFrameLayout.Visibility, location => location != null ? ViewStates.Visible : ViewStates.Invisible)
                     .DisposeWith(d);
 
                 Observable.FromEventPattern(h => MapButton.Click += h, h => MapButton.Click -= h)
@@ -433,32 +433,38 @@ namespace GarteBex.Droid
 
                 // Job Details
 
-                this.WhenAnyValue(v => v.ViewModel.DescriptionCaption)
+                this.WhenAnyValue(v => v.ViewModel.Job.Description)
                     .Where(t => !string.IsNullOrWhiteSpace(t))
                     .Select(t => t.FormatJobDescription())
                     .Subscribe(HandleDescriptionText)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DescriptionCaptionVisible, view => view.DescriptionTextView.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Description, view => view.DescriptionTextView.Visibility, v => string.IsNullOrWhiteSpace(v) ? ViewStates.Gone : ViewStates.Visible).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ExtraInformationCaption, view => view.ExtraInformationTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.ExtraInformation, view => view.ExtraInformationTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ExtraInformationCaption, view => view.ExtraInformationLinearLayout.Visibility, extraInformation => string.IsNullOrEmpty(extraInformation) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.Job.ExtraInformation, view => view.ExtraInformationLinearLayout.Visibility, extraInformation => string.IsNullOrEmpty(extraInformation) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Skills, view => view.SkillslinearLayout.Visibility, skills => skills.Any() ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Skills, view => view.SkillslinearLayout.Visibility, skills => skills.Any() ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Skills, view => view.SkillsRecyclerView.Adapter, skills => new SkillsAdapter(skills)).DisposeWith(d);
+                this.WhenAnyValue(v => v.ViewModel.Job.Skills).Subscribe(skills => SkillsRecyclerView.SetAdapter(new SkillsAdapter(skills))).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DressCodes, view => view.DressCodeslinearLayout.Visibility, dc => dc.Any() ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.DressCodes, view => view.DressCodeslinearLayout.Visibility, dc => dc.Any() ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DressCodes, view => view.DressCodesRecyclerView.Adapter, dressCodes => new DressCodesAdapter(dressCodes)).DisposeWith(d);
+                this.WhenAnyValue(v => v.ViewModel.Job.DressCodes).Subscribe(dressCodes => DressCodesRecyclerView.SetAdapter(new DressCodesAdapter(dressCodes))).DisposeWith(d);
 
                 Observable.FromEventPattern(h => JobInfoView.DressCodesClick += h, h => JobInfoView.DressCodesClick -= h)
                     .Subscribe(_ => JobScrollView.ScrollTo(DressCodeslinearLayout, true, 32))
                     .DisposeWith(d);
 
-                this.BindCommand(ViewModel, model => model.LoadMoreShiftsButtonClicked, view => view.LoadMoreShiftsButton).DisposeWith(d);
+                this.WhenAnyValue(v => v.ViewModel).BindTo(this, v => v.JobInfoView.ViewModel).DisposeWith(d);
+
+                Observable.FromEventPattern(h => JobInfoView.AgreementButtonClick += h, h => JobInfoView.AgreementButtonClick -= h)
+                    .Subscribe(_ => ViewModel.InvokeCommand(ViewModel.ShowAgreement))
+                    .DisposeWith(d);
+
+                this.BindCommand(ViewModel, model => model.LoadMoreShifts, view => view.LoadMoreShiftsButton).DisposeWith(d);
 
                 this.OneWayBind(ViewModel, model => model.ShowLoadMoreShiftsButton, view => view.LoadMoreShiftsButton.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
@@ -466,7 +472,7 @@ namespace GarteBex.Droid
                 // Assigning ShiftAdapter inside Select raises its change notification before the
                 // RecyclerView receives the adapter. A new adapter is built for every non-null row
                 // set.
-                this.WhenAnyValue(v => v.ViewModel.ShiftTableCellViewModels)
+                this.WhenAnyValue(v => v.ViewModel.Shifts)
                     .Where(rows => rows is not null)
                     .Select(rows => ShiftAdapter = new ShiftDatesAdapter(rows))
                     .Subscribe(adapter => ShiftRecyclerView.SetAdapter(adapter))
@@ -474,33 +480,35 @@ namespace GarteBex.Droid
 
                 // Client
 
-                this.OneWayBind(ViewModel, model => model.ClientInfoTitleCaptionVisible, view => view.ClientInfoTitleTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ClientBlockTitle, view => view.ClientInfoTitleTextView.Visibility, title => string.IsNullOrEmpty(title) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ClientRatingAmountCaptionVisible, view => view.ClientRatingAmountTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Client.ReviewCount, view => view.ClientRatingAmountTextView.Visibility, count => count > 0 ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ClientRatingStarViewVisible, view => view.ClientRatingStarView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Client.ReviewCount, view => view.ClientRatingStarView.Visibility, count => count > 0 ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ClientInfoTitleCaption, view => view.ClientInfoTitleTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ClientReviewCount, view => view.ClientRatingAmountTextView.Text, reviewCount => $"{reviewCount} {reviewCount.Pluralize("MyProfile_ReviewSingular".Translate(), "MyProfile_ReviewPlural".Translate())}")
+                this.OneWayBind(ViewModel, model => model.ClientBlockTitle, view => view.ClientInfoTitleTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Client.ReviewCount, view => view.ClientRatingAmountTextView.Text, reviewCount => $"{reviewCount} {reviewCount.Pluralize("MyProfile_ReviewSingular".Translate(), "MyProfile_ReviewPlural".Translate())}")
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ClientUserMeanRating, view => view.ClientRatingStarView.StarRating).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ClientDescriptionCaption, view => view.ClientDescriptionTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Client.ReviewAverage, view => view.ClientRatingStarView.StarRating).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Client.Description, view => view.ClientDescriptionTextView.Text).DisposeWith(d);
 
                 Observable.FromEventPattern(h => ClientDescriptionMoreButton.Click += h, h => ClientDescriptionMoreButton.Click -= h)
                     .Subscribe(_ => HandleClientDescriptionMoreButtonClicked())
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ClientWebsite, view => view.ClientWebsiteLinearLayout.Visibility, w => w.IsValidWebsiteUrl() ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Client.Website, view => view.ClientWebsiteLinearLayout.Visibility, w => w.IsValidWebsiteUrl() ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.WhenAnyValue(v => v.ViewModel.ClientCompanyName)
+                this.WhenAnyValue(v => v.ViewModel.Job.Client.CompanyName)
                     .Subscribe(cn => ClientWebsiteButton.SetText("JobDetail_ClientWebsiteButton".Translate(cn), TextView.BufferType.Normal))
                     .DisposeWith(d);
 
+                this.BindCommand(ViewModel, model => model.OpenClientWebsite, view => view.ClientWebsiteButton).DisposeWith(d);
+
                 // This treats the bound value as text, and the button shows only when that text is
                 // non-blank.
-                this.OneWayBind(ViewModel, model => model.ClientInfoButtonVisible, view => view.ClientAllJobsButton.Visibility, text => string.IsNullOrWhiteSpace(text) ? ViewStates.Gone : ViewStates.Visible).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ClientAllJobsButtonText, view => view.ClientAllJobsButton.Visibility, text => string.IsNullOrWhiteSpace(text) ? ViewStates.Gone : ViewStates.Visible).DisposeWith(d);
 
                 Observable.FromEventPattern(h => ClientAllJobsButton.Click += h, h => ClientAllJobsButton.Click -= h)
                     .Subscribe(_ => OnAllJobsButtonClicked())
@@ -520,42 +528,45 @@ namespace GarteBex.Droid
 
                 // Footers
 
-                this.OneWayBind(ViewModel, model => model.StickyFooterLinearLayoutVisible, view => view.StickyFooterLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.HideStickyFooter, view => view.StickyFooterLinearLayout.Visibility, hide => hide ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
                 Observable.FromEventPattern(h => AcceptButton.Click += h, h => AcceptButton.Click -= h)
                     .Subscribe(_ => HandleAcceptButtonClicked())
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.WorkIntentCaption, view => view.WorkIntentCountTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.WorkIntentCountString, view => view.WorkIntentCountTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ReplyButtonsLinearLayoutVisible, view => view.ReplyButtonsLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowReplyButtons, view => view.ReplyButtonsLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.CallClientLinearLayoutVisible, view => view.CallClientLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowClientInfoWrapper, view => view.CallClientLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.JobFavoriteButtonViewModel, view => view.ClientFavoriteButtonView.BindingContext).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.JobFavoriteButtonViewModelVisible, view => view.ClientFavoriteButtonView.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.CallClientButtonText, view => view.CallClientButton.Text).DisposeWith(d);
+                this.BindCommand(ViewModel, model => model.CallClient, view => view.CallClientButton).DisposeWith(d);
+
+                this.OneWayBind(ViewModel, model => model.Job.Client, view => view.ClientFavoriteButtonView.ViewModel.Client).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Client, view => view.ClientFavoriteButtonView.Visibility, client => client != null ? ViewStates.Visible : ViewStates.Gone).DisposeWith(d);
 
                 // Archived
 
-                this.OneWayBind(ViewModel, model => model.ArchivedDetailsContainerVisible, view => view.ArchivedDetailsLinearLayout.Visibility, hidden => hidden ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.ShowArchivedDetails, view => view.ArchivedDetailsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ArchivedTotalTimeString, view => view.ArchivedDetailTotalTimeTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.ArchivedTotalAmountString, view => view.ArchivedDetailTotalAmountTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.TotalTime, view => view.ArchivedDetailTotalTimeTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.TotalAmount, view => view.ArchivedDetailTotalAmountTextView.Text).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ArchivedTotalAmountString, view => view.ArchivedDetailTotalAmountTextView.Visibility, c => string.IsNullOrWhiteSpace(c) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.TotalAmount, view => view.ArchivedDetailTotalAmountTextView.Visibility, c => string.IsNullOrWhiteSpace(c) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.ArchivedDetailAdditionalExpensesVisible, view => view.ArchivedDetailAdditionalExpensesLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowArchivedDetailAdditionalExpensesWrapper, view => view.ArchivedDetailAdditionalExpensesLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.ArchivedDetailAdditionalExpensesAmountTextView.Text, declaration => declaration?.AdditionalExpenses?.Amount.ToFormattedPrice()).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.ArchivedDetailAdditionalExpensesAmountTextView.Text, declaration => declaration?.AdditionalExpenses?.Amount.ToFormattedPrice()).DisposeWith(d);
 
                 // The amount title is additionally hidden when the contractor is not allowed to
                 // see amounts, even if a total string exists.
-                this.OneWayBind(ViewModel, model => model.ArchivedTotalAmountString, view => view.ArchivedDetailTotalAmountTitleTextView.Visibility,
-                    c => string.IsNullOrWhiteSpace(c) || !GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.ContractorCanSeeAmounts) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.TotalAmount, view => view.ArchivedDetailTotalAmountTitleTextView.Visibility,
+                    c => string.IsNullOrWhiteSpace(c) || !GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.InvoicesEnabled) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
                 this.WhenAnyValue(v => v.ViewModel.PayoutTermText)
@@ -564,29 +575,29 @@ namespace GarteBex.Droid
 
                 // Declared Hours in Claim detail
 
-                this.OneWayBind(ViewModel, model => model.DeclaredHoursContainerVisible, view => view.DeclaredHoursLinearLayout.Visibility, hidden => hidden ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.ShowHoursWrapper, view => view.DeclaredHoursLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.DeclarationStartedAtString, view => view.DeclarationStartedAtTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.DeclarationEndedAtString, view => view.DeclarationEndedAtTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.DeclarationBreakDurationString, view => view.DeclarationBreakDurationTextView.Text).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.DeclarationTotalDurationString, view => view.DeclarationTotalDurationTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration.StartedAt, view => view.DeclarationStartedAtTextView.Text, date => date?.ToString(CultureHelper.DateTimeFormatSimple).Capitalize()).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration.EndedAt, view => view.DeclarationEndedAtTextView.Text, date => date?.ToString(CultureHelper.DateTimeFormatSimple).Capitalize()).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration.BreakDuration, view => view.DeclarationBreakDurationTextView.Text, minutes => minutes?.ToFormattedBreakTime()).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration.TotalMinutes, view => view.DeclarationTotalDurationTextView.Text, minutes => minutes?.ToFormattedHoursMinutesString()).DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.DeclaredHoursRemarkLinearLayout.Visibility, declaration => string.IsNullOrEmpty(declaration?.ContractorHoursRemark) ? ViewStates.Gone : ViewStates.Visible)
-                    .DisposeWith(d);
-
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.DeclaredHoursRemarkTextView.Text, declaration => declaration?.ContractorHoursRemark).DisposeWith(d);
-
-                this.OneWayBind(ViewModel, model => model.ArchivedDetailContractorAdditionalExpensesVisible, view => view.AdditionalExpensesLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.DeclaredHoursRemarkLinearLayout.Visibility, declaration => string.IsNullOrEmpty(declaration?.ContractorHoursRemark) ? ViewStates.Gone : ViewStates.Visible)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.AdditionalExpensesAmountTextView.Text, declaration => declaration?.AdditionalExpenses?.Amount.ToFormattedPrice()).DisposeWith(d);
-                this.OneWayBind(ViewModel, model => model.DeclaredAdditionalExpensesAmountVisible, view => view.AdditionalExpensesAmountTitleTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.DeclaredHoursRemarkTextView.Text, declaration => declaration?.ContractorHoursRemark).DisposeWith(d);
+
+                this.OneWayBind(ViewModel, model => model.ShowAdditionalExpensesWrapper, view => view.AdditionalExpensesLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.AdditionalExpensesRemarkLinearLayout.Visibility, declaration => string.IsNullOrEmpty(declaration?.AdditionalExpenses?.Remark) ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.AdditionalExpensesAmountTextView.Text, declaration => declaration?.AdditionalExpenses?.Amount.ToFormattedPrice()).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ShowAdditionalExpensesWrapper, view => view.AdditionalExpensesAmountTitleTextView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.Declaration, view => view.AdditionalExpensesRemarkTextView.Text, declaration => declaration?.AdditionalExpenses?.Remark).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.AdditionalExpensesRemarkLinearLayout.Visibility, declaration => string.IsNullOrEmpty(declaration?.AdditionalExpenses?.Remark) ? ViewStates.Gone : ViewStates.Visible)
+                    .DisposeWith(d);
+
+                this.OneWayBind(ViewModel, model => model.Job.Declaration, view => view.AdditionalExpensesRemarkTextView.Text, declaration => declaration?.AdditionalExpenses?.Remark).DisposeWith(d);
 
                 // Cancel / Substitute
                 Observable.FromEventPattern(h => CancelButton.Click += h, h => CancelButton.Click -= h)
@@ -607,12 +618,12 @@ namespace GarteBex.Droid
                     .Subscribe(_ => HandleSubstituteThroughGarteBexButtonClicked())
                     .DisposeWith(d);
 
-                this.BindCommand(ViewModel, model => model.HideJobButtonClicked, view => view.HideJobButton).DisposeWith(d);
-                ViewModel.HideJobButtonClicked
+                this.BindCommand(ViewModel, model => model.HideJob, view => view.HideJobButton).DisposeWith(d);
+                ViewModel.HideJob
                     .Subscribe(_ => SupportFinishAfterTransition())
                     .DisposeWith(d);
 
-                this.OneWayBind(ViewModel, model => model.DisplayHourlyRatePerShift, view => view.JobStatusButtonsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowJobStatusButtonsWrapper, view => view.JobStatusButtonsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
                 // Claim
@@ -629,7 +640,7 @@ namespace GarteBex.Droid
 
                 // Substitute Request for regular jobs
 
-                this.OneWayBind(ViewModel, model => model.SubstituteRecipientButtonsLinearLayoutVisible, view => view.SubstituteRecipientButtonsLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
+                this.OneWayBind(ViewModel, model => model.ShowRecipientSubstitutionButtons, view => view.SubstituteRecipientButtonsLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
             });
 
@@ -734,7 +745,7 @@ namespace GarteBex.Droid
         {
             // The payout term row appears only when a text exists and the PaymentTermEnabled
             // setting is on. The separator and the wrapper toggle together.
-            var payoutTermViewStates = payoutTermText != null && GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.PaymentTermEnabled)
+            var payoutTermViewStates = payoutTermText != null && GlobalDataManager.Instance.GlobalData.Settings.GetBoolValue(SettingsIdentifiers.FeatureFlagPayoutGuaranteeEnabled)
                 ? ViewStates.Visible
                 : ViewStates.Gone;
             ArchivedDetailPayoutTermSeparator.Visibility = payoutTermViewStates;
@@ -743,7 +754,7 @@ namespace GarteBex.Droid
             ArchivedDetailPayoutTermTextView.Text = payoutTermText;
         }
 
-        void HandleJobError(InteractionContext<Unit, Unit> interaction)
+        void HandleJobError(IInteractionContext<Unit, Unit> interaction)
         {
             // The interaction is answered before finishing so the ViewModel's pending handler
             // completes.
@@ -761,40 +772,40 @@ namespace GarteBex.Droid
         {
             if (!ContractorManager.Instance.CurrentContractor.OnboardingCompleted)
             {
-                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.ProfileCriteria);
+                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.OnboardingNotCompleted);
                 jobCannotApplyFragment.Show(SupportFragmentManager, jobCannotApplyFragment.Tag);
                 return;
             }
             if (ContractorManager.Instance.CurrentContractor.Queued)
             {
-                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.Anonymous);
+                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.InQueue);
                 jobCannotApplyFragment.Show(SupportFragmentManager, jobCannotApplyFragment.Tag);
                 return;
             }
             // If the contractor is a minor and not verified
             if (!ContractorManager.Instance.CurrentContractor.Verified && ContractorManager.Instance.CurrentContractor.IsMinor)
             {
-                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.OnboardingNotDone);
+                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.ProfileIsMinor);
                 jobCannotApplyFragment.Show(SupportFragmentManager, jobCannotApplyFragment.Tag);
                 return;
             }
             // If this is an IDnow case, we should show Remember to finish the message
             if (!ContractorManager.Instance.CurrentContractor.Verified && !string.IsNullOrWhiteSpace(ContractorManager.Instance.CurrentContractor.OnboardingURL))
             {
-                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.WhatsappLink);
+                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.ProfileNotVerified);
                 jobCannotApplyFragment.Show(SupportFragmentManager, jobCannotApplyFragment.Tag);
                 return;
             }
             // If this is a postident case or another client API or something went totally wrong
             if (!ContractorManager.Instance.CurrentContractor.Verified && string.IsNullOrWhiteSpace(ContractorManager.Instance.CurrentContractor.OnboardingURL))
             {
-                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.Verification);
+                var jobCannotApplyFragment = new JobCannotApplyFragment(this, null, CannotApplyReason.IdCheckNotCompleted);
                 jobCannotApplyFragment.Show(SupportFragmentManager, jobCannotApplyFragment.Tag);
                 return;
             }
             // Substitute jobs take a different apply flow, which reports the updated job back
             // through HandleIncomingUpdatedJob instead of a request code.
-            if (ViewModel.Job.Type == JobType.Substitute)
+            if (ViewModel.Job.Type == JobType.Substitution)
             {
                 ShowApplySubstituteJobThroughGarteBex();
             }
@@ -826,7 +837,7 @@ namespace GarteBex.Droid
         /// </summary>
         void HandleCancelButtonClicked()
         {
-            if (ViewModel.Job.JobStatus == JobStatus.SubstituteRecipient)
+            if (ViewModel.Job.JobStatus == JobStatus.SubstituteJobApplicationPending)
             {
                 ViewModel.InvokeCommand(ViewModel.DeleteSubstituteWorkIntent, Unit.Default);
                 return;
@@ -907,7 +918,7 @@ namespace GarteBex.Droid
             catch (Exception ex)
             {
                 this.Log().Debug(ex, "Error while adding job to calendar");
-                ex.HandleGenericError();
+                ExceptionHelper.HandleGenericError(ex);
             }
         }
 
@@ -1045,10 +1056,10 @@ namespace GarteBex.Droid
         {
             if (notificationBannerEvent is null) return;
             var banner = new FloatingNotificationBanner(RootView, this, BannerPosition.Bottom,
-                style: notificationBannerEvent.BannerStyle, comment: notificationBannerEvent.Message,
-                customFont: ResourcesCompat.GetFont(this, Resource.Font.TTHoves_Regular), icon: notificationBannerEvent.BannerStyle.GetIcon(),
+                bannerStyle: notificationBannerEvent.BannerStyle, title: notificationBannerEvent.Message,
+                titleFont: ResourcesCompat.GetFont(this, Resource.Font.TTHoves_Regular), icon: notificationBannerEvent.BannerStyle.GetIcon(),
                 iconPosition: IconPosition.Right, colors: new CustomBannerColors());
-            banner.Show(fontSize: 16);
+            banner.Show(margin: 16);
         }
 
         void InitializeSimilarJobsAdapter(ReadOnlyObservableCollection<JobTableCellViewModel> similarJobs)

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using ReactiveUI;
 using Splat;
-using GarteBex.Droid.Extensions;
 using GarteBex.Mobile;
 using System.Reactive.Disposables;
 using ReactiveUI.AndroidX;
@@ -19,9 +18,12 @@ namespace GarteBex.Droid
     /// Panel for a job's details. It binds view-model values to child views and turns taps on the
     /// dress codes row and the agreement text into public events.
     /// </summary>
-    public class JobInfoView : LinearLayout, IViewFor<IJobInfoViewModel>, IActivatableView
+    public class JobInfoView : LinearLayout, IViewFor<IJobInfoViewModel>, IActivatableView, IReactiveObject
     {
-        public IJobInfoViewModel ViewModel { get; set; }
+        IJobInfoViewModel _viewModel;
+        public IJobInfoViewModel ViewModel { get => _viewModel; set => this.RaiseAndSetIfChanged(ref _viewModel, value); }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        public event System.ComponentModel.PropertyChangingEventHandler PropertyChanging;
         object IViewFor.ViewModel
         {
             get => ViewModel;
@@ -99,6 +101,16 @@ namespace GarteBex.Droid
             Observable.FromEventPattern(h => AgreementTextView.Click += h, h => AgreementTextView.Click -= h)
                 .Subscribe(_ => AgreementButtonClick?.Invoke(AgreementTextView, new EventArgs()));
 
+        }
+
+        public void RaisePropertyChanging(System.ComponentModel.PropertyChangingEventArgs args)
+        {
+            PropertyChanging?.Invoke(this, args);
+        }
+
+        public void RaisePropertyChanged(System.ComponentModel.PropertyChangedEventArgs args)
+        {
+            PropertyChanged?.Invoke(this, args);
         }
     }
 }

@@ -14,7 +14,6 @@ using Google.Android.Material.Button;
 using Google.Android.Material.TextField;
 using ReactiveUI;
 using GarteBex.Mobile;
-using GarteBex.Mobile.Extensions;
 using Color = Android.Graphics.Color;
 
 namespace GarteBex.Droid

@@ -5,7 +5,6 @@ using AndroidX.RecyclerView.Widget;
 using ReactiveUI;
 using ReactiveUI.AndroidX;
 using GarteBex.Mobile;
-using GarteBex.Mobile.Extensions;
 
 namespace GarteBex.Droid
 {

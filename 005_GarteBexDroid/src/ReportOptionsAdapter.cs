@@ -5,7 +5,6 @@ using DynamicData;
 using DynamicData.Binding;
 using ReactiveUI.AndroidX;
 using GarteBex.Mobile;
-using GarteBex.Mobile.Extensions;
 
 namespace GarteBex.Droid
 {

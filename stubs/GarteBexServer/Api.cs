@@ -803,6 +803,7 @@ namespace GarteBexServer
             j["payoutPreferencesEnabled"] ??= true;
             j["skills"] ??= new JsonArray();
             j["dressCodes"] ??= new JsonArray();
+            j["contact"] ??= new JsonObject();
             j["agreement"] ??= new JsonObject { ["url"] = Setting("app_agreement_url"), ["custom"] = false };
             var (start, end) = (Date(j["startsAt"]), Date(j["endsAt"]));
             j["cancellationWithoutChargeUntil"] ??= Iso(start.AddHours(-(int)j["cancellationTerm"]));

@@ -24,6 +24,9 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
+            // The library's defaults: the app's start (host tests) sets its own.
+            AndHUDImpl.DefaultMaskType = MaskType.Gradient;
+            AndHUDImpl.MinimumDismissTimeInterval = 5;
             Locator.CurrentMutable.InitializeDialogs();
             dialogs = new Dialogs();
         }

@@ -1,0 +1,16 @@
+// Placeholder for the apply sheet for substitute jobs (missing from the first commit; the job detail screen opens it; issue 9 writes
+// it): a sheet that shows nothing. That issue deletes this file (README, "Files left out of the build").
+using System;
+using Android.Views;
+using AndroidX.Fragment.App;
+using GarteBex.Mobile;
+
+namespace GarteBex.Droid
+{
+    public class JobApplySubstituteThroughGarteBexFragment : BaseBottomSheetDialogFragment<DummyViewModel>
+    {
+        public JobApplySubstituteThroughGarteBexFragment(Job job, Action<Job> onJobUpdated, FragmentActivity activity, ViewGroup viewGroup) : base(activity, viewGroup)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Placeholder for the onboarding screen (missing from the first commit), which the jobs screen names: it shows nothing.
+// The issue that brings that screen into the build deletes this file (README, "Files left out of the build").
+
+namespace GarteBex.Droid
+{
+    public class OnboardingActivity : BaseActivity
+    {
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using ReactiveUI;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// The job detail screen through the host, logged in by a stored login, against the server replacement on a free
+    /// loopback port: the job is opened with the intent the jobs list sends (JobDetailActivity.CreateIntent with the job
+    /// as the list got it).
+    /// </summary>
+    [Collection("App")]
+    public class JobDetailTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private readonly Host host = new Host();
+
+        public JobDetailTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        private string OpenJob(string email, JobSection section, int id)
+        {
+            BlobCache.Secure.SaveLogin(email, "Secret123!").Wait();
+            host.Start();
+            ContractorManager.Instance.GetCurrentContractor().Wait();
+            var job = GarteBexRestService.Instance.GetJobs(section, 30).Wait().Single(j => j.Id == id);
+            host.Foreground.StartActivity(JobDetailActivity.CreateIntent(host.Foreground, job, true));
+            host.Execute("wait 0");
+            return host.Execute("screen");
+        }
+
+        [Fact]
+        public void A9_AnOpenJob_ShowsItsShiftsAndSimilarJobs_FavouritesTheClientAndShares()
+        {
+            var screen = OpenJob("complete@example.com", JobSection.Open, 101);
+
+            Assert.Contains("TitleTextView                      TextView \"Waiter evening service\"", screen);
+            Assert.Contains("ClientCompanyNameTextView          TextView \"Harbour Brasserie\"", screen);
+            Assert.Contains("ShiftRecyclerView                  RecyclerView  2 items", screen);
+            Assert.Contains("SimilarJobsViewPager               ViewPager2  2 items", screen);
+
+            host.Execute("tap FavoriteButton");
+            Assert.Contains("\"ClientFavoriteButton_AddText\"", host.Execute("screen"));
+            Assert.DoesNotContain(GarteBexRestService.Instance.GetFavoriteClients().Wait(), c => c.Id == 1);
+            host.Execute("tap FavoriteButton");
+            Assert.Contains(GarteBexRestService.Instance.GetFavoriteClients().Wait(), c => c.Id == 1);
+
+            var console = Console.Out;
+            var shared = new StringWriter();
+            Console.SetOut(shared);
+            try
+            {
+                host.Execute("tap ActionsMenuButton");
+                host.Execute("tap action_share_job");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("[share] ", shared.ToString());
+            Assert.Contains("?job_id=101&", shared.ToString());
+        }
+
+        [Fact]
+        public void A9_ReportingTheClientOfAnAcceptedJob_SendsTheReasonAndRemark()
+        {
+            OpenJob("complete@example.com", JobSection.ReadyForExecution, 120);
+            NotificationBannerEvent banner = null;
+            using var listening = MessageBus.Current.Listen<NotificationBannerEvent>().Subscribe(e => banner = e);
+
+            host.Execute("tap ActionsMenuButton");
+            host.Execute("tap action_report_customer");
+            host.Execute("item ReportOptionsRecyclerView 4");
+            host.Execute("type RemarkEditText Shouted at the staff.");
+            host.Execute("tap SubmitButton");
+
+            Assert.Equal("ReportClient_OnReportClient", banner?.Message);
+            Assert.DoesNotContain("sheet ReportClientFragment", host.Execute("screen"));
+        }
+
+        [Fact]
+        public void A10_ApplyingWithARateRemarkAndAgreement_MovesTheJobToPending()
+        {
+            OpenJob("complete@example.com", JobSection.Open, 105);
+
+            host.Execute("tap AcceptButton");
+            host.Execute("type HourlyRateIntegralPartEditText 15");
+            host.Execute("type HourlyRateFractionalPartEditText 50");
+            host.Execute("type CommentEditText I have worked in retail for years.");
+            host.Execute("check AgreementCheckBox");
+            host.Execute("tap SubmitButton");
+            host.Execute("tap Global_Confirm");
+
+            var screen = host.Execute("screen");
+            Assert.Contains("JobStatusTextView                  TextView \"JobStatus_Pending\"", screen);
+            Assert.Contains("HourlyRateTextView                 TextView \"€ 15,50\"", screen);
+            Assert.DoesNotContain("sheet JobApplyFragment", screen);
+            var applied = GarteBexRestService.Instance.GetJobs(JobSection.Pending, 30).Wait().Single(j => j.Id == 105);
+            Assert.Equal("I have worked in retail for years.", applied.ContractorData.ApplyRemark);
+        }
+
+        [Fact]
+        public void A10_AContractorWhoseOnboardingIsIncomplete_SeesWhyTheyCannotApply()
+        {
+            OpenJob("new@example.com", JobSection.Open, 105);
+
+            host.Execute("tap AcceptButton");
+
+            var screen = host.Execute("screen");
+            Assert.Contains("sheet JobCannotApplyFragment", screen);
+            Assert.Contains("\"JobCannotApply_OnboardingNotCompletedText\"", screen);
+            Assert.DoesNotContain("sheet JobApplyFragment", screen);
+        }
+
+        [Theory]
+        [InlineData(false, "15", null)]
+        [InlineData(true, "12", "ApplyForJob_WorkIntentHourlyRateBelowThresholdException")]
+        public void A10_WithoutTheAgreementOrWithARateBelowTheJobs_TheAppDoesNotApply(bool agree, string rate, string message)
+        {
+            OpenJob("complete@example.com", JobSection.Open, 105);
+
+            host.Execute("tap AcceptButton");
+            host.Execute("type HourlyRateIntegralPartEditText " + rate);
+            if (agree)
+                host.Execute("check AgreementCheckBox");
+
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            var screen = host.Execute("screen");
+            Assert.Equal(message != null, screen.Contains($"HourlyRateRemarkErrorTextView      TextView \"{message}\""));
+            Assert.Single(GarteBexRestService.Instance.GetJobs(JobSection.Open, 30).Wait(), j => j.Id == 105);
+        }
+    }
+}
