@@ -71,12 +71,4 @@ namespace Android.Graphics
             }
         }
     }
-
-    public partial class Typeface
-    {
-        /// <summary>The font resource the typeface was loaded from, if any.</summary>
-        public int FontResourceId { get; private set; }
-
-        internal static Typeface FromFont(int id) => new Typeface(TypefaceStyle.Normal) { FontResourceId = id };
-    }
 }
