@@ -24,7 +24,7 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
-            // The library's defaults, which the app's start (in the app tests) sets otherwise.
+            // The library's defaults: the app's start (host tests) sets its own.
             AndHUDImpl.DefaultMaskType = MaskType.Gradient;
             AndHUDImpl.MinimumDismissTimeInterval = 5;
             Locator.CurrentMutable.InitializeDialogs();
