@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Reactive.Linq;
+using System.Text;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// A13 through the host, logged in by a stored login, from the jobs screen's declarable tab, against the server
+    /// replacement.
+    /// </summary>
+    [Collection("App")]
+    public class JobDeclarationTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private readonly Host host = new Host();
+
+        public JobDeclarationTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        /// <summary>Starts the app logged in and opens item N of the declarable tab. The seed's substitute request for this
+        /// contractor is declined first, as its screen (issue 9) would: until then the jobs screen shows that screen.</summary>
+        private void Open(int item)
+        {
+            using (var http = new HttpClient())
+            {
+                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
+                http.PatchAsync(server.Urls.First() + "/v2/substitute-requests/sr-1/_decline", new StringContent("{}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+            }
+            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            host.Start();
+            host.Execute("item TabsRecyclerView 4");
+            host.Execute($"item RecyclerView {item}");
+        }
+
+        private static Job Stored(int jobId) => GarteBexRestService.Instance.GetJob(jobId).Wait();
+
+        private static bool Declarable(int jobId) => GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 50).Wait().Any(j => j.Id == jobId);
+
+        [Fact]
+        public void Declare_WithHoursExpensesReviewAndPayout_IsStored_AndTheJobLeavesTheDeclarableList()
+        {
+            Open(1);
+            var day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+
+            foreach (var command in new[]
+            {
+                "tap StartAtDateTextView", $"type DatePicker {day}", "tap SubmitButton", "type TimePicker 17:15", "tap SubmitButton",
+                "tap EndAtDateTextView", "tap SubmitButton", "type TimePicker 23:30", "tap SubmitButton",
+                "tap BreakTimeTextView", "type MinutesNumberPicker 45", "tap SubmitButton",
+                "check AdditionalExpensesSwitch", "type AdditionalExpensesAmountIntegralPartEditText 12",
+                "type AdditionalExpensesAmountFractionalPartEditText 50", "type AdditionalExpensesRemarkEditText Parking",
+                "type ReviewScoreStarView 4", "tap PayoutAfterClientPaidInvoiceRadioButton", "tap SubmitButton"
+            })
+                host.Execute(command);
+
+            Assert.IsNotType<JobDeclarationActivity>(host.Foreground);
+            var declaration = Stored(130).Declaration;
+            Assert.Equal(DateTime.Today.AddDays(-1).AddHours(17.25), declaration.StartedAt.Value.LocalDateTime);
+            Assert.Equal(45, declaration.BreakDuration);
+            Assert.Equal(330, declaration.TotalMinutes);
+            Assert.Equal(1250, declaration.AdditionalExpenses.Amount.Value);
+            Assert.Equal("Parking", declaration.AdditionalExpenses.Remark);
+            Assert.Equal(PayoutPreference.AfterClientPaidInvoice, declaration.PayoutContract.Preference);
+            Assert.False(Declarable(130));
+        }
+
+        [Fact]
+        public void Declare_ANoShow_IsStored_AndTheJobLeavesTheDeclarableList()
+        {
+            Open(2);
+
+            host.Execute("check NoShowSwitch");
+            Assert.DoesNotContain("StartAtDateTextView", host.Execute("screen"));
+            host.Execute("tap SubmitButton");
+
+            Assert.Equal(Discriminator.Contractor, Stored(133).NoShow.By);
+            Assert.False(Declarable(133));
+        }
+
+        [Fact]
+        public void Declare_AnExpenseWithoutItsRemark_ShowsTheMessage_AndCannotBeSent()
+        {
+            Open(1);
+            host.Execute("type ReviewScoreStarView 4");
+            host.Execute("tap PayoutAfterClientPaidInvoiceRadioButton");
+            host.Execute("check AdditionalExpensesSwitch");
+            host.Execute("type AdditionalExpensesAmountIntegralPartEditText 12");
+
+            var screen = host.Execute("screen");
+            Assert.Contains("AdditionalExpensesRemarkErrorTextView", screen);
+            Assert.Matches(@"SubmitButton +Button """" +\(disabled\)", screen);
+
+            host.Execute("type AdditionalExpensesRemarkEditText Parking");
+            screen = host.Execute("screen");
+            Assert.DoesNotContain("AdditionalExpensesRemarkErrorTextView", screen);
+            Assert.DoesNotContain("(disabled)", screen);
+        }
+
+        [Fact]
+        public void CheckDeclaration_Accept_AcceptsTheClientsCounterDeclaration()
+        {
+            Open(3);
+            Assert.Contains("\"You left at 14:00.\"", host.Execute("screen"));
+
+            host.Execute("tap AcceptButton");
+
+            Assert.IsNotType<JobCheckDeclarationActivity>(host.Foreground);
+            Assert.Equal(DeclarationStatus.Accepted, Stored(131).ClientData.DeclarationStatus);
+            Assert.False(Declarable(131));
+        }
+
+        [Fact]
+        public void CheckDeclaration_Decline_OffersToCallTheClient()
+        {
+            Open(3);
+            host.Execute("tap DeclineButton");
+            Assert.Contains("sheet JobCallClientFragment", host.Execute("screen"));
+
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                host.Execute("tap CallClientButton");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Contains("[browser] tel:0031101234567", printed.ToString());
+            Assert.Equal(DeclarationStatus.Declined, Stored(131).ClientData.DeclarationStatus);
+        }
+    }
+}
