@@ -13,9 +13,9 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// The job detail screen through the host, logged in by a stored login, against the server replacement on a free
-    /// loopback port: the job is opened with the intent the jobs list sends (JobDetailActivity.CreateIntent with the job
-    /// as the list got it).
+    /// The job detail screen through the host, as a user opens it from the jobs list (logged in by a stored login),
+    /// against the server replacement on a free loopback port. Sam's lists: open 103, 101, 102, 105, 104; ready for
+    /// execution 122 (accepted by its client).
     /// </summary>
     [Collection("App")]
     public class JobDetailTests : IDisposable
@@ -38,21 +38,20 @@ namespace GarteBex.Tests
             Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
-        private string OpenJob(string email, JobSection section, int id)
+        private string OpenJob(string email, int tab, int item)
         {
             BlobCache.Secure.SaveLogin(email, "Secret123!").Wait();
             host.Start();
-            ContractorManager.Instance.GetCurrentContractor().Wait();
-            var job = GarteBexRestService.Instance.GetJobs(section, 30).Wait().Single(j => j.Id == id);
-            host.Foreground.StartActivity(JobDetailActivity.CreateIntent(host.Foreground, job, true));
-            host.Execute("wait 0");
+            if (tab > 1)
+                host.Execute($"item TabsRecyclerView {tab}");
+            host.Execute($"item RecyclerView {item}");
             return host.Execute("screen");
         }
 
         [Fact]
         public void A9_AnOpenJob_ShowsItsShiftsAndSimilarJobs_FavouritesTheClientAndShares()
         {
-            var screen = OpenJob("complete@example.com", JobSection.Open, 101);
+            var screen = OpenJob("sam@example.com", 1, 2);
 
             Assert.Contains("TitleTextView                      TextView \"Waiter evening service\"", screen);
             Assert.Contains("ClientCompanyNameTextView          TextView \"Harbour Brasserie\"", screen);
@@ -60,10 +59,10 @@ namespace GarteBex.Tests
             Assert.Contains("SimilarJobsViewPager               ViewPager2  2 items", screen);
 
             host.Execute("tap FavoriteButton");
-            Assert.Contains("\"ClientFavoriteButton_AddText\"", host.Execute("screen"));
-            Assert.DoesNotContain(GarteBexRestService.Instance.GetFavoriteClients().Wait(), c => c.Id == 1);
-            host.Execute("tap FavoriteButton");
+            Assert.Contains("\"ClientFavoriteButton_DeleteText\"", host.Execute("screen"));
             Assert.Contains(GarteBexRestService.Instance.GetFavoriteClients().Wait(), c => c.Id == 1);
+            host.Execute("tap FavoriteButton");
+            Assert.Empty(GarteBexRestService.Instance.GetFavoriteClients().Wait());
 
             var console = Console.Out;
             var shared = new StringWriter();
@@ -84,7 +83,7 @@ namespace GarteBex.Tests
         [Fact]
         public void A9_ReportingTheClientOfAnAcceptedJob_SendsTheReasonAndRemark()
         {
-            OpenJob("complete@example.com", JobSection.ReadyForExecution, 120);
+            OpenJob("sam@example.com", 3, 1);
             NotificationBannerEvent banner = null;
             using var listening = MessageBus.Current.Listen<NotificationBannerEvent>().Subscribe(e => banner = e);
 
@@ -101,7 +100,7 @@ namespace GarteBex.Tests
         [Fact]
         public void A10_ApplyingWithARateRemarkAndAgreement_MovesTheJobToPending()
         {
-            OpenJob("complete@example.com", JobSection.Open, 105);
+            OpenJob("sam@example.com", 1, 4);
 
             host.Execute("tap AcceptButton");
             host.Execute("type HourlyRateIntegralPartEditText 15");
@@ -117,12 +116,15 @@ namespace GarteBex.Tests
             Assert.DoesNotContain("sheet JobApplyFragment", screen);
             var applied = GarteBexRestService.Instance.GetJobs(JobSection.Pending, 30).Wait().Single(j => j.Id == 105);
             Assert.Equal("I have worked in retail for years.", applied.ContractorData.ApplyRemark);
+            host.Execute("back");
+            host.Execute("item TabsRecyclerView 2");
+            Assert.Contains("RecyclerView                       RecyclerView  1 items", host.Execute("screen"));
         }
 
         [Fact]
         public void A10_AContractorWhoseOnboardingIsIncomplete_SeesWhyTheyCannotApply()
         {
-            OpenJob("new@example.com", JobSection.Open, 105);
+            OpenJob("new@example.com", 1, 4);
 
             host.Execute("tap AcceptButton");
 
@@ -137,7 +139,7 @@ namespace GarteBex.Tests
         [InlineData(true, "12", "ApplyForJob_WorkIntentHourlyRateBelowThresholdException")]
         public void A10_WithoutTheAgreementOrWithARateBelowTheJobs_TheAppDoesNotApply(bool agree, string rate, string message)
         {
-            OpenJob("complete@example.com", JobSection.Open, 105);
+            OpenJob("sam@example.com", 1, 4);
 
             host.Execute("tap AcceptButton");
             host.Execute("type HourlyRateIntegralPartEditText " + rate);

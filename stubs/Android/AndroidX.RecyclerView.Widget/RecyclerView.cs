@@ -85,11 +85,14 @@ namespace AndroidX.RecyclerView.Widget
                 InsertItems(0, adapter.ItemCount);
         }
 
-        /// <summary>Creates and binds the holders of the items now at [start, start + count), and moves the later ones down.</summary>
+        /// <summary>Creates and binds the holders of the items now at [start, start + count), and moves the later ones down;
+        /// as on Android, where the next layout pass takes the adapter's item count, an insert that the list already shows
+        /// (told after the adapter was set with the item in it) adds nothing.</summary>
         internal void InsertItems(int start, int count)
         {
             if (layoutManager == null)
                 return;
+            count = Math.Min(count, adapter.ItemCount - holders.Count);
             start = Math.Min(Math.Max(start, 0), holders.Count);
             for (var position = start; position < start + count; position++)
             {
