@@ -138,7 +138,6 @@ namespace GarteBex.Droid
                 {
                     case "update_password" when data.ContainsKey("hash"):
                         intent = GarteBex.Droid.StartActivity.CreateIntent(this, false, true, (string)data["hash"]);
-                        StartActivity(intent);
                         break;
 
                     case "job_detail" when data.ContainsKey("job_id") && int.TryParse((string)data["job_id"], out var jobId):

@@ -244,6 +244,15 @@ namespace GarteBex.Droid
                     .BindTo(this, x => x.MinorLinearLayout.Visibility));
                 
                 disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ShowNoJobs)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .BindTo(this, x => x.NoJobsLinearLayout.Visibility));
+
+                disposables(JobsManager.Instance.GetJobs.ObserveOn(RxApp.MainThreadScheduler).Subscribe(OnRefreshJobs));
+                disposables(JobsManager.Instance.GetMoreJobs.ObserveOn(RxApp.MainThreadScheduler).Subscribe(OnGetMoreJobs));
+
+                disposables(this
                     .WhenAnyValue(x => x.ViewModel.JobTableCells)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Where(cells => Adapter == null)

@@ -14,6 +14,7 @@ namespace GarteBex.Mobile
             switch(style)
             {
                 case BannerStyle.Danger:
+                case BannerStyle.Error:
                     return SplatColor.FromArgb(237, 63, 85);
                 case BannerStyle.Info:
                     return SplatColor.FromArgb(47, 53, 237);

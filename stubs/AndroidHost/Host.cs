@@ -30,7 +30,7 @@ namespace AndroidHost
 {
     public class Host : IActivityHost, IActivityRecreateHost, IDisposable
     {
-        private const string Commands = "screen | tap ID-or-TEXT | type ID TEXT | check ID | item ID N [VIEW] | back | wait MS | quit";
+        private const string Commands = "screen | tap ID-or-TEXT | type ID TEXT | enter ID | check ID | item ID N [VIEW] | refresh ID | scroll ID | back | wait MS | quit";
 
         private readonly Assembly app;
         private readonly TextWriter writer;
@@ -100,6 +100,15 @@ namespace AndroidHost
                         break;
                     case "check":
                         Check(rest);
+                        break;
+                    case "enter":
+                        Enter(rest);
+                        break;
+                    case "refresh":
+                        Refresh(rest);
+                        break;
+                    case "scroll":
+                        Scroll(rest);
                         break;
                     case "item":
                         var idAndNumber = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -503,6 +512,47 @@ namespace AndroidHost
                 view.PerformClick();
             else
                 Say($"{id} is not a check box or switch");
+        }
+
+        /// <summary>Presses the keyboard's action key on a text field.</summary>
+        private void Enter(string id)
+        {
+            if (AlertInFront())
+            {
+                Say("a dialog is in front: answer it or go back");
+                return;
+            }
+            var view = Find(id);
+            if (view == null || !Usable(view))
+                return;
+            if (view is TextView text)
+                text.OnEditorAction(text.ImeActionId);
+            else
+                Say($"{id} is not a text field");
+        }
+
+        /// <summary>Pulls a swipe-to-refresh layout down.</summary>
+        private void Refresh(string id)
+        {
+            var view = Find(id);
+            if (view == null || !Usable(view))
+                return;
+            if (view is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout layout)
+                layout.PerformRefresh();
+            else
+                Say($"{id} does not refresh");
+        }
+
+        /// <summary>Flings a scroll view to its end.</summary>
+        private void Scroll(string id)
+        {
+            var view = Find(id);
+            if (view == null || !Usable(view))
+                return;
+            if (view is AndroidX.Core.Widget.NestedScrollView scrollView)
+                scrollView.FullScroll((int)FocusSearchDirection.Down);
+            else
+                Say($"{id} does not scroll");
         }
 
         /// <summary>Taps item N of a list (its view, or the view of it with that id name), or child N of another view.</summary>

@@ -26,6 +26,9 @@ namespace GarteBex.Tests
         {
             Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+            // As a fresh process would: no contractor from an earlier test (one with a pending substitute request would
+            // open that screen over the jobs).
+            ContractorManager.Instance.CurrentContractor = null;
         }
 
         public void Dispose()

@@ -24,6 +24,8 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
+            // The library's defaults, which the app's start (in the tests that start it) sets to its own.
+            (AndHUDImpl.DefaultMaskType, AndHUDImpl.MinimumDismissTimeInterval) = (MaskType.Gradient, 5);
             Locator.CurrentMutable.InitializeDialogs();
             dialogs = new Dialogs();
         }

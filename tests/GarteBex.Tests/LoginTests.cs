@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Android.Content;
+using AndroidHost;
+using GarteBex.Droid;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// Logging in, and asking for and using a password reset, through the host from the app's start, against the server
+    /// replacement on a free loopback port (whose printed mails are read for the reset link), on an empty data folder.
+    /// </summary>
+    [Collection("App")]
+    public class LoginTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly TextWriter console = Console.Out;
+        private readonly StringWriter mails = new StringWriter();
+        private readonly WebApplication server;
+        private Host host = new Host();
+
+        public LoginTests()
+        {
+            Console.SetOut(TextWriter.Synchronized(mails));
+            server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        private void OpenLogin()
+        {
+            host.Start();
+            host.Execute("tap SelectCountryEditText");
+            host.Execute("tap Country_Netherlands");
+            host.Execute("tap LoginButton");
+        }
+
+        private string LogIn(string email, string password)
+        {
+            host.Execute("type EmailAddressEditText " + email);
+            host.Execute("type PasswordEditText " + password);
+            return host.Execute("tap SubmitButton");
+        }
+
+        private void Restart(Intent launch = null)
+        {
+            host.Dispose();
+            host = new Host();
+            host.Start(launch);
+        }
+
+        [Fact]
+        public void LoggingIn_ShowsTheJobsFromTheServer_AndTheNextStartGoesStraightToThem()
+        {
+            OpenLogin();
+            LogIn("sam@example.com", "Secret123!");
+
+            Assert.IsType<JobsActivity>(host.Foreground);
+            Assert.Contains("\"Order picker early shift\"", host.Execute("screen"));
+
+            Restart();
+            Assert.IsType<JobsActivity>(Assert.Single(host.Activities));
+        }
+
+        [Fact]
+        public void AWrongPassword_ShowsTheLoginError()
+        {
+            OpenLogin();
+
+            Assert.Contains("[banner] Login_LoginCommandExceptionUnauthorized", LogIn("sam@example.com", "wrong"));
+            Assert.IsType<LoginActivity>(host.Foreground);
+        }
+
+        [Theory]
+        [InlineData("sam@example.com", "ForgotPassword_SuccesMessage")]
+        [InlineData("nobody@example.com", "ForgotPassword_ForgotPasswordCommandExceptionContractorNotFound")]
+        public void ForgotPassword_ShowsTheSuccessBanner_OrForAnUnknownAddressTheError(string email, string banner)
+        {
+            OpenLogin();
+            host.Execute("tap ForgotPasswordButton");
+            host.Execute("type EmailAddressEditText " + email);
+
+            Assert.Contains("[banner] " + banner, host.Execute("tap SubmitButton"));
+        }
+
+        [Fact]
+        public void TheResetLink_SetsThePasswordThatTheNextLoginUses()
+        {
+            OpenLogin();
+            host.Execute("tap ForgotPasswordButton");
+            host.Execute("type EmailAddressEditText sam@example.com");
+            host.Execute("tap SubmitButton");
+            var hash = Regex.Match(mails.ToString(), @"type=update_password hash=(\w+)").Groups[1].Value;
+
+            Restart(new Intent(Intent.ActionView, Android.Net.Uri.Parse("gartebex://open?type=update_password&hash=" + hash)));
+            host.Execute("type NewPasswordEditText NewSecret9");
+            host.Execute("type ConfirmNewPasswordEditText NewSecret9");
+            Assert.Contains("[banner] ResetPassword_SuccesMessage", host.Execute("tap SubmitButton"));
+
+            Assert.Contains("[banner] Login_LoginCommandExceptionUnauthorized", LogIn("sam@example.com", "Secret123!"));
+            LogIn("sam@example.com", "NewSecret9");
+            Assert.IsType<JobsActivity>(host.Foreground);
+        }
+    }
+}
