@@ -69,7 +69,11 @@ namespace GarteBex.Tests
             LogIn("sam@example.com", "Secret123!");
 
             Assert.IsType<JobsActivity>(host.Foreground);
-            Assert.Contains("\"Order picker early shift\"", host.Execute("screen"));
+            // The first load of the jobs may still be under way.
+            var screen = host.Execute("screen");
+            for (var i = 0; i < 20 && !screen.Contains("\"Order picker early shift\""); i++)
+                screen = host.Execute("screen");
+            Assert.Contains("\"Order picker early shift\"", screen);
 
             Restart();
             Assert.IsType<JobsActivity>(Assert.Single(host.Activities));
