@@ -11,7 +11,6 @@ using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using LinearLayout = Android.Widget.LinearLayout;
 using TextView = Android.Widget.TextView;
 using ContextCompat = AndroidX.Core.Content.ContextCompat;
-using Android.Views.Animations;
 using System.Reactive.Linq;
 using System.Reactive.Disposables;
 using ReactiveUI.Validation.Helpers;

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using AndroidX.RecyclerView.Widget;
 using Android.Content;
 using Android.Views;
-using Dialogs.Droid;
 using DynamicData.Binding;
 using ReactiveUI.AndroidX;
 using GarteBex.Mobile;

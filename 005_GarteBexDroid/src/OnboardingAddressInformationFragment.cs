@@ -131,7 +131,7 @@ namespace GarteBex.Droid
             if (GoogleMap == null)
                 mapFragment.GetMapAsync(this);
             
-            AnalyticsHelper.TrackScreen(Screen.OnboardingAddress, ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingAddressInformation, ToString());
         }
 
         public void OnMapReady(GoogleMap map)

@@ -90,7 +90,7 @@ namespace GarteBex.Droid
         public override void OnResume()
         {
             base.OnResume();
-            AnalyticsHelper.TrackScreen(Screen.Onboarding_Bsn, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingBsn, this.ToString());
         }
 
         private void SetCorrectInputTypeForBsnField(BsnNumberType? bsnNumberType)
@@ -102,11 +102,11 @@ namespace GarteBex.Droid
             // input type as it is.
             switch (bsnNumberType)
             {
-                case BsnNumberType.Ssn:
+                case BsnNumberType.BSN:
                     this.BsnNumberEditText.InputType = InputTypes.ClassNumber;
                     break;
 
-                case BsnNumberType.Bsn:
+                case BsnNumberType.NINO:
                     // The Bsn value may hold letters, so the field is text, with capitals forced
                     // and suggestions off so the keyboard does not alter what is typed.
                     this.BsnNumberEditText.InputType = InputTypes.ClassText
@@ -119,7 +119,7 @@ namespace GarteBex.Droid
 
         private void HandleSubmit(Contractor contractor)
         {
-            this.OnboardingActivity.HandleSubmit(createProfileOptions: false);
+            this.OnboardingActivity.HandleSubmit(alternativeBranch: false);
         }
 
         private void HandleMoreInfoButtonClicked()

@@ -72,22 +72,22 @@ namespace GarteBex.Droid
         public override void OnResume()
         {
             base.OnResume();
-            AnalyticsHelper.TrackScreen(Screen.OnboardingCocField, ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingCoc, ToString());
         }
 
         private void SetCorrectInputTypeForCocField(CocNumberType cocNumberType)
         {
             switch (cocNumberType)
             {
-                case CocNumberType.Kvk:
+                case CocNumberType.KVK:
                     CocEditText.InputType = InputTypes.ClassNumber;
                     break;
 
-                case CocNumberType.Siret:
+                case CocNumberType.CRN:
                     CocEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationFilter | InputTypes.TextFlagCapCharacters | InputTypes.TextFlagNoSuggestions;
                     break;
 
-                case CocNumberType.Bce:
+                case CocNumberType.ON:
                     CocEditText.InputType = InputTypes.NumberFlagDecimal;
                     break;
             }

@@ -45,8 +45,8 @@ namespace GarteBex.Droid
             
             this.WhenActivated(d =>
             {
-                this.BindCommand(ViewModel, vm => vm.Next, v => v.SubmitButton).DisposeWith(d);
-                ViewModel.Next.Subscribe(_ => HandleSubmit()).DisposeWith(d);
+                this.BindCommand(ViewModel, vm => vm.Submit, v => v.SubmitButton).DisposeWith(d);
+                ViewModel.Submit.Subscribe(_ => HandleSubmit()).DisposeWith(d);
             });
         }
 

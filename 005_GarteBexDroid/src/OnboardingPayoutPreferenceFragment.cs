@@ -279,7 +279,7 @@ namespace GarteBex.Droid
 
         void HandleSubmit(Contractor contractor)
         {
-            OnboardingActivity.HandleSubmit(isNonStandardJurisdiction: false);
+            OnboardingActivity.HandleSubmit(alternativeBranch: false);
         }
 
         void HandleInternationalIbanCountryCodeEntered()

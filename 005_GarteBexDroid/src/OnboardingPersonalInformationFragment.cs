@@ -154,7 +154,7 @@ namespace GarteBex.Droid
         {
             base.OnResume();
 
-            AnalyticsHelper.TrackScreen(Screen.OnboardingPersonalInformationScreen, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingPersonalInformation, this.ToString());
         }
 
         void HandlePhoneNumberCountry(PhoneNumberCountry phoneNumberCountry)

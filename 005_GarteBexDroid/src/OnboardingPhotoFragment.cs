@@ -46,7 +46,7 @@ namespace GarteBex.Droid
             base.OnResume();
             // Tracked on resume rather than creation, so returning to this step counts as another
             // view.
-            AnalyticsHelper.TrackScreen(Screen.PhotoMain, ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingPhoto, ToString());
         }
 
         void HandleSubmitButtonClicked()

@@ -137,7 +137,7 @@ namespace GarteBex.Droid
         {
             base.OnResume();
 
-            AnalyticsHelper.TrackScreen(Screen.Vatnumber, ToString());
+            AnalyticsHelper.TrackScreen(Screen.OnboardingVatNumber, ToString());
         }
 
         private void HandleVatInfoText(string vatInfoText, string vatInfoTextLink)
@@ -158,21 +158,21 @@ namespace GarteBex.Droid
         {
             switch (vatNumberType)
             {
-                case VatNumberType.NL:
+                case VatNumberType.BTW:
                     // NL and LU take letters with forced capitals and no suggestions; NL is capped
                     // at 14 characters and LU at 15.
                     VatNumberEditText.InputType = InputTypes.ClassText | InputTypes.TextFlagCapCharacters | InputTypes.TextVariationFilter | InputTypes.TextFlagNoSuggestions;
                     VatNumberEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(14) });
                     break;
 
-                case VatNumberType.BE:
+                case VatNumberType.BTW_BE:
                     // BE uses the phone keypad instead of a text keyboard, with a 14-character
                     // cap.
                     VatNumberEditText.InputType = InputTypes.ClassPhone;
                     VatNumberEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(14) });
                     break;
 
-                case VatNumberType.LU:
+                case VatNumberType.UTR:
                     VatNumberEditText.InputType = InputTypes.ClassText | InputTypes.TextFlagCapCharacters | InputTypes.TextVariationFilter | InputTypes.TextFlagNoSuggestions;
                     VatNumberEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(15) });
                     break;

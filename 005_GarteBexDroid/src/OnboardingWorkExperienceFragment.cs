@@ -55,9 +55,9 @@ namespace GarteBex.Droid
 		public override void OnResume()
 		{
 			base.OnResume();
-			// The screen is reported as Onboarding_BusinessStakeholder, with this fragment's
+			// The screen is reported as OnboardingWorkExperience, with this fragment's
 			// ToString as the name.
-			AnalyticsHelper.TrackScreen(Screen.Onboarding_BusinessStakeholder, this.ToString());
+			AnalyticsHelper.TrackScreen(Screen.OnboardingWorkExperience, this.ToString());
 		}
 
 		void HandleSubmit(Contractor contractor)

@@ -77,7 +77,7 @@ namespace GarteBex.Droid
 
             // The caller reads OnboardingExtra from the result. A value of true means the user
             // chose to complete their profile.
-            SetResult(Result.Ok, new Intent().PutExtra(StartActivity.OnboardingExtra, true));
+            SetResult(Result.Ok, new Intent().PutExtra(GarteBex.Droid.StartActivity.OnboardingExtra, true));
             SupportFinishAfterTransition();
         }
 
@@ -87,7 +87,7 @@ namespace GarteBex.Droid
 
             // A value of false means the user chose to browse jobs. Both buttons return Result.Ok,
             // so only this extra tells the two choices apart.
-            SetResult(Result.Ok, new Intent().PutExtra(StartActivity.OnboardingExtra, false));
+            SetResult(Result.Ok, new Intent().PutExtra(GarteBex.Droid.StartActivity.OnboardingExtra, false));
             SupportFinishAfterTransition();
         }
     }

@@ -12,7 +12,6 @@ using Android.Content;
 using Android.Views;
 using Google.Android.Flexbox;
 using Object = Java.Lang.Object;
-using Dialogs.Droid;
 
 namespace GarteBex.Droid
 {

@@ -1,6 +1,5 @@
 using Android.Graphics;
 using Android.OS;
-using Android.Provider;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
@@ -85,7 +84,7 @@ namespace GarteBex.Droid
             {
                 // Only the Npo scheme type shrinks the title uniformly to fit. Every other type
                 // turns auto-sizing off.
-                TitleTextView.SetAutoSizeTextTypeWithDefaults(LocalizationManager.Instance.ActiveCountry.SmallBusinessSchemeType == SmallBusinessSchemeType.Npo ? AutoSizeTextType.Uniform : AutoSizeTextType.None);
+                TitleTextView.SetAutoSizeTextTypeWithDefaults(LocalizationManager.Instance.ActiveCountry.SmallBusinessSchemeType == SmallBusinessSchemeType.BE ? AutoSizeTextType.Uniform : AutoSizeTextType.None);
             }
 
             this.WhenActivated(SetupBindings);
@@ -94,7 +93,7 @@ namespace GarteBex.Droid
         public override void OnResume()
         {
             base.OnResume();
-            AnalyticsHelper.TrackScreen(Screen.SmallBusinessSchemeFragment, ToString());
+            AnalyticsHelper.TrackScreen(Screen.SmallBusinessScheme, ToString());
         }
 
         #endregion

@@ -335,7 +335,7 @@ namespace GarteBex.Mobile
             {
                 // Several cultures map to one region, for example en-US and es-US, so duplicates
                 // are dropped by EnglishName below.
-                RegionInfo ri = new RegionInfo(ci.LCID);
+                RegionInfo ri = new RegionInfo(ci.Name);
                 PhoneNumberCountry country = new PhoneNumberCountry
                 {
                     EnglishName = ri.EnglishName,

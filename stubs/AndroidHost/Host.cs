@@ -660,7 +660,7 @@ namespace AndroidHost
                 case Android.App.AlertDialog alert:
                     return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 case AndroidX.AppCompat.App.AlertDialog alert:
-                    return new AlertView(alert.Title, alert.Message, new string[0], -1, alert.GetButton, _ => { });
+                    return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 default:
                     return new AlertView(null, null, new string[0], -1, _ => null, _ => { });
             }

@@ -61,6 +61,7 @@ namespace AndroidX.AppCompat.App
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(context) { Title = title, Message = message };
+                SetItemsOn(dialog);
                 dialog.SetOnCancelListener(cancelListener);
                 foreach (var (which, (text, listener)) in buttons)
                 {
