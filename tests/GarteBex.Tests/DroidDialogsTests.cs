@@ -24,6 +24,9 @@ namespace GarteBex.Tests
         public DroidDialogsTests()
         {
             CrossCurrentActivity.Current.Activity = activity;
+            // The library's defaults, which the app's start (run by the host tests) replaces with its own.
+            AndHUDImpl.DefaultMaskType = MaskType.Gradient;
+            AndHUDImpl.MinimumDismissTimeInterval = 5;
             Locator.CurrentMutable.InitializeDialogs();
             dialogs = new Dialogs();
         }

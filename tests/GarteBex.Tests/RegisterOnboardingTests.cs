@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Text.Json.Nodes;
+using AndroidHost;
+using AndroidX.Fragment.App;
+using GarteBex.Droid;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// Register (A5) and onboarding (A6) on the host, against the server replacement, each time on an empty data folder.
+    /// </summary>
+    [Collection("App")]
+    public class RegisterOnboardingTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private readonly Host host = new Host();
+
+        public RegisterOnboardingTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        private string Run(params string[] commands) => string.Concat(commands.Select(host.Execute));
+
+        /// <summary>Lets the app's clock run until the condition holds (50 steps at most): an answer from the server can come
+        /// after the host has gone quiet.</summary>
+        private void Until(Func<bool> condition)
+        {
+            for (var i = 0; i < 50 && !condition(); i++)
+                host.Execute("wait 100");
+        }
+
+        /// <summary>The onboarding page in front, e.g. "Bsn" for OnboardingBsnFragment.</summary>
+        private string Page() => ((FragmentActivity)host.Foreground).SupportFragmentManager.Fragments
+            .Single(f => !(f is DialogFragment)).GetType().Name.Replace("Onboarding", "").Replace("Fragment", "");
+
+        /// <summary>The server's answer to GET /me (or a POST with a body) for a seeded password.</summary>
+        private JsonNode Me(string email, string update = null)
+        {
+            using var http = new HttpClient();
+            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":Secret123!")));
+            var answer = update == null ? http.GetAsync(server.Urls.First() + "/v2/me")
+                : http.PostAsync(server.Urls.First() + "/v2/me/_update", new StringContent(update, Encoding.UTF8, "application/json"));
+            return JsonNode.Parse(answer.Result.Content.ReadAsStringAsync().Result);
+        }
+
+        private void StartRegister(string email, bool agree)
+        {
+            host.Start();
+            Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap RegisterButton",
+                "type EmailAddressEditText " + email, "type PasswordEditText Secret123!", agree ? "check AgreementCheckBox" : "");
+        }
+
+        /// <summary>Logs in as the seeded new contractor in the Netherlands and taps "complete your profile" on the jobs screen.</summary>
+        private void OpenOnboarding()
+        {
+            host.Start();
+            Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton",
+                "type EmailAddressEditText new@example.com", "type PasswordEditText Secret123!", "tap SubmitButton");
+            Until(() => host.Execute("screen").Contains("CompleteProfileButton"));
+            host.Execute("tap CompleteProfileButton");
+        }
+
+        [Fact]
+        public void Register_ThenJobPreferences_ReachesRegisterComplete_ThenTheJobs()
+        {
+            StartRegister("fresh@example.com", true);
+            host.Execute("tap SubmitButton");
+            Until(() => host.Foreground is RegisterJobPreferencesActivity);
+            Run("item BranchesRecyclerView 1", "tap SubmitButton");
+            Until(() => host.Foreground is RegisterCompleteActivity);
+            Assert.IsType<RegisterCompleteActivity>(host.Foreground);
+
+            host.Execute("tap ShowJobsButton");
+
+            Assert.IsType<JobsActivity>(Assert.Single(host.Activities));
+            Assert.Equal("[1,2]", Me("fresh@example.com")["jobTitleIds"].ToJsonString());
+        }
+
+        [Theory]
+        [InlineData("new@example.com", true, "Register_RegisterCommandExceptionEmailAlreadyExists")]
+        [InlineData("fresh@example.com", false, "SubmitButton is disabled")]
+        public void Register_AKnownEmailShowsTheError_AndNoAgreementKeepsTheButtonDisabled(string email, bool agree, string said)
+        {
+            StartRegister(email, agree);
+
+            Assert.Contains(said, host.Execute("tap SubmitButton"));
+            Assert.IsType<RegisterActivity>(host.Foreground);
+        }
+
+        [Fact]
+        public void Onboarding_InTheNetherlands_SavesEachStepInTheCoresOrder_AndCompletesTheProfile()
+        {
+            OpenOnboarding();
+            var pages = Page();
+            void Step(params string[] commands)
+            {
+                var page = Page();
+                Run(commands);
+                Until(() => Page() != page);
+                pages += " " + Page();
+            }
+
+            Step("tap BirthDateEditText", "type DatePicker 1995-03-04", "tap SubmitButton", "tap PhoneNumberCountryEditText",
+                "tap Netherlands (+31)", "type PhoneNumberEditText 0612345678", "tap EducationEditText", "item dialog 2", "tap SubmitButton");
+            Run("type PostalCodeEditText 3511AZ", "type HouseNumberEditText 158");
+            // The street and city come from the address lookup, 600 ms after the last key.
+            Until(() => host.Execute("screen").Contains("\"Oudegracht\""));
+            Step("tap SubmitButton");
+            Step("type CountryCodeEditText NL", "type ChecksumEditText 91", "tap ABN AMRO", "type BankAccountNumberEditText 0417164300", "tap SubmitButton");
+            Step("type BsnNumberEditText 123456782", "check AgreementCheckBox", "tap SubmitButton");
+            Step("type VatNumberEditText NL000099998B57", "tap SubmitButton");
+            Step("type CocEditText 12345678", "tap SubmitButton");
+            Step("type WorkExperienceEditText Two years in a bakery.", "tap SubmitButton");
+            // The photo the user picks in the photo sheet (ActivityExtensions, still a placeholder) goes to the page's upload.
+            var photo = ((FragmentActivity)host.Foreground).SupportFragmentManager.Fragments.OfType<OnboardingPhotoFragment>().Single();
+            photo.ViewModel.UpdateProfileImage.Execute(new MemoryStream(new byte[] { 0xFF, 0xD8, 0xFF })).Subscribe();
+            Until(() => photo.ViewModel.ImageUrl != null);
+            Step("tap SubmitButton");
+            Assert.Equal("PersonalInformation AddressInformation PayoutPreference Bsn VatNumber Coc WorkExperience Photo Completed", pages);
+
+            host.Execute("tap SubmitButton");
+
+            Assert.IsType<JobsActivity>(host.Foreground);
+            var me = Me("new@example.com");
+            Assert.Equal("1995-03-04 Oudegracht NL91ABNA0417164300 123456782 NL000099998B57 12345678 Two years in a bakery. true",
+                $"{me["birthDate"]} {me["address"]["street"]} {me["payoutNumber"]} {me["bsn"]} {me["vatNumber"]} {me["cocNumber"]} {me["workExperience"]} {me["onboardingCompleted"]}");
+        }
+
+        [Fact]
+        public void Onboarding_AnInvalidIbanOrBsn_KeepsTheStep()
+        {
+            Me("new@example.com", "{\"personalInformation\":{\"birthDate\":\"1995-03-04\",\"phoneNumber\":\"+31612345678\"},"
+                + "\"addressInformation\":{\"street\":\"Oudegracht\",\"houseNumber\":\"158\",\"postalCode\":\"3511 AZ\",\"city\":\"Utrecht\"}}");
+            OpenOnboarding();
+
+            Run("type CountryCodeEditText NL", "type ChecksumEditText 92", "tap ABN AMRO", "type BankAccountNumberEditText 0417164300");
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            Assert.Equal("PayoutPreference", Page());
+
+            Run("type ChecksumEditText 91", "tap ABN AMRO", "tap SubmitButton");
+            Until(() => Page() == "Bsn");
+            Run("type BsnNumberEditText 123456789", "check AgreementCheckBox");
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            Assert.Equal("Bsn", Page());
+        }
+    }
+}
