@@ -5,15 +5,18 @@ namespace GarteBex.Droid
     public static class ViewGroupExtensions
     {
         /// <summary>
-        /// Turns input on or off for every view inside the group, nested groups included.
+        /// Turns input on or off for the group and every view in it.
         /// </summary>
         public static void SetViewGroupInputEnabled(this ViewGroup viewGroup, bool enabled)
         {
+            viewGroup.Enabled = enabled;
             for (var i = 0; i < viewGroup.ChildCount; i++)
             {
                 var child = viewGroup.GetChildAt(i);
-                child.Enabled = enabled;
-                (child as ViewGroup)?.SetViewGroupInputEnabled(enabled);
+                if (child is ViewGroup group)
+                    group.SetViewGroupInputEnabled(enabled);
+                else
+                    child.Enabled = enabled;
             }
         }
     }

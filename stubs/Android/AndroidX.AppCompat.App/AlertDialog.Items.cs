@@ -1,5 +1,5 @@
-// Stand-in for AndroidX AppCompat's AlertDialog and its Builder: a single-choice list of items, whose items can be
-// pressed as a user would, and whether back may cancel the dialog.
+// Stand-in for AndroidX AppCompat's AlertDialog: its single-choice list (the Material builder's too), whose items can be
+// pressed as a user would: the item is checked and the listener told.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -13,10 +13,10 @@ namespace AndroidX.AppCompat.App
         /// <summary>Stand-in hook: the list items it shows, in order (empty for none).</summary>
         public IReadOnlyList<string> Items { get; private set; } = new string[0];
 
-        /// <summary>Stand-in hook: the checked item of the single-choice list, or -1.</summary>
+        /// <summary>Stand-in hook: the checked item, or -1.</summary>
         public int CheckedItem { get; private set; } = -1;
 
-        /// <summary>Stand-in hook: presses list item which, as a tap does: checks it and tells the listener.</summary>
+        /// <summary>Stand-in hook: presses list item which, as a tap does: it is checked and the listener told.</summary>
         public void PerformItemClick(int which)
         {
             CheckedItem = which;
@@ -28,7 +28,6 @@ namespace AndroidX.AppCompat.App
             private string[] items;
             private int checkedItem = -1;
             private EventHandler<DialogClickEventArgs> itemHandler;
-            private bool cancelable = true;
 
             public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
             {
@@ -38,18 +37,11 @@ namespace AndroidX.AppCompat.App
                 return this;
             }
 
-            public Builder SetCancelable(bool cancelable)
-            {
-                this.cancelable = cancelable;
-                return this;
-            }
-
-            private void SetItemsOn(AlertDialog dialog)
+            private void SetItems(AlertDialog dialog)
             {
                 dialog.Items = items ?? new string[0];
-                dialog.CheckedItem = items == null ? -1 : checkedItem;
+                dialog.CheckedItem = checkedItem;
                 dialog.itemListener = itemHandler;
-                dialog.SetCancelable(cancelable);
             }
         }
     }

@@ -61,8 +61,9 @@ namespace AndroidX.AppCompat.App
             public AlertDialog Create()
             {
                 var dialog = new AlertDialog(context) { Title = title, Message = message };
-                SetItemsOn(dialog);
+                dialog.SetCancelable(cancelable);
                 dialog.SetOnCancelListener(cancelListener);
+                SetItems(dialog);
                 foreach (var (which, (text, listener)) in buttons)
                 {
                     var button = new Button(dialog.Context) { Text = text };

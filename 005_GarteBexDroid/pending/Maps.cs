@@ -1,25 +1,34 @@
-// Placeholder for the Google Maps stand-in (Android.Gms.Maps, the job detail screen's issue), which the onboarding address
-// page names: a map fragment that shows nothing and never has a map ready. That issue deletes this file.
+// Placeholder for Google Play services maps (the Gms maps stand-in, the job detail screen's issue), which the onboarding
+// address page names: no map is ever ready, so none shows. The issue that brings the maps stand-in deletes this file.
 using Android.Content;
+using AndroidX.Fragment.App;
 using Android.Gms.Maps.Model;
 
 namespace Android.Gms.Maps
 {
     public interface IOnMapReadyCallback
     {
-        void OnMapReady(GoogleMap map);
+        void OnMapReady(GoogleMap googleMap);
     }
 
-    public class SupportMapFragment : AndroidX.Fragment.App.Fragment
+    public class GoogleMap : Java.Lang.Object
     {
-        public static SupportMapFragment NewInstance(GoogleMapOptions options) => new SupportMapFragment();
+        public const int MapTypeNormal = 1;
 
-        public void GetMapAsync(IOnMapReadyCallback callback)
+        public void Clear()
         {
         }
+
+        public Marker AddMarker(MarkerOptions options) => null;
+
+        public void MoveCamera(CameraUpdate update)
+        {
+        }
+
+        public bool SetMapStyle(MapStyleOptions style) => false;
     }
 
-    public class GoogleMapOptions
+    public class GoogleMapOptions : Java.Lang.Object
     {
         public GoogleMapOptions InvokeMapType(int mapType) => this;
         public GoogleMapOptions InvokeAmbientEnabled(bool enabled) => this;
@@ -33,26 +42,16 @@ namespace Android.Gms.Maps
         public GoogleMapOptions InvokeMapToolbarEnabled(bool enabled) => this;
     }
 
-    public class GoogleMap
+    public class SupportMapFragment : Fragment
     {
-        public const int MapTypeNormal = 1;
+        public static SupportMapFragment NewInstance(GoogleMapOptions options) => new SupportMapFragment();
 
-        public void Clear()
+        public void GetMapAsync(IOnMapReadyCallback callback)
         {
         }
-
-        public void AddMarker(MarkerOptions options)
-        {
-        }
-
-        public void MoveCamera(CameraUpdate update)
-        {
-        }
-
-        public bool SetMapStyle(MapStyleOptions style) => true;
     }
 
-    public class CameraUpdate
+    public class CameraUpdate : Java.Lang.Object
     {
     }
 
@@ -64,19 +63,23 @@ namespace Android.Gms.Maps
 
 namespace Android.Gms.Maps.Model
 {
-    public class LatLng
+    public class LatLng : Java.Lang.Object
     {
         public LatLng(double latitude, double longitude)
         {
         }
     }
 
-    public class MarkerOptions
+    public class Marker : Java.Lang.Object
     {
-        public MarkerOptions SetPosition(LatLng position) => this;
     }
 
-    public class MapStyleOptions
+    public class MarkerOptions : Java.Lang.Object
+    {
+        public MarkerOptions SetPosition(LatLng latLng) => this;
+    }
+
+    public class MapStyleOptions : Java.Lang.Object
     {
         public static MapStyleOptions LoadRawResourceStyle(Context context, int resourceId) => new MapStyleOptions();
     }
