@@ -62,6 +62,7 @@ namespace AndroidX.AppCompat.App
             {
                 var dialog = new AlertDialog(context) { Title = title, Message = message };
                 SetItemsOn(dialog);
+                dialog.SetCancelable(cancelable);
                 dialog.SetOnCancelListener(cancelListener);
                 foreach (var (which, (text, listener)) in buttons)
                 {
