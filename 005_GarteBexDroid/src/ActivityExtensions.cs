@@ -58,7 +58,7 @@ namespace GarteBex.Droid
             }
             else if ((CrossMedia.Current.IsCameraAvailable && CrossMedia.Current.IsTakePhotoSupported) == false && CrossMedia.Current.IsPickPhotoSupported)
             {
-                AddPhoto(PhotoSource.Gallery, viewModel);
+                AddPhoto(PhotoSource.Library, viewModel);
             }
             else if (CrossMedia.Current.IsCameraAvailable && CrossMedia.Current.IsTakePhotoSupported && CrossMedia.Current.IsPickPhotoSupported == false)
             {

@@ -657,7 +657,7 @@ namespace GarteBex.Droid
 			ViewModel.SetLanguageText();
 		}
 
-		void HandleActiveLanguageUpdated(ReactiveUI.InteractionContext<Unit, Unit> context)
+		void HandleActiveLanguageUpdated(ReactiveUI.IInteractionContext<Unit, Unit> context)
 		{
 			// The interaction is completed before this screen finishes. Leaving it without output
 			// would leave the language update unhandled.
@@ -715,7 +715,7 @@ namespace GarteBex.Droid
 					ShowFragment(new MyProfileKlusCVFragment(this, MyProfileRootView));
 					break;
 				}
-				case MyProfileRowIdentifier.Einkomensverklaring:
+				case MyProfileRowIdentifier.SVHTraining:
 				{
 					ViewModel.InvokeCommand(ViewModel.GetSVHLink);
 					break;

@@ -312,7 +312,7 @@ namespace GarteBex.Droid
 
             // ToString of this fragment is passed along with the screen name on every resume, so
             // coming back to the sheet counts as another view.
-            AnalyticsHelper.TrackScreen(Screen.my_profile_business_information, ToString());
+            AnalyticsHelper.TrackScreen(Screen.MyProfileBusinessInformation, ToString());
         }
 
         #endregion
@@ -326,15 +326,15 @@ namespace GarteBex.Droid
         {
             switch (cocNumberType)
             {
-                case CocNumberType.NotApplicable:
+                case CocNumberType.ON:
                     // Not-applicable still gets a decimal-number keyboard rather than a plain text
                     // one.
                     CocNumberEditText.InputType = InputTypes.NumberFlagDecimal;
                     break;
-                case CocNumberType.Numbers:
+                case CocNumberType.KVK:
                     CocNumberEditText.InputType = InputTypes.ClassNumber | InputTypes.NumberVariationNormal;
                     break;
-                case CocNumberType.NumbersAndLetters:
+                case CocNumberType.CRN:
                     // Upper-case characters with no suggestions, for identifiers that mix letters
                     // and digits.
                     CocNumberEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationFilter | InputTypes.TextFlagCapCharacters | InputTypes.TextFlagNoSuggestions;
@@ -382,18 +382,18 @@ namespace GarteBex.Droid
             {
                 // The country-prefixed invoice variant allows 14 characters with letters enabled
                 // so the prefix can be typed.
-                case VatNumberType.OnlyNumbersWithCountryCodeInvoiceNumber:
+                case VatNumberType.BTW:
                     VatNumberEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationFilter | InputTypes.TextFlagCapCharacters | InputTypes.TextFlagNoSuggestions;
                     // SetFilters replaces every existing filter, so only this length limit applies
                     // afterwards.
                     VatNumberEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(14) });
                     break;
-                case VatNumberType.OnlyNumbersInvoiceNumber:
+                case VatNumberType.UTR:
                     // Digits-only variants use the phone keyboard, limited to 14 characters.
                     VatNumberEditText.InputType = InputTypes.ClassPhone;
                     VatNumberEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(14) });
                     break;
-                case VatNumberType.OnlyNumbersWithCountryCode:
+                case VatNumberType.BTW_BE:
                     VatNumberEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationFilter | InputTypes.TextFlagCapCharacters | InputTypes.TextFlagNoSuggestions;
                     // The plain country-code variant allows one more character than the invoice
                     // variants: 15.
@@ -421,8 +421,8 @@ namespace GarteBex.Droid
         /// </summary>
         void HandleSelectedPayoutMethod(PayoutMethodIdentifier payoutMethodIdentifier)
         {
-            IBANWrapper.Visibility = payoutMethodIdentifier == PayoutMethodIdentifier.DutchIBAN ? ViewStates.Visible : ViewStates.Gone;
-            CreditCardWrapper.Visibility = payoutMethodIdentifier == PayoutMethodIdentifier.ChaseBusinessCard ? ViewStates.Visible : ViewStates.Gone;
+            IBANWrapper.Visibility = payoutMethodIdentifier == PayoutMethodIdentifier.IBAN ? ViewStates.Visible : ViewStates.Gone;
+            CreditCardWrapper.Visibility = payoutMethodIdentifier == PayoutMethodIdentifier.CreditCard ? ViewStates.Visible : ViewStates.Gone;
             BBANWrapper.Visibility = payoutMethodIdentifier == PayoutMethodIdentifier.BBAN ? ViewStates.Visible : ViewStates.Gone;
         }
 

@@ -57,7 +57,7 @@ namespace GarteBex.Droid
 		// Method to call Log out
 		private void OnLogOut()
 		{
-			Intent intent = StartActivity.CreateIntent(FragmentActivity, false, log_out: true);
+			Intent intent = GarteBex.Droid.StartActivity.CreateIntent(FragmentActivity, false);
 			// ClearTask with NewTask drops every activity in the back stack, so Back cannot reach
 			// a screen that needs the deleted account.
 			intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.ClearTask | ActivityFlags.NewTask);
@@ -68,7 +68,7 @@ namespace GarteBex.Droid
 		public override void OnResume()
 		{
 			base.OnResume();
-			AnalyticsHelper.TrackScreen(Screen.MYPROFILE_DELETEACCOUNT, ToString() ?? string.Empty);
+			AnalyticsHelper.TrackScreen(Screen.MyProfileDeleteAccount, ToString() ?? string.Empty);
 		}
 
 		#region binding

@@ -1,7 +1,6 @@
 using System;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using Android.Animation;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -11,7 +10,6 @@ using ReactiveUI;
 using GarteBex.Droid;
 using GarteBex.Mobile;
 using EventHandler = System.EventHandler;
-using Orientation = Android.Widget.Orientation;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using LinearLayoutManager = AndroidX.RecyclerView.Widget.LinearLayoutManager;
 using ImageView = Android.Widget.ImageView;

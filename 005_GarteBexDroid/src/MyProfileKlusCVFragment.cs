@@ -6,7 +6,6 @@ using Android.OS;
 using AndroidX.Fragment.App;
 using ReactiveUI;
 using GarteBex.Mobile;
-using Dialogs.Droid;
 
 namespace GarteBex.Droid
 {

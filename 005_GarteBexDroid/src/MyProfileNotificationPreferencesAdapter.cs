@@ -11,9 +11,7 @@ using DynamicData.Binding;
 using Android.Views;
 using ReactiveUI.AndroidX;
 using Splat;
-using GarteBex.Droid.Extensions;
 using GarteBex.Mobile;
-using GarteBex.Mobile.Services;
 
 namespace GarteBex.Droid
 {
@@ -41,7 +39,7 @@ namespace GarteBex.Droid
             {
                 return (int)item.PreferenceRow.RowType;
             }
-            return (int)NotificationPreferenceRowType.Locked;
+            return (int)NotificationPreferenceRowType.NotificationPreferenceBottom;
         }
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
@@ -51,19 +49,19 @@ namespace GarteBex.Droid
             // only differ in the layout they inflate.
             switch ((NotificationPreferenceRowType)viewType)
             {
-                case NotificationPreferenceRowType.Header:
+                case NotificationPreferenceRowType.SectionHeader:
                     return new NotificationPreferenceViewHolder(inflater.Inflate(Resource.Layout.ListItem_NotificationPreferenceHeader, parent, false));
                 default:
                     View layout;
                     switch ((NotificationPreferenceRowType)viewType)
                     {
-                        case NotificationPreferenceRowType.Locked:
+                        case NotificationPreferenceRowType.NotificationPreferenceBottom:
                             layout = inflater.Inflate(Resource.Layout.list_item_notification_locked, parent, false);
                             break;
-                        case NotificationPreferenceRowType.Parent:
+                        case NotificationPreferenceRowType.NotificationPreferenceTop:
                             layout = inflater.Inflate(Resource.Layout.list_item_notification_parent, parent, false);
                             break;
-                        case NotificationPreferenceRowType.Child:
+                        case NotificationPreferenceRowType.NotificationPreferenceCenter:
                             layout = inflater.Inflate(Resource.Layout.list_item_notification_child, parent, false);
                             break;
                         // Any type not named here, including the toggle type, uses the toggle

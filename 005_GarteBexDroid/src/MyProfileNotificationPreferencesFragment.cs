@@ -108,7 +108,7 @@ namespace GarteBex.Droid
 
             // Logged on every resume, not once per open, so coming back to the screen counts
             // again.
-            AnalyticsHelper.TrackScreen(Screen.NotificationPreferences, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.MyProfileNotificationPreferences, this.ToString());
         }
     }
 }

@@ -71,7 +71,7 @@ namespace GarteBex.Droid
         public override void OnResume()
         {
             base.OnResume();
-            AnalyticsHelper.TrackScreen(Screen.MyProfileReviewsModal, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.MyProfileReviews, this.ToString());
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace GarteBex.Droid
 
             // This runs on every resume, not only the first opening, so returning to the sheet
             // records another screen view.
-            AnalyticsHelper.TrackScreen(Screen.Profile_WorkExperience, this.ToString());
+            AnalyticsHelper.TrackScreen(Screen.MyProfileWorkExperience, this.ToString());
         }
 
         void OnSubmitIsExecuting(bool isExecuting)

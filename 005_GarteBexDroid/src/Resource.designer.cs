@@ -257,8 +257,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08000d
 			public const int ActionsMenuButton = 2131230733;
 			
-			// aapt resource value: 0x7f080188
-			public const int ActiveIndicatorImageView = 2131231112;
+			// aapt resource value: 0x7f08018b
+			public const int ActiveIndicatorImageView = 2131231115;
 			
 			// aapt resource value: 0x7f08000b
 			public const int activity_job_overview_header_image_gradient = 2131230731;
@@ -311,8 +311,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080032
 			public const int AdditionalExpensesWrapperLayout = 2131230770;
 			
-			// aapt resource value: 0x7f080159
-			public const int AdditionEditText = 2131231065;
+			// aapt resource value: 0x7f080161
+			public const int AdditionEditText = 2131231073;
 			
 			// aapt resource value: 0x7f0800b1
 			public const int AddressInformationButton = 2131230897;
@@ -332,14 +332,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800e2
 			public const int AgreementDressCodesTextView = 2131230946;
 			
-			// aapt resource value: 0x7f080150
-			public const int AgreementLinearLayout = 2131231056;
+			// aapt resource value: 0x7f080158
+			public const int AgreementLinearLayout = 2131231064;
 			
 			// aapt resource value: 0x7f0800df
 			public const int AgreementTextView = 2131230943;
 			
-			// aapt resource value: 0x7f080156
-			public const int AppStoreButton = 2131231062;
+			// aapt resource value: 0x7f08015e
+			public const int AppStoreButton = 2131231070;
 			
 			// aapt resource value: 0x7f080083
 			public const int ArchivedDetailAdditionalExpensesAmountTextView = 2131230851;
@@ -395,8 +395,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080114
 			public const int BBANWrapper = 2131230996;
 			
-			// aapt resource value: 0x7f080167
-			public const int BirthDateEditText = 2131231079;
+			// aapt resource value: 0x7f08011d
+			public const int BirthDateEditText = 2131231005;
 			
 			// aapt resource value: 0x7f0800ae
 			public const int BlockedClientsButton = 2131230894;
@@ -410,23 +410,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08001a
 			public const int BreakDurationTextView = 2131230746;
 			
-			// aapt resource value: 0x7f080149
-			public const int BreakTextView = 2131231049;
+			// aapt resource value: 0x7f080151
+			public const int BreakTextView = 2131231057;
 			
 			// aapt resource value: 0x7f08002b
 			public const int BreakTimeTextView = 2131230763;
 			
-			// aapt resource value: 0x7f080174
-			public const int BsnNumberDefaultTextInputLayout = 2131231092;
+			// aapt resource value: 0x7f080120
+			public const int BsnEditText = 2131231008;
 			
 			// aapt resource value: 0x7f080175
-			public const int BsnNumberEditText = 2131231093;
+			public const int BsnNumberDefaultTextInputLayout = 2131231093;
+			
+			// aapt resource value: 0x7f080176
+			public const int BsnNumberEditText = 2131231094;
 			
 			// aapt resource value: 0x7f0800b3
 			public const int BusinessInformationButton = 2131230899;
 			
-			// aapt resource value: 0x7f080184
-			public const int ButtonLinearLayout = 2131231108;
+			// aapt resource value: 0x7f080187
+			public const int ButtonLinearLayout = 2131231111;
 			
 			// aapt resource value: 0x7f080044
 			public const int ButtonWrapperLayout = 2131230788;
@@ -437,26 +440,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080117
 			public const int CalculatedIBANLinearLayout = 2131230999;
 			
-			// aapt resource value: 0x7f080140
-			public const int CalendarActiveMonthLabelTextView = 2131231040;
+			// aapt resource value: 0x7f080148
+			public const int CalendarActiveMonthLabelTextView = 2131231048;
 			
-			// aapt resource value: 0x7f080144
-			public const int CalendarClearButton = 2131231044;
+			// aapt resource value: 0x7f08014c
+			public const int CalendarClearButton = 2131231052;
 			
-			// aapt resource value: 0x7f080142
-			public const int CalendarDayNamesRecyclerView = 2131231042;
+			// aapt resource value: 0x7f08014a
+			public const int CalendarDayNamesRecyclerView = 2131231050;
 			
-			// aapt resource value: 0x7f080143
-			public const int CalendarDaysRecyclerView = 2131231043;
+			// aapt resource value: 0x7f08014b
+			public const int CalendarDaysRecyclerView = 2131231051;
 			
-			// aapt resource value: 0x7f080141
-			public const int CalendarNextMonthButton = 2131231041;
+			// aapt resource value: 0x7f080149
+			public const int CalendarNextMonthButton = 2131231049;
 			
-			// aapt resource value: 0x7f08013f
-			public const int CalendarPreviousMonthButton = 2131231039;
+			// aapt resource value: 0x7f080147
+			public const int CalendarPreviousMonthButton = 2131231047;
 			
-			// aapt resource value: 0x7f08013e
-			public const int CalendarWrapperLinearLayout = 2131231038;
+			// aapt resource value: 0x7f080146
+			public const int CalendarWrapperLinearLayout = 2131231046;
 			
 			// aapt resource value: 0x7f080090
 			public const int CallClientButton = 2131230864;
@@ -467,11 +470,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08005c
 			public const int CancelButton = 2131230812;
 			
-			// aapt resource value: 0x7f08014f
-			public const int CancellationTextView = 2131231055;
+			// aapt resource value: 0x7f080157
+			public const int CancellationTextView = 2131231063;
 			
-			// aapt resource value: 0x7f08014e
-			public const int CancellationWrapper = 2131231054;
+			// aapt resource value: 0x7f080156
+			public const int CancellationWrapper = 2131231062;
 			
 			// aapt resource value: 0x7f0800cc
 			public const int CardIssuerImageView = 2131230924;
@@ -485,8 +488,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08010d
 			public const int ChecksumEditText = 2131230989;
 			
-			// aapt resource value: 0x7f08015b
-			public const int CityEditText = 2131231067;
+			// aapt resource value: 0x7f080163
+			public const int CityEditText = 2131231075;
 			
 			// aapt resource value: 0x7f080052
 			public const int ClaimButton = 2131230802;
@@ -497,8 +500,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080074
 			public const int ClientAllJobsButton = 2131230836;
 			
-			// aapt resource value: 0x7f08017f
-			public const int ClientBackgroundImageView = 2131231103;
+			// aapt resource value: 0x7f080182
+			public const int ClientBackgroundImageView = 2131231106;
 			
 			// aapt resource value: 0x7f080010
 			public const int ClientCompanyNameTextView = 2131230736;
@@ -533,8 +536,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800ac
 			public const int ClientsGroupSpacer = 2131230892;
 			
-			// aapt resource value: 0x7f080180
-			public const int ClientTextView = 2131231104;
+			// aapt resource value: 0x7f080183
+			public const int ClientTextView = 2131231107;
 			
 			// aapt resource value: 0x7f080072
 			public const int ClientWebsiteButton = 2131230834;
@@ -545,8 +548,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800d2
 			public const int CloseButton = 2131230930;
 			
-			// aapt resource value: 0x7f08011c
-			public const int CocEditText = 2131231004;
+			// aapt resource value: 0x7f080124
+			public const int CocEditText = 2131231012;
 			
 			// aapt resource value: 0x7f0800fd
 			public const int CocNumberEditText = 2131230973;
@@ -554,8 +557,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800fc
 			public const int CocNumberTextInputLayout = 2131230972;
 			
-			// aapt resource value: 0x7f08011b
-			public const int CocTextInputLayout = 2131231003;
+			// aapt resource value: 0x7f080123
+			public const int CocTextInputLayout = 2131231011;
 			
 			// aapt resource value: 0x7f0800b5
 			public const int CollectiveBenefitsButton = 2131230901;
@@ -578,17 +581,17 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800f3
 			public const int CompleteProfileButton = 2131230963;
 			
-			// aapt resource value: 0x7f080125
-			public const int ConfirmButtonsLayout = 2131231013;
-			
-			// aapt resource value: 0x7f080124
-			public const int ConfirmFrameLayout = 2131231012;
+			// aapt resource value: 0x7f08012d
+			public const int ConfirmButtonsLayout = 2131231021;
 			
 			// aapt resource value: 0x7f08012c
-			public const int ConfirmNewPasswordEditText = 2131231020;
+			public const int ConfirmFrameLayout = 2131231020;
 			
-			// aapt resource value: 0x7f08012d
-			public const int ConfirmNewPasswordVisibilityButton = 2131231021;
+			// aapt resource value: 0x7f080134
+			public const int ConfirmNewPasswordEditText = 2131231028;
+			
+			// aapt resource value: 0x7f080135
+			public const int ConfirmNewPasswordVisibilityButton = 2131231029;
 			
 			// aapt resource value: 0x7f080002
 			public const int ContractorCityTextView = 2131230722;
@@ -620,11 +623,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080112
 			public const int CreditCardWrapper = 2131230994;
 			
-			// aapt resource value: 0x7f080161
-			public const int CurrentPasswordEditText = 2131231073;
+			// aapt resource value: 0x7f080169
+			public const int CurrentPasswordEditText = 2131231081;
 			
-			// aapt resource value: 0x7f080162
-			public const int CurrentPasswordVisibilityButton = 2131231074;
+			// aapt resource value: 0x7f08016a
+			public const int CurrentPasswordVisibilityButton = 2131231082;
 			
 			// aapt resource value: 0x7f0800dd
 			public const int CustomAgreementAlertTextView = 2131230941;
@@ -644,8 +647,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800cf
 			public const int DatePicker = 2131230927;
 			
-			// aapt resource value: 0x7f080135
-			public const int DatePickerTitleTextView = 2131231029;
+			// aapt resource value: 0x7f08013d
+			public const int DatePickerTitleTextView = 2131231037;
 			
 			// aapt resource value: 0x7f080012
 			public const int DateTextView = 2131230738;
@@ -704,23 +707,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080068
 			public const int DressCodesRecyclerView = 2131230824;
 			
-			// aapt resource value: 0x7f08014d
-			public const int DressCodesWrapper = 2131231053;
+			// aapt resource value: 0x7f080155
+			public const int DressCodesWrapper = 2131231061;
 			
 			// aapt resource value: 0x7f08010b
 			public const int DutchBankAccountlinearLayout = 2131230987;
 			
-			// aapt resource value: 0x7f08016a
-			public const int EducationEditText = 2131231082;
+			// aapt resource value: 0x7f080121
+			public const int EducationEditText = 2131231009;
 			
 			// aapt resource value: 0x7f0800cb
 			public const int EmailAddressEditText = 2131230923;
 			
-			// aapt resource value: 0x7f08014c
-			public const int EmployeeCountTextView = 2131231052;
+			// aapt resource value: 0x7f080154
+			public const int EmployeeCountTextView = 2131231060;
 			
-			// aapt resource value: 0x7f08014b
-			public const int EmployeeCountWrapper = 2131231051;
+			// aapt resource value: 0x7f080153
+			public const int EmployeeCountWrapper = 2131231059;
 			
 			// aapt resource value: 0x7f08002a
 			public const int EndAtDateTextView = 2131230762;
@@ -764,8 +767,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800ed
 			public const int FilterButton = 2131230957;
 			
-			// aapt resource value: 0x7f080165
-			public const int FirstNameEditText = 2131231077;
+			// aapt resource value: 0x7f08011b
+			public const int FirstNameEditText = 2131231003;
 			
 			// aapt resource value: 0x7f080091
 			public const int frame_container = 2131230865;
@@ -773,26 +776,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080094
 			public const int FullNameTextView = 2131230868;
 			
+			// aapt resource value: 0x7f080122
+			public const int GenderEditText = 2131231010;
+			
+			// aapt resource value: 0x7f08016d
+			public const int GenderRelativeLayout = 2131231085;
+			
 			// aapt resource value: 0x7f08016c
-			public const int GenderEditText = 2131231084;
-			
-			// aapt resource value: 0x7f08016b
-			public const int GenderRelativeLayout = 2131231083;
-			
-			// aapt resource value: 0x7f080164
-			public const int GeneralNotificationsSwitch = 2131231076;
+			public const int GeneralNotificationsSwitch = 2131231084;
 			
 			// aapt resource value: 0x7f08005f
 			public const int googleMapsContainer = 2131230815;
 			
+			// aapt resource value: 0x7f08017d
+			public const int GuaranteedPaymentBodyTextView = 2131231101;
+			
 			// aapt resource value: 0x7f08017c
-			public const int GuaranteedPaymentBodyTextView = 2131231100;
+			public const int GuaranteedPaymentTitleTextView = 2131231100;
 			
 			// aapt resource value: 0x7f08017b
-			public const int GuaranteedPaymentTitleTextView = 2131231099;
-			
-			// aapt resource value: 0x7f08017a
-			public const int GuaranteedPaymentWrapper = 2131231098;
+			public const int GuaranteedPaymentWrapper = 2131231099;
 			
 			// aapt resource value: 0x7f080021
 			public const int header_image_gradient_view = 2131230753;
@@ -803,8 +806,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08000a
 			public const int HeaderImageView = 2131230730;
 			
-			// aapt resource value: 0x7f08017d
-			public const int HelpDeskTextView = 2131231101;
+			// aapt resource value: 0x7f08017e
+			public const int HelpDeskTextView = 2131231102;
 			
 			// aapt resource value: 0x7f08004e
 			public const int HideJobButton = 2131230798;
@@ -836,14 +839,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080028
 			public const int HoursAndReviewRows = 2131230760;
 			
-			// aapt resource value: 0x7f08015d
-			public const int HouseNameEditText = 2131231069;
+			// aapt resource value: 0x7f080165
+			public const int HouseNameEditText = 2131231077;
 			
-			// aapt resource value: 0x7f08015c
-			public const int HouseNameTextInputLayout = 2131231068;
+			// aapt resource value: 0x7f080164
+			public const int HouseNameTextInputLayout = 2131231076;
 			
-			// aapt resource value: 0x7f080158
-			public const int HouseNumberEditText = 2131231064;
+			// aapt resource value: 0x7f080160
+			public const int HouseNumberEditText = 2131231072;
 			
 			// aapt resource value: 0x7f080111
 			public const int IbanEditText = 2131230993;
@@ -854,32 +857,32 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08010a
 			public const int IBANWrapper = 2131230986;
 			
-			// aapt resource value: 0x7f080187
-			public const int IconImageButton = 2131231111;
+			// aapt resource value: 0x7f08018a
+			public const int IconImageButton = 2131231114;
 			
-			// aapt resource value: 0x7f080120
-			public const int ImageContainer = 2131231008;
+			// aapt resource value: 0x7f080128
+			public const int ImageContainer = 2131231016;
 			
-			// aapt resource value: 0x7f08011e
-			public const int ImageView = 2131231006;
+			// aapt resource value: 0x7f080126
+			public const int ImageView = 2131231014;
 			
-			// aapt resource value: 0x7f080155
-			public const int IndicatorSwitch = 2131231061;
+			// aapt resource value: 0x7f08015d
+			public const int IndicatorSwitch = 2131231069;
+			
+			// aapt resource value: 0x7f080174
+			public const int InternationalBankAccountTextView = 2131231092;
 			
 			// aapt resource value: 0x7f080173
-			public const int InternationalBankAccountTextView = 2131231091;
+			public const int InternationalIbanBankAccountNumberEditText = 2131231091;
 			
 			// aapt resource value: 0x7f080172
-			public const int InternationalIbanBankAccountNumberEditText = 2131231090;
+			public const int InternationalIbanCountryCodeEditText = 2131231090;
 			
 			// aapt resource value: 0x7f080171
-			public const int InternationalIbanCountryCodeEditText = 2131231089;
+			public const int InternationalIbanlinearLayout = 2131231089;
 			
-			// aapt resource value: 0x7f080170
-			public const int InternationalIbanlinearLayout = 2131231088;
-			
-			// aapt resource value: 0x7f08012e
-			public const int IntroTextView = 2131231022;
+			// aapt resource value: 0x7f080136
+			public const int IntroTextView = 2131231030;
 			
 			// aapt resource value: 0x7f0800b7
 			public const int InvoicesButton = 2131230903;
@@ -890,8 +893,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080061
 			public const int JobInfoView = 2131230817;
 			
-			// aapt resource value: 0x7f080147
-			public const int JobRadiusEditText = 2131231047;
+			// aapt resource value: 0x7f08014f
+			public const int JobRadiusEditText = 2131231055;
 			
 			// aapt resource value: 0x7f080047
 			public const int JobScrollView = 2131230791;
@@ -917,8 +920,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08004a
 			public const int JobStatusTextView = 2131230794;
 			
-			// aapt resource value: 0x7f080148
-			public const int JobTitlesRecyclerView = 2131231048;
+			// aapt resource value: 0x7f080150
+			public const int JobTitlesRecyclerView = 2131231056;
+			
+			// aapt resource value: 0x7f080180
+			public const int JobTitleTextView = 2131231104;
 			
 			// aapt resource value: 0x7f0800c4
 			public const int LanguageButton = 2131230916;
@@ -935,11 +941,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800c5
 			public const int LanguageTextView = 2131230917;
 			
-			// aapt resource value: 0x7f080166
-			public const int LastNameEditText = 2131231078;
+			// aapt resource value: 0x7f08011c
+			public const int LastNameEditText = 2131231004;
 			
-			// aapt resource value: 0x7f080154
-			public const int LayoutRoot = 2131231060;
+			// aapt resource value: 0x7f08015c
+			public const int LayoutRoot = 2131231068;
 			
 			// aapt resource value: 0x7f0800fa
 			public const int LoadingIndicator = 2131230970;
@@ -947,26 +953,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08006b
 			public const int LoadMoreShiftsButton = 2131230827;
 			
-			// aapt resource value: 0x7f08015f
-			public const int LocalityNameEditText = 2131231071;
+			// aapt resource value: 0x7f080167
+			public const int LocalityNameEditText = 2131231079;
 			
-			// aapt resource value: 0x7f08015e
-			public const int LocalityNameTextInputLayout = 2131231070;
+			// aapt resource value: 0x7f080166
+			public const int LocalityNameTextInputLayout = 2131231078;
 			
 			// aapt resource value: 0x7f080015
 			public const int LocationTextView = 2131230741;
 			
-			// aapt resource value: 0x7f080186
-			public const int LoginButton = 2131231110;
+			// aapt resource value: 0x7f080189
+			public const int LoginButton = 2131231113;
 			
 			// aapt resource value: 0x7f0800c6
 			public const int LogOutButton = 2131230918;
 			
-			// aapt resource value: 0x7f08016d
-			public const int map = 2131231085;
+			// aapt resource value: 0x7f08016e
+			public const int map = 2131231086;
 			
-			// aapt resource value: 0x7f080160
-			public const int map_container = 2131231072;
+			// aapt resource value: 0x7f080168
+			public const int map_container = 2131231080;
 			
 			// aapt resource value: 0x7f080060
 			public const int MapButton = 2131230816;
@@ -995,8 +1001,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800d0
 			public const int MinutesNumberPicker = 2131230928;
 			
-			// aapt resource value: 0x7f080176
-			public const int MoreInfoButton = 2131231094;
+			// aapt resource value: 0x7f080177
+			public const int MoreInfoButton = 2131231095;
 			
 			// aapt resource value: 0x7f0800eb
 			public const int MyProfileImageView = 2131230955;
@@ -1004,17 +1010,17 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080093
 			public const int MyProfileRootView = 2131230867;
 			
-			// aapt resource value: 0x7f08013b
-			public const int NewFeatureCloseButton = 2131231035;
+			// aapt resource value: 0x7f080143
+			public const int NewFeatureCloseButton = 2131231043;
 			
-			// aapt resource value: 0x7f08013a
-			public const int NewFeatureRelativeLayout = 2131231034;
+			// aapt resource value: 0x7f080142
+			public const int NewFeatureRelativeLayout = 2131231042;
 			
-			// aapt resource value: 0x7f08012a
-			public const int NewPasswordEditText = 2131231018;
+			// aapt resource value: 0x7f080132
+			public const int NewPasswordEditText = 2131231026;
 			
-			// aapt resource value: 0x7f08012b
-			public const int NewPasswordVisibilityButton = 2131231019;
+			// aapt resource value: 0x7f080133
+			public const int NewPasswordVisibilityButton = 2131231027;
 			
 			// aapt resource value: 0x7f0800ea
 			public const int NoConnectionLinearLayout = 2131230954;
@@ -1049,23 +1055,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08009e
 			public const int NotVerifiedTextView = 2131230878;
 			
-			// aapt resource value: 0x7f080127
-			public const int NoVatButton = 2131231015;
-			
-			// aapt resource value: 0x7f080131
-			public const int NoVatCheckBox = 2131231025;
-			
-			// aapt resource value: 0x7f080126
-			public const int NoVatLinearLayout = 2131231014;
-			
-			// aapt resource value: 0x7f080132
-			public const int NoVatTextView = 2131231026;
-			
 			// aapt resource value: 0x7f08012f
-			public const int OfficialCheckBox = 2131231023;
+			public const int NoVatButton = 2131231023;
 			
-			// aapt resource value: 0x7f080130
-			public const int OfficialTextView = 2131231024;
+			// aapt resource value: 0x7f080139
+			public const int NoVatCheckBox = 2131231033;
+			
+			// aapt resource value: 0x7f08012e
+			public const int NoVatLinearLayout = 2131231022;
+			
+			// aapt resource value: 0x7f08013a
+			public const int NoVatTextView = 2131231034;
+			
+			// aapt resource value: 0x7f080137
+			public const int OfficialCheckBox = 2131231031;
+			
+			// aapt resource value: 0x7f080138
+			public const int OfficialTextView = 2131231032;
 			
 			// aapt resource value: 0x7f08009b
 			public const int OnboardingNotCompletedLinearLayout = 2131230875;
@@ -1076,20 +1082,20 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080095
 			public const int OpenReviewsButton = 2131230869;
 			
-			// aapt resource value: 0x7f080151
-			public const int PasswordEditText = 2131231057;
+			// aapt resource value: 0x7f080159
+			public const int PasswordEditText = 2131231065;
 			
-			// aapt resource value: 0x7f080152
-			public const int PasswordVisibilityButton = 2131231058;
+			// aapt resource value: 0x7f08015a
+			public const int PasswordVisibilityButton = 2131231066;
+			
+			// aapt resource value: 0x7f08017a
+			public const int PaymentTermDisabledIntroTextView = 2131231098;
 			
 			// aapt resource value: 0x7f080179
-			public const int PaymentTermDisabledIntroTextView = 2131231097;
+			public const int PaymentTermDisabledIntroWrapper = 2131231097;
 			
 			// aapt resource value: 0x7f080178
-			public const int PaymentTermDisabledIntroWrapper = 2131231096;
-			
-			// aapt resource value: 0x7f080177
-			public const int PaymentTermEnabledIntroWrapper = 2131231095;
+			public const int PaymentTermEnabledIntroWrapper = 2131231096;
 			
 			// aapt resource value: 0x7f080041
 			public const int PayoutAfterClientPaidInvoiceRadioButton = 2131230785;
@@ -1097,11 +1103,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080109
 			public const int PayoutMethodsDisabledTextView = 2131230985;
 			
-			// aapt resource value: 0x7f08016f
-			public const int PayoutMethodsLinearLayout = 2131231087;
+			// aapt resource value: 0x7f080170
+			public const int PayoutMethodsLinearLayout = 2131231088;
 			
-			// aapt resource value: 0x7f08016e
-			public const int PayoutMethodsWrapper = 2131231086;
+			// aapt resource value: 0x7f08016f
+			public const int PayoutMethodsWrapper = 2131231087;
 			
 			// aapt resource value: 0x7f08003f
 			public const int PayoutPreferenceDisabledTextView = 2131230783;
@@ -1130,23 +1136,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800af
 			public const int PersonalInformationLinearLayout = 2131230895;
 			
-			// aapt resource value: 0x7f080168
-			public const int PhoneNumberCountryEditText = 2131231080;
+			// aapt resource value: 0x7f08011e
+			public const int PhoneNumberCountryEditText = 2131231006;
 			
-			// aapt resource value: 0x7f080169
-			public const int PhoneNumberEditText = 2131231081;
+			// aapt resource value: 0x7f08011f
+			public const int PhoneNumberEditText = 2131231007;
 			
-			// aapt resource value: 0x7f080122
-			public const int PlaceholderImageView = 2131231010;
+			// aapt resource value: 0x7f08012a
+			public const int PlaceholderImageView = 2131231018;
 			
 			// aapt resource value: 0x7f08009f
 			public const int PlanWelcomeCallButton = 2131230879;
 			
-			// aapt resource value: 0x7f08014a
-			public const int PositionTextView = 2131231050;
+			// aapt resource value: 0x7f080152
+			public const int PositionTextView = 2131231058;
 			
-			// aapt resource value: 0x7f080157
-			public const int PostalCodeEditText = 2131231063;
+			// aapt resource value: 0x7f08015f
+			public const int PostalCodeEditText = 2131231071;
 			
 			// aapt resource value: 0x7f0800a5
 			public const int ProfileInfoLinearLayout = 2131230885;
@@ -1154,11 +1160,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800a4
 			public const int QueuedLinearLayout = 2131230884;
 			
-			// aapt resource value: 0x7f08013d
-			public const int QuickFiltersRecyclerView = 2131231037;
+			// aapt resource value: 0x7f080145
+			public const int QuickFiltersRecyclerView = 2131231045;
 			
-			// aapt resource value: 0x7f08013c
-			public const int QuickFiltersWrapperLinearLayout = 2131231036;
+			// aapt resource value: 0x7f080144
+			public const int QuickFiltersWrapperLinearLayout = 2131231044;
 			
 			// aapt resource value: 0x7f080119
 			public const int ReasonEditText = 2131231001;
@@ -1169,20 +1175,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800f6
 			public const int RecyclerView = 2131230966;
 			
-			// aapt resource value: 0x7f080185
-			public const int RegisterButton = 2131231109;
+			// aapt resource value: 0x7f080188
+			public const int RegisterButton = 2131231112;
 			
 			// aapt resource value: 0x7f080096
 			public const int ReliabilityMetricsLinearLayout = 2131230870;
 			
-			// aapt resource value: 0x7f080129
-			public const int RemarkEditText = 2131231017;
+			// aapt resource value: 0x7f080131
+			public const int RemarkEditText = 2131231025;
+			
+			// aapt resource value: 0x7f080181
+			public const int RemarkTextView = 2131231105;
 			
 			// aapt resource value: 0x7f08008d
 			public const int ReplyButtonsLinearLayout = 2131230861;
 			
-			// aapt resource value: 0x7f080128
-			public const int ReportOptionsRecyclerView = 2131231016;
+			// aapt resource value: 0x7f080130
+			public const int ReportOptionsRecyclerView = 2131231024;
 			
 			// aapt resource value: 0x7f08003b
 			public const int ReviewRemarkEditText = 2131230779;
@@ -1208,20 +1217,20 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800ee
 			public const int SearchWrapperView = 2131230958;
 			
-			// aapt resource value: 0x7f080183
-			public const int SelectCountryEditText = 2131231107;
+			// aapt resource value: 0x7f080186
+			public const int SelectCountryEditText = 2131231110;
 			
-			// aapt resource value: 0x7f080181
-			public const int SelectCountryRelativeLayout = 2131231105;
+			// aapt resource value: 0x7f080184
+			public const int SelectCountryRelativeLayout = 2131231108;
 			
-			// aapt resource value: 0x7f080182
-			public const int SelectCountryTextInputLayout = 2131231106;
+			// aapt resource value: 0x7f080185
+			public const int SelectCountryTextInputLayout = 2131231109;
 			
-			// aapt resource value: 0x7f080146
-			public const int SelectLocationSourceEditText = 2131231046;
+			// aapt resource value: 0x7f08014e
+			public const int SelectLocationSourceEditText = 2131231054;
 			
-			// aapt resource value: 0x7f080145
-			public const int SelectLocationSourceRelativeLayout = 2131231045;
+			// aapt resource value: 0x7f08014d
+			public const int SelectLocationSourceRelativeLayout = 2131231053;
 			
 			// aapt resource value: 0x7f080006
 			public const int SelectSubstituteButton = 2131230726;
@@ -1241,8 +1250,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080069
 			public const int ShiftWrapperView = 2131230825;
 			
-			// aapt resource value: 0x7f080153
-			public const int ShowJobsButton = 2131231059;
+			// aapt resource value: 0x7f08015b
+			public const int ShowJobsButton = 2131231067;
 			
 			// aapt resource value: 0x7f08009c
 			public const int ShowOnboardingButton = 2131230876;
@@ -1259,8 +1268,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080066
 			public const int SkillsRecyclerView = 2131230822;
 			
-			// aapt resource value: 0x7f08011d
-			public const int SkipButton = 2131231005;
+			// aapt resource value: 0x7f080125
+			public const int SkipButton = 2131231013;
 			
 			// aapt resource value: 0x7f080108
 			public const int SmallBusinessSchemeButton = 2131230984;
@@ -1268,11 +1277,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080107
 			public const int SmallBusinessSchemeEditText = 2131230983;
 			
-			// aapt resource value: 0x7f080137
-			public const int SmallBusinessSchemeEndDateTextView = 2131231031;
+			// aapt resource value: 0x7f08013f
+			public const int SmallBusinessSchemeEndDateTextView = 2131231039;
 			
-			// aapt resource value: 0x7f080136
-			public const int SmallBusinessSchemeStartDateEditText = 2131231030;
+			// aapt resource value: 0x7f08013e
+			public const int SmallBusinessSchemeStartDateEditText = 2131231038;
 			
 			// aapt resource value: 0x7f080106
 			public const int SmallBusinessSchemeTextView = 2131230982;
@@ -1286,8 +1295,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080115
 			public const int SortCodeEditText = 2131230997;
 			
-			// aapt resource value: 0x7f080139
-			public const int SortOptionEditText = 2131231033;
+			// aapt resource value: 0x7f080141
+			public const int SortOptionEditText = 2131231041;
 			
 			// aapt resource value: 0x7f080029
 			public const int StartAtDateTextView = 2131230761;
@@ -1310,8 +1319,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08008c
 			public const int StickyFooterLinearLayout = 2131230860;
 			
-			// aapt resource value: 0x7f08015a
-			public const int StreetEditText = 2131231066;
+			// aapt resource value: 0x7f080162
+			public const int StreetEditText = 2131231074;
 			
 			// aapt resource value: 0x7f080045
 			public const int SubmitButton = 2131230789;
@@ -1340,8 +1349,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080058
 			public const int SubstituteThroughGarteBexLinearLayout = 2131230808;
 			
-			// aapt resource value: 0x7f08011f
-			public const int SubTitleTextView = 2131231007;
+			// aapt resource value: 0x7f080127
+			public const int SubTitleTextView = 2131231015;
 			
 			// aapt resource value: 0x7f0800f1
 			public const int SwipeContainer = 2131230961;
@@ -1352,20 +1361,20 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800d1
 			public const int TextTextView = 2131230929;
 			
-			// aapt resource value: 0x7f080133
-			public const int ThreeYearNoChangeCheckBox = 2131231027;
+			// aapt resource value: 0x7f08013b
+			public const int ThreeYearNoChangeCheckBox = 2131231035;
 			
-			// aapt resource value: 0x7f080134
-			public const int ThreeYearNoChangeTextView = 2131231028;
+			// aapt resource value: 0x7f08013c
+			public const int ThreeYearNoChangeTextView = 2131231036;
 			
-			// aapt resource value: 0x7f080138
-			public const int TimePicker = 2131231032;
+			// aapt resource value: 0x7f080140
+			public const int TimePicker = 2131231040;
 			
 			// aapt resource value: 0x7f080013
 			public const int TimeTextView = 2131230739;
 			
-			// aapt resource value: 0x7f080163
-			public const int TitleButton = 2131231075;
+			// aapt resource value: 0x7f08016b
+			public const int TitleButton = 2131231083;
 			
 			// aapt resource value: 0x7f080011
 			public const int TitleTextView = 2131230737;
@@ -1382,11 +1391,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800f4
 			public const int TouchpointLinearLayout = 2131230964;
 			
-			// aapt resource value: 0x7f080123
-			public const int UploadButton = 2131231011;
+			// aapt resource value: 0x7f08012b
+			public const int UploadButton = 2131231019;
 			
-			// aapt resource value: 0x7f080121
-			public const int UserImageView = 2131231009;
+			// aapt resource value: 0x7f080129
+			public const int UserImageView = 2131231017;
 			
 			// aapt resource value: 0x7f0800ff
 			public const int VatInfoTextView = 2131230975;
@@ -1406,8 +1415,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800fe
 			public const int VatNumberTextView = 2131230974;
 			
-			// aapt resource value: 0x7f08017e
-			public const int ViewJobButton = 2131231102;
+			// aapt resource value: 0x7f08017f
+			public const int ViewJobButton = 2131231103;
 			
 			// aapt resource value: 0x7f0800b2
 			public const int WorkExperienceButton = 2131230898;
@@ -1504,52 +1513,55 @@ namespace GarteBex.Droid {
 			public const int fragment_my_profile_kluscv = 2131492888;
 			
 			// aapt resource value: 0x7f0c0019
-			public const int fragment_onboarding_coc = 2131492889;
+			public const int fragment_my_profile_personal_information = 2131492889;
 			
 			// aapt resource value: 0x7f0c001a
-			public const int fragment_onboarding_completed = 2131492890;
+			public const int fragment_onboarding_coc = 2131492890;
 			
 			// aapt resource value: 0x7f0c001b
-			public const int fragment_onboarding_photo = 2131492891;
+			public const int fragment_onboarding_completed = 2131492891;
 			
 			// aapt resource value: 0x7f0c001c
-			public const int fragment_onboarding_vat_number = 2131492892;
+			public const int fragment_onboarding_photo = 2131492892;
 			
 			// aapt resource value: 0x7f0c001d
-			public const int fragment_onboarding_work_experience = 2131492893;
+			public const int fragment_onboarding_vat_number = 2131492893;
 			
 			// aapt resource value: 0x7f0c001e
-			public const int fragment_report_client = 2131492894;
+			public const int fragment_onboarding_work_experience = 2131492894;
 			
 			// aapt resource value: 0x7f0c001f
-			public const int fragment_reset_password = 2131492895;
+			public const int fragment_report_client = 2131492895;
 			
 			// aapt resource value: 0x7f0c0020
-			public const int fragment_small_business_scheme = 2131492896;
+			public const int fragment_reset_password = 2131492896;
 			
 			// aapt resource value: 0x7f0c0021
-			public const int fragment_time_picker = 2131492897;
+			public const int fragment_small_business_scheme = 2131492897;
 			
 			// aapt resource value: 0x7f0c0022
-			public const int FragmentJobFilter = 2131492898;
+			public const int fragment_time_picker = 2131492898;
 			
 			// aapt resource value: 0x7f0c0023
-			public const int item_skill = 2131492899;
+			public const int FragmentJobFilter = 2131492899;
 			
 			// aapt resource value: 0x7f0c0024
-			public const int job_item = 2131492900;
+			public const int item_skill = 2131492900;
 			
 			// aapt resource value: 0x7f0c0025
-			public const int JobInfoView = 2131492901;
+			public const int job_item = 2131492901;
 			
 			// aapt resource value: 0x7f0c0026
-			public const int layout_register = 2131492902;
+			public const int JobInfoView = 2131492902;
 			
 			// aapt resource value: 0x7f0c0027
-			public const int layout_register_complete = 2131492903;
+			public const int layout_register = 2131492903;
 			
 			// aapt resource value: 0x7f0c0028
-			public const int list_item_branch = 2131492904;
+			public const int layout_register_complete = 2131492904;
+			
+			// aapt resource value: 0x7f0c0029
+			public const int list_item_branch = 2131492905;
 			
 			// aapt resource value: 0x7f0c007d
 			public const int list_item_job_title = 2131492989;
@@ -1566,80 +1578,80 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0c0081
 			public const int list_item_job_title_toggle = 2131492993;
 			
-			// aapt resource value: 0x7f0c0029
-			public const int list_item_notification_child = 2131492905;
-			
 			// aapt resource value: 0x7f0c002a
-			public const int list_item_notification_locked = 2131492906;
+			public const int list_item_notification_child = 2131492906;
 			
 			// aapt resource value: 0x7f0c002b
-			public const int list_item_notification_parent = 2131492907;
+			public const int list_item_notification_locked = 2131492907;
 			
 			// aapt resource value: 0x7f0c002c
-			public const int list_item_notification_toggle = 2131492908;
+			public const int list_item_notification_parent = 2131492908;
 			
 			// aapt resource value: 0x7f0c002d
-			public const int ListItem_NotificationPreferenceHeader = 2131492909;
+			public const int list_item_notification_toggle = 2131492909;
 			
 			// aapt resource value: 0x7f0c002e
-			public const int lo_app_update_modal_fragment = 2131492910;
+			public const int ListItem_NotificationPreferenceHeader = 2131492910;
 			
 			// aapt resource value: 0x7f0c002f
-			public const int modal_reviews = 2131492911;
+			public const int lo_app_update_modal_fragment = 2131492911;
 			
 			// aapt resource value: 0x7f0c0030
-			public const int my_profile_address_information_fragment = 2131492912;
+			public const int modal_reviews = 2131492912;
 			
 			// aapt resource value: 0x7f0c0031
-			public const int my_profile_change_password = 2131492913;
+			public const int my_profile_address_information_fragment = 2131492913;
 			
 			// aapt resource value: 0x7f0c0032
-			public const int myprofilelistview_row = 2131492914;
+			public const int my_profile_change_password = 2131492914;
 			
 			// aapt resource value: 0x7f0c0033
-			public const int MyProfileNotificationPreferencesFragment = 2131492915;
+			public const int myprofilelistview_row = 2131492915;
 			
 			// aapt resource value: 0x7f0c0034
-			public const int onboarding_personal_information = 2131492916;
+			public const int MyProfileNotificationPreferencesFragment = 2131492916;
 			
 			// aapt resource value: 0x7f0c0035
-			public const int OnboardingAddressInformationFragment = 2131492917;
+			public const int onboarding_personal_information = 2131492917;
 			
 			// aapt resource value: 0x7f0c0036
-			public const int OnboardingPayoutPreferenceFragment = 2131492918;
+			public const int OnboardingAddressInformationFragment = 2131492918;
 			
 			// aapt resource value: 0x7f0c0037
-			public const int page_onboarding_bsn = 2131492919;
+			public const int OnboardingPayoutPreferenceFragment = 2131492919;
 			
 			// aapt resource value: 0x7f0c0038
-			public const int PaymentTermInfo = 2131492920;
+			public const int page_onboarding_bsn = 2131492920;
 			
 			// aapt resource value: 0x7f0c0039
-			public const int PendingSubstituteRequestsActivity = 2131492921;
+			public const int PaymentTermInfo = 2131492921;
 			
 			// aapt resource value: 0x7f0c003a
-			public const int pushnotificationpermission_layout = 2131492922;
+			public const int PendingSubstituteRequestsActivity = 2131492922;
 			
 			// aapt resource value: 0x7f0c003b
-			public const int QuickCloseLayout = 2131492923;
+			public const int pushnotificationpermission_layout = 2131492923;
 			
 			// aapt resource value: 0x7f0c003c
-			public const int review_item = 2131492924;
+			public const int QuickCloseLayout = 2131492924;
 			
 			// aapt resource value: 0x7f0c003d
-			public const int similarjoblist_row = 2131492925;
+			public const int review_item = 2131492925;
 			
 			// aapt resource value: 0x7f0c003e
-			public const int Start_Activity = 2131492926;
+			public const int similarjoblist_row = 2131492926;
 			
 			// aapt resource value: 0x7f0c003f
-			public const int tab_item = 2131492927;
+			public const int Start_Activity = 2131492927;
 			
 			// aapt resource value: 0x7f0c0040
-			public const int viewcell_client_report_row = 2131492928;
+			public const int tab_item = 2131492928;
 			
 			// aapt resource value: 0x7f0c0041
-			public const int viewcell_quick_filter = 2131492929;
+			public const int viewcell_client_report_row = 2131492929;
+			
+			// aapt resource value: 0x7f0c0042
+			public const int viewcell_quick_filter = 2131492930;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

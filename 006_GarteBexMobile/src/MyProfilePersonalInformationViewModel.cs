@@ -404,7 +404,7 @@ namespace GarteBex.Mobile
 
             foreach (var info in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
             {
-                var r = new RegionInfo(info.LCID);
+                var r = new RegionInfo(info.Name);
                 var country = new PhoneNumberCountry { EnglishName = r.EnglishName, TwoLetterISORegionName = r.TwoLetterISORegionName };
 
                 try

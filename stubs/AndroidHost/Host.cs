@@ -143,6 +143,8 @@ namespace AndroidHost
         private string Run(Action action)
         {
             said.Clear();
+            // Work that arrived between commands (answers, timers on other threads) is done first, as a device's loop would have.
+            Try(() => Looper.MainLooper.RunPending());
             Try(action);
             Settle();
             return said.ToString();
@@ -660,7 +662,7 @@ namespace AndroidHost
                 case Android.App.AlertDialog alert:
                     return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 case AndroidX.AppCompat.App.AlertDialog alert:
-                    return new AlertView(alert.Title, alert.Message, new string[0], -1, alert.GetButton, _ => { });
+                    return new AlertView(alert.Title, alert.Message, alert.Items, alert.CheckedItem, alert.GetButton, alert.PerformItemClick);
                 default:
                     return new AlertView(null, null, new string[0], -1, _ => null, _ => { });
             }

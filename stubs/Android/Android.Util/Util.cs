@@ -26,6 +26,8 @@ namespace Android.Util
 
     public class TypedValue : Java.Lang.Object
     {
+        public int ResourceId { get; set; }
+
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
         {
             var xdpi = 160f * metrics.Density;

@@ -62,6 +62,7 @@ namespace AndroidX.AppCompat.App
             {
                 var dialog = new AlertDialog(context) { Title = title, Message = message };
                 dialog.SetOnCancelListener(cancelListener);
+                SetItems(dialog);
                 foreach (var (which, (text, listener)) in buttons)
                 {
                     var button = new Button(dialog.Context) { Text = text };

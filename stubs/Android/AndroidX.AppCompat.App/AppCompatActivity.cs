@@ -5,8 +5,6 @@ namespace AndroidX.AppCompat.App
 {
     public partial class AppCompatActivity : FragmentActivity
     {
-        /// <summary>No shared-element transition here: the activity simply finishes.</summary>
-        public void SupportFinishAfterTransition() => Finish();
     }
 
     public partial class AppCompatDelegate : Java.Lang.Object
