@@ -1,5 +1,6 @@
-// Placeholder for the onboarding screen (missing from the first commit; the profile screen names it): it shows nothing.
-// The issue that writes that screen in src/ deletes this file (README, "Files left out of the build").
+// Placeholder for the onboarding screen (missing from the first commit), which the jobs screen names: it shows nothing.
+// The issue that brings that screen into the build deletes this file (README, "Files left out of the build").
+
 namespace GarteBex.Droid
 {
     public class OnboardingActivity : BaseActivity
