@@ -1,0 +1,166 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Reflection;
+using System.Reactive.Linq;
+using System.Text;
+using System.Threading;
+using Akavache;
+using AndroidHost;
+using AndroidX.AppCompat.App;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using Pririrex.Dialogs;
+using Splat;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// The profile, opened from the jobs screen by the profile button, logged in as complete@example.com (stored login),
+    /// against the server replacement, each time on an empty data folder.
+    /// </summary>
+    [Collection("App")]
+    public class ProfileTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly TextWriter console = Console.Out;
+        private readonly StringWriter printed = new StringWriter();
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private Host host = new Host();
+        private readonly FieldInfo[] dialogsServices = typeof(Dialogs).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
+        private readonly object[] heldDialogsServices;
+
+        public ProfileTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+            Console.SetOut(printed);
+            // The seed's substitute request for this contractor would put its screen over the jobs screen: declined first.
+            using var client = new HttpClient();
+            var request = new HttpRequestMessage(HttpMethod.Patch, server.Urls.First() + "/v2/substitute-requests/sr-1/_decline");
+            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
+            client.Send(request).EnsureSuccessStatusCode();
+            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            // The app starts as a new process would: with no contractor left from another test's app.
+            ContractorManager.Instance.CurrentContractor = null;
+            host.Start();
+            // Dialogs.Instance is made once a process: another test's recording alerts and HUD may hold it. Here it shows
+            // the app's own, which its start registered, as in the app's process.
+            heldDialogsServices = dialogsServices.Select(f => f.GetValue(Dialogs.Instance)).ToArray();
+            foreach (var field in dialogsServices)
+                field.SetValue(Dialogs.Instance, Locator.Current.GetService(field.FieldType));
+            host.Execute("tap MyProfileImageView");
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            for (var i = 0; i < dialogsServices.Length; i++)
+                dialogsServices[i].SetValue(Dialogs.Instance, heldDialogsServices[i]);
+            server.DisposeAsync().AsTask().Wait();
+            Console.SetOut(console);
+            AppCompatDelegate.DefaultNightMode = AppCompatDelegate.ModeNightFollowSystem;
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        [Fact]
+        public void Profile_ShowsTheServersData_UploadsAPhoto_PrintsLinks_AndKeepsThemeAndLanguage()
+        {
+            var screen = host.Execute("screen");
+            Assert.IsType<MyProfileActivity>(host.Foreground);
+            Assert.Contains("\"Eva de Vries\"", screen);
+            Assert.Contains("rating 4.5/5", screen);
+            Assert.Contains("\"96%\"", screen);
+
+            host.Execute("tap ContractorImageView");
+            host.Execute("tap Global_PickFromLibrary");
+            Assert.Matches("ContractorImageView .*image \"http://127.0.0.1:\\d+/v2/images/1-", host.Execute("screen"));
+
+            host.Execute("tap OpenReviewsButton");
+            Assert.Contains("\"Great with our guests.\"", host.Execute("screen"));
+            host.Execute("back");
+            host.Execute("tap FavoriteClientsButton");
+            Assert.Contains("\"Harbour Brasserie\"", host.Execute("screen"));
+            host.Execute("back");
+            host.Execute("tap InvoicesButton");
+            host.Execute("item ExternalLinksRecyclerView 2");
+            Assert.Contains("[browser] https://www.shiftapp.example/invoices?contractor=1", printed.ToString());
+            Assert.Contains("[browser] https://training.shiftapp.example/svh?contractor=1", printed.ToString());
+
+            host.Execute("tap DarkThemeButton");
+            host.Execute("tap Global_On");
+            Assert.IsType<JobsActivity>(host.Foreground);
+            Assert.Equal(AppCompatDelegate.ModeNightYes, AppCompatDelegate.DefaultNightMode);
+            host.Execute("tap MyProfileImageView");
+            host.Execute("tap LanguageButton");
+            host.Execute("tap Nederlands");
+            Assert.Equal(LanguageIdentifier.Dutch, LocalizationManager.Instance.ActiveLanguage.Identifier);
+            host.Execute("tap MyProfileImageView");
+            screen = host.Execute("screen");
+            Assert.Contains("DarkThemeTextView                  TextView \"Global_On\"", screen);
+            Assert.Contains("LanguageTextView                   TextView \"Nederlands\"", screen);
+        }
+
+        [Fact]
+        public void Edits_AreSavedAndShowOnReopening_AndInvalidValuesGetTheAppsAnswer()
+        {
+            host.Execute("tap PersonalInformationButton");
+            host.Execute("type FirstNameEditText Eva-Maria");
+            host.Execute("tap SubmitButton");
+            Assert.Contains("\"Eva-Maria de Vries\"", host.Execute("screen"));
+            host.Execute("tap PersonalInformationButton");
+            Assert.Contains("FirstNameEditText                  DefaultEditText \"Eva-Maria\"", host.Execute("screen"));
+            host.Execute("back");
+
+            host.Execute("tap AddressInformationButton");
+            host.Execute("type PostalCodeEditText 12345");
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            host.Execute("type PostalCodeEditText 3511AZ");
+            host.Execute("type HouseNumberEditText 158");
+            // The lookup waits for 600 ms without typing.
+            Thread.Sleep(800);
+            host.Execute("tap SubmitButton");
+            host.Execute("tap AddressInformationButton");
+            Assert.Contains("StreetEditText                     DefaultEditText \"Oudegracht\"", host.Execute("screen"));
+            host.Execute("back");
+
+            host.Execute("tap ChangePasswordButton");
+            host.Execute("type CurrentPasswordEditText wrong");
+            host.Execute("type NewPasswordEditText NewSecret1!");
+            host.Execute("type ConfirmNewPasswordEditText NewSecret1!");
+            host.Execute("tap SubmitButton");
+            Assert.Contains("MyProfileChangePassword_PasswordMismatch", host.Execute("screen"));
+            host.Execute("tap Ok");
+            host.Execute("type CurrentPasswordEditText Secret123!");
+            host.Execute("tap SubmitButton");
+            Assert.Equal("NewSecret1!", BlobCache.Secure.GetLoginAsync().Wait().Password);
+
+            host.Execute("tap DeleteAccountButton");
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            var sheet = ((AndroidX.Fragment.App.FragmentActivity)host.Foreground).SupportFragmentManager.Fragments.OfType<MyProfileDeleteAccountFragment>().Single();
+            Assert.StartsWith("Reason is required", sheet.View.FindViewById<DefaultEditText>(Resource.Id.ReasonEditText).ValidationText);
+            host.Execute("type ReasonEditText Moving abroad");
+            host.Execute("tap SubmitButton");
+            host.Execute("tap MyProfileDeleteAccount_TitleLabel");
+            Assert.IsType<StartActivity>(Assert.Single(host.Activities));
+        }
+
+        [Fact]
+        public void LogOut_GoesToTheStartScreen_AndTheNextStartShowsIt()
+        {
+            host.Execute("tap LogOutButton");
+            host.Execute("tap MyProfile_LogOut");
+            Assert.IsType<StartActivity>(Assert.Single(host.Activities));
+
+            host.Dispose();
+            host = new Host();
+            host.Start();
+            Assert.IsType<StartActivity>(Assert.Single(host.Activities));
+        }
+    }
+}
