@@ -176,6 +176,8 @@ namespace AndroidHost
         private string Run(Action action)
         {
             said.Clear();
+            // Work that arrived between commands (answers, timers on other threads) is done first, as a device's loop would have.
+            Try(() => Looper.MainLooper.RunPending());
             Try(action);
             Settle();
             return said.ToString();
