@@ -129,9 +129,9 @@ namespace GarteBex.Tests
             Step("type VatNumberEditText NL000099998B57", "tap SubmitButton");
             Step("type CocEditText 12345678", "tap SubmitButton");
             Step("type WorkExperienceEditText Two years in a bakery.", "tap SubmitButton");
-            // The photo the user picks in the photo sheet (ActivityExtensions, still a placeholder) goes to the page's upload.
+            // The photo sheet's library choice hands the media picker's picture to the page's upload.
             var photo = ((FragmentActivity)host.Foreground).SupportFragmentManager.Fragments.OfType<OnboardingPhotoFragment>().Single();
-            photo.ViewModel.UpdateProfileImage.Execute(new MemoryStream(new byte[] { 0xFF, 0xD8, 0xFF })).Subscribe();
+            Run("tap UploadButton", "tap Global_PickFromLibrary");
             Until(() => photo.ViewModel.ImageUrl != null);
             Step("tap SubmitButton");
             Assert.Equal("PersonalInformation AddressInformation PayoutPreference Bsn VatNumber Coc WorkExperience Photo Completed", pages);
