@@ -7,6 +7,8 @@ namespace GarteBex.Droid
 {
     public class JobDetailActivity : BaseActivity
     {
-        public static Intent CreateIntent(Context context, Job job, bool allowBack = true) => new Intent(context, typeof(JobDetailActivity));
+        // The job goes along as the real screen takes it, so a push or link shows which job it opened.
+        public static Intent CreateIntent(Context context, Job job, bool allowBack = true) =>
+            new Intent(context, typeof(JobDetailActivity)).PutExtra("job", Newtonsoft.Json.JsonConvert.SerializeObject(job));
     }
 }

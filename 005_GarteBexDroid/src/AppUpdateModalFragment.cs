@@ -7,15 +7,8 @@ using AndroidX.RecyclerView.Widget;
 using Android.Widget;
 using Android.Runtime;
 using GarteBex.Mobile;
-using static GarteBex.Droid.Functions;
-using Android.Media;
-using GarteBex.Droid.Mobile.UI.Job;
-using GarteBex.Mobile.UI.Scan;
-using AndroidX.ConstraintLayout.Widget;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
-using static GarteBex.Mobile.AppUpdateType;
-using FFImageLoading.Drawables;
 using ReactiveUI;
 
 namespace GarteBex.Droid
@@ -26,7 +19,7 @@ namespace GarteBex.Droid
         /// Returning false while an update is required stops back presses and outside taps from
         /// closing the sheet, so the user cannot get past the prompt.
         /// </summary>
-        public override bool IsCancelable => UserAgentStatus != UserAgentStatus.RequiresUpdate;
+        public override bool IsCancelable => UserAgentStatus != UserAgentStatus.Upgrade;
         TextView TitleTextView { get; set; }
         TextView TextTextView { get; set; }
         Button AppStoreButton { get; set; }
@@ -54,7 +47,7 @@ namespace GarteBex.Droid
 
             // Hidden under the same condition as IsCancelable, so a required update offers no way
             // out.
-            CancelButton.Visibility = UserAgentStatus == UserAgentStatus.RequiresUpdate ? ViewStates.Gone : ViewStates.Visible;
+            CancelButton.Visibility = UserAgentStatus == UserAgentStatus.Upgrade ? ViewStates.Gone : ViewStates.Visible;
 
             var appStoreName = "AppUpdateModal_PlayStore".Translate();
             AppStoreButton.Text = "AppUpdateModal_Button".Translate(appStoreName);

@@ -184,9 +184,14 @@ namespace GarteBex.Droid
 
             this.WhenActivated(disposables =>
             {
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.SearchActive)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Subscribe(HandleSearchActive));
                 // A deferred search applies only to the Open section and only when a query is
                 // set. The handler clears the query afterwards, which stops it from running a
-                // second time.
+                // second time. It comes after the search state above, whose first value (inactive)
+                // would otherwise clear it: the main loop runs them in the order they subscribed.
                 disposables(JobsManager
                     .Instance
                     .WhenAnyValue(x => x.DeferredSearchQuery)
@@ -198,11 +203,6 @@ namespace GarteBex.Droid
                 disposables(Observable.FromEventPattern(h => SearchClearImageView.Click += h, h => SearchClearImageView.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.SearchActive = false));
                 disposables(Observable.FromEventPattern<TextView.EditorActionEventArgs>(h => SearchEditText.EditorAction += h, h => SearchEditText.EditorAction -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => DoSearch()));
                 disposables(Observable.FromEventPattern<View.FocusChangeEventArgs>(h => SearchEditText.FocusChange += h, h => SearchEditText.FocusChange -= h).Select(e => e.EventArgs).ObserveOn(RxApp.MainThreadScheduler).Subscribe(SearchEditTextFocusChange));
-
-                disposables(this
-                    .WhenAnyValue(x => x.ViewModel.SearchActive)
-                    .ObserveOn(RxApp.MainThreadScheduler)
-                    .Subscribe(HandleSearchActive));
                 
                 // Only a non-null contractor updates the picture, while the binding below disables
                 // the profile button while there is no contractor.

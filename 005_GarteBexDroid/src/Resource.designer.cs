@@ -326,8 +326,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08015f
 			public const int AdditionEditText = 2131231071;
 			
-			// aapt resource value: 0x7f0800b5
-			public const int AddressInformationButton = 2131230901;
+			// aapt resource value: 0x7f0800b6
+			public const int AddressInformationButton = 2131230902;
 			
 			// aapt resource value: 0x7f08004f
 			public const int AddToCalendarButton = 2131230799;
@@ -410,14 +410,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08016d
 			public const int BirthDateEditText = 2131231085;
 			
+			// aapt resource value: 0x7f0800b3
+			public const int BlockedClientsButton = 2131230899;
+			
 			// aapt resource value: 0x7f0800b2
-			public const int BlockedClientsButton = 2131230898;
+			public const int BlockedClientsRelativeLayout = 2131230898;
 			
-			// aapt resource value: 0x7f0800b1
-			public const int BlockedClientsRelativeLayout = 2131230897;
-			
-			// aapt resource value: 0x7f0800cb
-			public const int BranchesRecyclerView = 2131230923;
+			// aapt resource value: 0x7f0800cc
+			public const int BranchesRecyclerView = 2131230924;
 			
 			// aapt resource value: 0x7f08001a
 			public const int BreakDurationTextView = 2131230746;
@@ -434,8 +434,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08017b
 			public const int BsnNumberEditText = 2131231099;
 			
-			// aapt resource value: 0x7f0800b7
-			public const int BusinessInformationButton = 2131230903;
+			// aapt resource value: 0x7f0800b8
+			public const int BusinessInformationButton = 2131230904;
 			
 			// aapt resource value: 0x7f080189
 			public const int ButtonLinearLayout = 2131231113;
@@ -485,14 +485,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080156
 			public const int CancellationWrapper = 2131231062;
 			
-			// aapt resource value: 0x7f0800cf
-			public const int CardIssuerImageView = 2131230927;
-			
-			// aapt resource value: 0x7f0800be
-			public const int ChangeEmailAddressButton = 2131230910;
+			// aapt resource value: 0x7f0800d0
+			public const int CardIssuerImageView = 2131230928;
 			
 			// aapt resource value: 0x7f0800bf
-			public const int ChangePasswordButton = 2131230911;
+			public const int ChangeEmailAddressButton = 2131230911;
+			
+			// aapt resource value: 0x7f0800c0
+			public const int ChangePasswordButton = 2131230912;
 			
 			// aapt resource value: 0x7f080110
 			public const int ChecksumEditText = 2131230992;
@@ -539,11 +539,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08000f
 			public const int ClientRemarkTextView = 2131230735;
 			
-			// aapt resource value: 0x7f0800ad
-			public const int ClientsGroupLinearLayout = 2131230893;
+			// aapt resource value: 0x7f0800ae
+			public const int ClientsGroupLinearLayout = 2131230894;
 			
-			// aapt resource value: 0x7f0800b0
-			public const int ClientsGroupSpacer = 2131230896;
+			// aapt resource value: 0x7f0800b1
+			public const int ClientsGroupSpacer = 2131230897;
 			
 			// aapt resource value: 0x7f08014c
 			public const int ClientTextView = 2131231052;
@@ -569,11 +569,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08011e
 			public const int CocTextInputLayout = 2131231006;
 			
-			// aapt resource value: 0x7f0800b9
-			public const int CollectiveBenefitsButton = 2131230905;
+			// aapt resource value: 0x7f0800ba
+			public const int CollectiveBenefitsButton = 2131230906;
 			
-			// aapt resource value: 0x7f0800b8
-			public const int CollectiveBenefitsButtonWrapperLinearLayout = 2131230904;
+			// aapt resource value: 0x7f0800b9
+			public const int CollectiveBenefitsButtonWrapperLinearLayout = 2131230905;
 			
 			// aapt resource value: 0x7f08002d
 			public const int CommentEditText = 2131230765;
@@ -584,8 +584,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800fe
 			public const int CompanyNameEditText = 2131230974;
 			
-			// aapt resource value: 0x7f0800cc
-			public const int CompanyNameTextView = 2131230924;
+			// aapt resource value: 0x7f0800cd
+			public const int CompanyNameTextView = 2131230925;
 			
 			// aapt resource value: 0x7f0800f6
 			public const int CompleteProfileButton = 2131230966;
@@ -623,8 +623,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08010f
 			public const int CountryCodeEditText = 2131230991;
 			
-			// aapt resource value: 0x7f0800d0
-			public const int CreditCardEditText = 2131230928;
+			// aapt resource value: 0x7f0800d1
+			public const int CreditCardEditText = 2131230929;
 			
 			// aapt resource value: 0x7f080116
 			public const int CreditCardEntryView = 2131230998;
@@ -644,17 +644,17 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800df
 			public const int CustomAgreementFrameLayout = 2131230943;
 			
-			// aapt resource value: 0x7f0800c4
-			public const int DarkThemeButton = 2131230916;
-			
-			// aapt resource value: 0x7f0800c3
-			public const int DarkThemeRelativeLayout = 2131230915;
-			
 			// aapt resource value: 0x7f0800c5
-			public const int DarkThemeTextView = 2131230917;
+			public const int DarkThemeButton = 2131230917;
 			
-			// aapt resource value: 0x7f0800d2
-			public const int DatePicker = 2131230930;
+			// aapt resource value: 0x7f0800c4
+			public const int DarkThemeRelativeLayout = 2131230916;
+			
+			// aapt resource value: 0x7f0800c6
+			public const int DarkThemeTextView = 2131230918;
+			
+			// aapt resource value: 0x7f0800d3
+			public const int DatePicker = 2131230931;
 			
 			// aapt resource value: 0x7f080138
 			public const int DatePickerTitleTextView = 2131231032;
@@ -686,11 +686,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080020
 			public const int DeclineButton = 2131230752;
 			
-			// aapt resource value: 0x7f0800c0
-			public const int DeleteAccountButton = 2131230912;
+			// aapt resource value: 0x7f0800c1
+			public const int DeleteAccountButton = 2131230913;
 			
-			// aapt resource value: 0x7f0800cd
-			public const int DeleteButton = 2131230925;
+			// aapt resource value: 0x7f0800ce
+			public const int DeleteButton = 2131230926;
 			
 			// aapt resource value: 0x7f080057
 			public const int DeleteSubstituteRequestButton = 2131230807;
@@ -740,38 +740,38 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080019
 			public const int EndedAtTextView = 2131230745;
 			
-			// aapt resource value: 0x7f0800c1
-			public const int ExternalLinksRecyclerView = 2131230913;
+			// aapt resource value: 0x7f0800c2
+			public const int ExternalLinksRecyclerView = 2131230914;
 			
-			// aapt resource value: 0x7f0800a7
-			public const int ExtraInformationButton = 2131230887;
+			// aapt resource value: 0x7f0800a8
+			public const int ExtraInformationButton = 2131230888;
 			
 			// aapt resource value: 0x7f080063
 			public const int ExtraInformationLinearLayout = 2131230819;
 			
-			// aapt resource value: 0x7f0800a6
-			public const int ExtraInformationTextTextView = 2131230886;
+			// aapt resource value: 0x7f0800a7
+			public const int ExtraInformationTextTextView = 2131230887;
 			
 			// aapt resource value: 0x7f080064
 			public const int ExtraInformationTextView = 2131230820;
 			
-			// aapt resource value: 0x7f0800a5
-			public const int ExtraInformationTitleTextView = 2131230885;
+			// aapt resource value: 0x7f0800a6
+			public const int ExtraInformationTitleTextView = 2131230886;
+			
+			// aapt resource value: 0x7f0800be
+			public const int FactoringAuthorizationButton = 2131230910;
 			
 			// aapt resource value: 0x7f0800bd
-			public const int FactoringAuthorizationButton = 2131230909;
+			public const int FactoringAuthorizationButtonWrapperLinearLayout = 2131230909;
 			
-			// aapt resource value: 0x7f0800bc
-			public const int FactoringAuthorizationButtonWrapperLinearLayout = 2131230908;
+			// aapt resource value: 0x7f0800cf
+			public const int FavoriteButton = 2131230927;
 			
-			// aapt resource value: 0x7f0800ce
-			public const int FavoriteButton = 2131230926;
+			// aapt resource value: 0x7f0800b0
+			public const int FavoriteClientsButton = 2131230896;
 			
 			// aapt resource value: 0x7f0800af
-			public const int FavoriteClientsButton = 2131230895;
-			
-			// aapt resource value: 0x7f0800ae
-			public const int FavoriteClientsRelativeLayout = 2131230894;
+			public const int FavoriteClientsRelativeLayout = 2131230895;
 			
 			// aapt resource value: 0x7f0800f0
 			public const int FilterButton = 2131230960;
@@ -785,8 +785,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080091
 			public const int frame_container = 2131230865;
 			
-			// aapt resource value: 0x7f080098
-			public const int FullNameTextView = 2131230872;
+			// aapt resource value: 0x7f080099
+			public const int FullNameTextView = 2131230873;
 			
 			// aapt resource value: 0x7f080172
 			public const int GenderEditText = 2131231090;
@@ -896,11 +896,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080131
 			public const int IntroTextView = 2131231025;
 			
-			// aapt resource value: 0x7f0800bb
-			public const int InvoicesButton = 2131230907;
+			// aapt resource value: 0x7f0800bc
+			public const int InvoicesButton = 2131230908;
 			
-			// aapt resource value: 0x7f0800ba
-			public const int InvoicesButtonWrapperLinearLayout = 2131230906;
+			// aapt resource value: 0x7f0800bb
+			public const int InvoicesButtonWrapperLinearLayout = 2131230907;
 			
 			// aapt resource value: 0x7f080061
 			public const int JobInfoView = 2131230817;
@@ -935,20 +935,20 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08014b
 			public const int JobTitlesRecyclerView = 2131231051;
 			
-			// aapt resource value: 0x7f0800c8
-			public const int LanguageButton = 2131230920;
+			// aapt resource value: 0x7f0800c9
+			public const int LanguageButton = 2131230921;
 			
-			// aapt resource value: 0x7f0800c2
-			public const int LanguageDarkModeLinearLayout = 2131230914;
-			
-			// aapt resource value: 0x7f0800c6
-			public const int LanguageDarkModeSpacer = 2131230918;
+			// aapt resource value: 0x7f0800c3
+			public const int LanguageDarkModeLinearLayout = 2131230915;
 			
 			// aapt resource value: 0x7f0800c7
-			public const int LanguageRelativeLayout = 2131230919;
+			public const int LanguageDarkModeSpacer = 2131230919;
 			
-			// aapt resource value: 0x7f0800c9
-			public const int LanguageTextView = 2131230921;
+			// aapt resource value: 0x7f0800c8
+			public const int LanguageRelativeLayout = 2131230920;
+			
+			// aapt resource value: 0x7f0800ca
+			public const int LanguageTextView = 2131230922;
 			
 			// aapt resource value: 0x7f08016c
 			public const int LastNameEditText = 2131231084;
@@ -974,8 +974,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08018b
 			public const int LoginButton = 2131231115;
 			
-			// aapt resource value: 0x7f0800ca
-			public const int LogOutButton = 2131230922;
+			// aapt resource value: 0x7f0800cb
+			public const int LogOutButton = 2131230923;
 			
 			// aapt resource value: 0x7f080173
 			public const int map = 2131231091;
@@ -992,23 +992,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08005d
 			public const int MapWrapper = 2131230813;
 			
-			// aapt resource value: 0x7f08009b
-			public const int MetricCompletedPercentageTextView = 2131230875;
-			
 			// aapt resource value: 0x7f08009c
-			public const int MetricCompletedTotalTextView = 2131230876;
+			public const int MetricCompletedPercentageTextView = 2131230876;
 			
 			// aapt resource value: 0x7f08009d
-			public const int MetricSubstitutedPercentageTextView = 2131230877;
+			public const int MetricCompletedTotalTextView = 2131230877;
 			
 			// aapt resource value: 0x7f08009e
-			public const int MetricSubstitutedTotalTextView = 2131230878;
+			public const int MetricSubstitutedPercentageTextView = 2131230878;
 			
-			// aapt resource value: 0x7f0800a4
-			public const int MinorLinearLayout = 2131230884;
+			// aapt resource value: 0x7f08009f
+			public const int MetricSubstitutedTotalTextView = 2131230879;
 			
-			// aapt resource value: 0x7f0800d3
-			public const int MinutesNumberPicker = 2131230931;
+			// aapt resource value: 0x7f0800a5
+			public const int MinorLinearLayout = 2131230885;
+			
+			// aapt resource value: 0x7f0800d4
+			public const int MinutesNumberPicker = 2131230932;
 			
 			// aapt resource value: 0x7f08017c
 			public const int MoreInfoButton = 2131231100;
@@ -1016,8 +1016,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800ee
 			public const int MyProfileImageView = 2131230958;
 			
-			// aapt resource value: 0x7f080097
-			public const int MyProfileRootView = 2131230871;
+			// aapt resource value: 0x7f080098
+			public const int MyProfileRootView = 2131230872;
 			
 			// aapt resource value: 0x7f08013e
 			public const int NewFeatureCloseButton = 2131231038;
@@ -1052,17 +1052,17 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080026
 			public const int NoShowWrapperLayout = 2131230758;
 			
+			// aapt resource value: 0x7f0800ad
+			public const int NotificationPreferencesButton = 2131230893;
+			
 			// aapt resource value: 0x7f0800ac
-			public const int NotificationPreferencesButton = 2131230892;
-			
-			// aapt resource value: 0x7f0800ab
-			public const int NotificationPreferencesRelativeLayout = 2131230891;
-			
-			// aapt resource value: 0x7f0800a1
-			public const int NotVerifiedLinearLayout = 2131230881;
+			public const int NotificationPreferencesRelativeLayout = 2131230892;
 			
 			// aapt resource value: 0x7f0800a2
-			public const int NotVerifiedTextView = 2131230882;
+			public const int NotVerifiedLinearLayout = 2131230882;
+			
+			// aapt resource value: 0x7f0800a3
+			public const int NotVerifiedTextView = 2131230883;
 			
 			// aapt resource value: 0x7f08012a
 			public const int NoVatButton = 2131231018;
@@ -1082,14 +1082,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080133
 			public const int OfficialTextView = 2131231027;
 			
-			// aapt resource value: 0x7f08009f
-			public const int OnboardingNotCompletedLinearLayout = 2131230879;
+			// aapt resource value: 0x7f0800a0
+			public const int OnboardingNotCompletedLinearLayout = 2131230880;
 			
-			// aapt resource value: 0x7f0800aa
-			public const int OnlineHelpdeskButton = 2131230890;
+			// aapt resource value: 0x7f0800ab
+			public const int OnlineHelpdeskButton = 2131230891;
 			
-			// aapt resource value: 0x7f080099
-			public const int OpenReviewsButton = 2131230873;
+			// aapt resource value: 0x7f08009a
+			public const int OpenReviewsButton = 2131230874;
 			
 			// aapt resource value: 0x7f080094
 			public const int PasswordEditText = 2131230868;
@@ -1139,11 +1139,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08003e
 			public const int PayoutTermInfoImageView = 2131230782;
 			
-			// aapt resource value: 0x7f0800b4
-			public const int PersonalInformationButton = 2131230900;
+			// aapt resource value: 0x7f0800b5
+			public const int PersonalInformationButton = 2131230901;
 			
-			// aapt resource value: 0x7f0800b3
-			public const int PersonalInformationLinearLayout = 2131230899;
+			// aapt resource value: 0x7f0800b4
+			public const int PersonalInformationLinearLayout = 2131230900;
 			
 			// aapt resource value: 0x7f08016e
 			public const int PhoneNumberCountryEditText = 2131231086;
@@ -1154,8 +1154,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080125
 			public const int PlaceholderImageView = 2131231013;
 			
-			// aapt resource value: 0x7f0800a3
-			public const int PlanWelcomeCallButton = 2131230883;
+			// aapt resource value: 0x7f0800a4
+			public const int PlanWelcomeCallButton = 2131230884;
 			
 			// aapt resource value: 0x7f080152
 			public const int PositionTextView = 2131231058;
@@ -1163,11 +1163,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08015d
 			public const int PostalCodeEditText = 2131231069;
 			
-			// aapt resource value: 0x7f0800a9
-			public const int ProfileInfoLinearLayout = 2131230889;
+			// aapt resource value: 0x7f0800aa
+			public const int ProfileInfoLinearLayout = 2131230890;
 			
-			// aapt resource value: 0x7f0800a8
-			public const int QueuedLinearLayout = 2131230888;
+			// aapt resource value: 0x7f0800a9
+			public const int QueuedLinearLayout = 2131230889;
 			
 			// aapt resource value: 0x7f080140
 			public const int QuickFiltersRecyclerView = 2131231040;
@@ -1187,8 +1187,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08018a
 			public const int RegisterButton = 2131231114;
 			
-			// aapt resource value: 0x7f08009a
-			public const int ReliabilityMetricsLinearLayout = 2131230874;
+			// aapt resource value: 0x7f08009b
+			public const int ReliabilityMetricsLinearLayout = 2131230875;
 			
 			// aapt resource value: 0x7f08012c
 			public const int RemarkEditText = 2131231020;
@@ -1259,8 +1259,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080159
 			public const int ShowJobsButton = 2131231065;
 			
-			// aapt resource value: 0x7f0800a0
-			public const int ShowOnboardingButton = 2131230880;
+			// aapt resource value: 0x7f0800a1
+			public const int ShowOnboardingButton = 2131230881;
 			
 			// aapt resource value: 0x7f08008a
 			public const int SimilarJobsLinearLayout = 2131230858;
@@ -1364,8 +1364,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080092
 			public const int TabsRecyclerView = 2131230866;
 			
-			// aapt resource value: 0x7f0800d4
-			public const int TextTextView = 2131230932;
+			// aapt resource value: 0x7f080097
+			public const int TextTextView = 2131230871;
 			
 			// aapt resource value: 0x7f080136
 			public const int ThreeYearNoChangeCheckBox = 2131231030;
@@ -1424,11 +1424,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080184
 			public const int ViewJobButton = 2131231108;
 			
-			// aapt resource value: 0x7f0800b6
-			public const int WorkExperienceButton = 2131230902;
+			// aapt resource value: 0x7f0800b7
+			public const int WorkExperienceButton = 2131230903;
 			
-			// aapt resource value: 0x7f0800d1
-			public const int WorkExperienceEditText = 2131230929;
+			// aapt resource value: 0x7f0800d2
+			public const int WorkExperienceEditText = 2131230930;
 			
 			// aapt resource value: 0x7f08008e
 			public const int WorkIntentCountTextView = 2131230862;
@@ -1456,118 +1456,124 @@ namespace GarteBex.Droid {
 			public const int activity_job_detail = 2131492867;
 			
 			// aapt resource value: 0x7f0c0004
-			public const int activity_jobs = 2131492868;
+			public const int activity_job_unavailable = 2131492868;
 			
 			// aapt resource value: 0x7f0c0005
-			public const int activity_login = 2131492869;
+			public const int activity_jobs = 2131492869;
 			
 			// aapt resource value: 0x7f0c0006
-			public const int activity_my_profile = 2131492870;
+			public const int activity_login = 2131492870;
 			
 			// aapt resource value: 0x7f0c0007
-			public const int activity_register_jobpreferences = 2131492871;
+			public const int activity_maintenance = 2131492871;
 			
 			// aapt resource value: 0x7f0c0008
-			public const int cell_favorite_client_item = 2131492872;
+			public const int activity_my_profile = 2131492872;
 			
 			// aapt resource value: 0x7f0c0009
-			public const int cell_review_item = 2131492873;
+			public const int activity_register_jobpreferences = 2131492873;
 			
 			// aapt resource value: 0x7f0c000a
-			public const int ClientFavoriteButtonView = 2131492874;
+			public const int cell_favorite_client_item = 2131492874;
 			
 			// aapt resource value: 0x7f0c000b
-			public const int controls_forgot_password = 2131492875;
+			public const int cell_review_item = 2131492875;
 			
 			// aapt resource value: 0x7f0c000c
-			public const int CreditCardEntryView = 2131492876;
+			public const int ClientFavoriteButtonView = 2131492876;
 			
 			// aapt resource value: 0x7f0c000d
-			public const int fragment_bottom_sheet_my_profile_workexperience = 2131492877;
+			public const int controls_forgot_password = 2131492877;
 			
 			// aapt resource value: 0x7f0c000e
-			public const int fragment_date_picker = 2131492878;
+			public const int CreditCardEntryView = 2131492878;
 			
 			// aapt resource value: 0x7f0c000f
-			public const int Fragment_Dialog_Declaration_AdditionalExpensesMoreInfo = 2131492879;
+			public const int fragment_bottom_sheet_my_profile_workexperience = 2131492879;
 			
 			// aapt resource value: 0x7f0c0010
-			public const int fragment_duration_picker = 2131492880;
+			public const int fragment_date_picker = 2131492880;
 			
 			// aapt resource value: 0x7f0c0011
-			public const int fragment_info_modal = 2131492881;
+			public const int Fragment_Dialog_Declaration_AdditionalExpensesMoreInfo = 2131492881;
 			
 			// aapt resource value: 0x7f0c0012
-			public const int fragment_job_apply = 2131492882;
+			public const int fragment_duration_picker = 2131492882;
 			
 			// aapt resource value: 0x7f0c0013
-			public const int fragment_job_cannot_apply = 2131492883;
+			public const int fragment_info_modal = 2131492883;
 			
 			// aapt resource value: 0x7f0c0014
-			public const int fragment_jobs = 2131492884;
+			public const int fragment_job_apply = 2131492884;
 			
 			// aapt resource value: 0x7f0c0015
-			public const int fragment_my_profile_business_information = 2131492885;
+			public const int fragment_job_cannot_apply = 2131492885;
 			
 			// aapt resource value: 0x7f0c0016
-			public const int fragment_my_profile_change_email_address = 2131492886;
+			public const int fragment_jobs = 2131492886;
 			
 			// aapt resource value: 0x7f0c0017
-			public const int fragment_my_profile_delete_account = 2131492887;
+			public const int fragment_my_profile_business_information = 2131492887;
 			
 			// aapt resource value: 0x7f0c0018
-			public const int fragment_my_profile_favorite_clients = 2131492888;
+			public const int fragment_my_profile_change_email_address = 2131492888;
 			
 			// aapt resource value: 0x7f0c0019
-			public const int fragment_my_profile_kluscv = 2131492889;
+			public const int fragment_my_profile_delete_account = 2131492889;
 			
 			// aapt resource value: 0x7f0c001a
-			public const int fragment_onboarding_coc = 2131492890;
+			public const int fragment_my_profile_favorite_clients = 2131492890;
 			
 			// aapt resource value: 0x7f0c001b
-			public const int fragment_onboarding_completed = 2131492891;
+			public const int fragment_my_profile_kluscv = 2131492891;
 			
 			// aapt resource value: 0x7f0c001c
-			public const int fragment_onboarding_photo = 2131492892;
+			public const int fragment_onboarding_coc = 2131492892;
 			
 			// aapt resource value: 0x7f0c001d
-			public const int fragment_onboarding_vat_number = 2131492893;
+			public const int fragment_onboarding_completed = 2131492893;
 			
 			// aapt resource value: 0x7f0c001e
-			public const int fragment_onboarding_work_experience = 2131492894;
+			public const int fragment_onboarding_photo = 2131492894;
 			
 			// aapt resource value: 0x7f0c001f
-			public const int fragment_report_client = 2131492895;
+			public const int fragment_onboarding_vat_number = 2131492895;
 			
 			// aapt resource value: 0x7f0c0020
-			public const int fragment_reset_password = 2131492896;
+			public const int fragment_onboarding_work_experience = 2131492896;
 			
 			// aapt resource value: 0x7f0c0021
-			public const int fragment_small_business_scheme = 2131492897;
+			public const int fragment_report_client = 2131492897;
 			
 			// aapt resource value: 0x7f0c0022
-			public const int fragment_time_picker = 2131492898;
+			public const int fragment_reset_password = 2131492898;
 			
 			// aapt resource value: 0x7f0c0023
-			public const int FragmentJobFilter = 2131492899;
+			public const int fragment_small_business_scheme = 2131492899;
 			
 			// aapt resource value: 0x7f0c0024
-			public const int item_skill = 2131492900;
+			public const int fragment_time_picker = 2131492900;
 			
 			// aapt resource value: 0x7f0c0025
-			public const int job_item = 2131492901;
+			public const int FragmentJobFilter = 2131492901;
 			
 			// aapt resource value: 0x7f0c0026
-			public const int JobInfoView = 2131492902;
+			public const int item_skill = 2131492902;
 			
 			// aapt resource value: 0x7f0c0027
-			public const int layout_register = 2131492903;
+			public const int job_item = 2131492903;
 			
 			// aapt resource value: 0x7f0c0028
-			public const int layout_register_complete = 2131492904;
+			public const int JobInfoView = 2131492904;
 			
 			// aapt resource value: 0x7f0c0029
-			public const int list_item_branch = 2131492905;
+			public const int layout_register = 2131492905;
+			
+			// aapt resource value: 0x7f0c002a
+			public const int layout_register_complete = 2131492906;
+			
+			// aapt resource value: 0x7f0c002b
+			public const int list_item_branch = 2131492907;
 			
 			// aapt resource value: 0x7f0c007d
 			public const int list_item_job_title = 2131492989;
@@ -1584,86 +1590,86 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0c0081
 			public const int list_item_job_title_toggle = 2131492993;
 			
-			// aapt resource value: 0x7f0c002a
-			public const int list_item_notification_child = 2131492906;
-			
-			// aapt resource value: 0x7f0c002b
-			public const int list_item_notification_locked = 2131492907;
-			
 			// aapt resource value: 0x7f0c002c
-			public const int list_item_notification_parent = 2131492908;
+			public const int list_item_notification_child = 2131492908;
 			
 			// aapt resource value: 0x7f0c002d
-			public const int list_item_notification_toggle = 2131492909;
+			public const int list_item_notification_locked = 2131492909;
 			
 			// aapt resource value: 0x7f0c002e
-			public const int ListItem_NotificationPreferenceHeader = 2131492910;
+			public const int list_item_notification_parent = 2131492910;
 			
 			// aapt resource value: 0x7f0c002f
-			public const int lo_app_update_modal_fragment = 2131492911;
+			public const int list_item_notification_toggle = 2131492911;
 			
 			// aapt resource value: 0x7f0c0030
-			public const int modal_reviews = 2131492912;
+			public const int ListItem_NotificationPreferenceHeader = 2131492912;
 			
 			// aapt resource value: 0x7f0c0031
-			public const int my_profile_address_information_fragment = 2131492913;
+			public const int lo_app_update_modal_fragment = 2131492913;
 			
 			// aapt resource value: 0x7f0c0032
-			public const int my_profile_change_password = 2131492914;
+			public const int modal_reviews = 2131492914;
 			
 			// aapt resource value: 0x7f0c0033
-			public const int myprofilelistview_row = 2131492915;
+			public const int my_profile_address_information_fragment = 2131492915;
 			
 			// aapt resource value: 0x7f0c0034
-			public const int MyProfileNotificationPreferencesFragment = 2131492916;
+			public const int my_profile_change_password = 2131492916;
 			
 			// aapt resource value: 0x7f0c0035
-			public const int onboarding_personal_information = 2131492917;
+			public const int myprofilelistview_row = 2131492917;
 			
 			// aapt resource value: 0x7f0c0036
-			public const int OnboardingAddressInformationFragment = 2131492918;
+			public const int MyProfileNotificationPreferencesFragment = 2131492918;
 			
 			// aapt resource value: 0x7f0c0037
-			public const int OnboardingPayoutPreferenceFragment = 2131492919;
+			public const int onboarding_personal_information = 2131492919;
 			
 			// aapt resource value: 0x7f0c0038
-			public const int page_onboarding_bsn = 2131492920;
+			public const int OnboardingAddressInformationFragment = 2131492920;
 			
 			// aapt resource value: 0x7f0c0039
-			public const int PaymentTermInfo = 2131492921;
+			public const int OnboardingPayoutPreferenceFragment = 2131492921;
 			
 			// aapt resource value: 0x7f0c003a
-			public const int PendingSubstituteRequestsActivity = 2131492922;
+			public const int page_onboarding_bsn = 2131492922;
 			
 			// aapt resource value: 0x7f0c003b
-			public const int pushnotificationpermission_layout = 2131492923;
+			public const int PaymentTermInfo = 2131492923;
 			
 			// aapt resource value: 0x7f0c003c
-			public const int QuickCloseLayout = 2131492924;
+			public const int PendingSubstituteRequestsActivity = 2131492924;
 			
 			// aapt resource value: 0x7f0c003d
-			public const int review_item = 2131492925;
+			public const int pushnotificationpermission_layout = 2131492925;
 			
 			// aapt resource value: 0x7f0c003e
-			public const int similarjoblist_row = 2131492926;
+			public const int QuickCloseLayout = 2131492926;
 			
 			// aapt resource value: 0x7f0c003f
-			public const int Start_Activity = 2131492927;
+			public const int review_item = 2131492927;
 			
 			// aapt resource value: 0x7f0c0040
-			public const int tab_item = 2131492928;
+			public const int similarjoblist_row = 2131492928;
 			
 			// aapt resource value: 0x7f0c0041
-			public const int viewcell_calendar_day = 2131492929;
+			public const int Start_Activity = 2131492929;
 			
 			// aapt resource value: 0x7f0c0042
-			public const int viewcell_calendar_day_name = 2131492930;
+			public const int tab_item = 2131492930;
 			
 			// aapt resource value: 0x7f0c0043
-			public const int viewcell_client_report_row = 2131492931;
+			public const int viewcell_calendar_day = 2131492931;
 			
 			// aapt resource value: 0x7f0c0044
-			public const int viewcell_quick_filter = 2131492932;
+			public const int viewcell_calendar_day_name = 2131492932;
+			
+			// aapt resource value: 0x7f0c0045
+			public const int viewcell_client_report_row = 2131492933;
+			
+			// aapt resource value: 0x7f0c0046
+			public const int viewcell_quick_filter = 2131492934;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

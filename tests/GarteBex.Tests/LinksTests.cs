@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// A17 and A18 through the host, as complete@example.com (stored login): what the server says (maintenance, an
+    /// update) and what the app is launched with (a push's extras, a link), each against a seed written for the test.
+    /// </summary>
+    [Collection("App")]
+    public class LinksTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly string seedPath = Path.Combine(Path.GetTempPath(), "gartebex-seed-" + Guid.NewGuid().ToString("N") + ".json");
+        private readonly Host host = new Host();
+        private WebApplication server;
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server?.DisposeAsync().AsTask().Wait();
+            File.Delete(seedPath);
+            // A search link's query stays with the app's open jobs; the next test's app starts without it.
+            JobsFilterManager.GetInstanceForSection(JobSection.Open).SearchQuery = string.Empty;
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        [Fact]
+        public void MaintenanceModeOnTheServer_ShowsTheMaintenanceScreen()
+        {
+            Start(seed => seed["globalData"]["settings"].AsArray().Single(s => (string)s["identifier"] == "maintenance_mode_enabled")["value"] = "true");
+
+            Assert.IsType<MaintenanceActivity>(Assert.Single(host.Activities));
+        }
+
+        [Fact]
+        public void AnUpdateAskedForByTheServer_ShowsThePrompt_WhoseButtonOpensTheStore()
+        {
+            Start(seed => seed["userAgentStatus"] = "upgrade");
+
+            Assert.Contains("sheet AppUpdateModalFragment", host.Execute("screen"));
+            Assert.Contains("[intent] android.intent.action.VIEW market://details?id=com.gartebex.app", host.Execute("tap AppStoreButton"));
+        }
+
+        [Fact]
+        public void PushWithAJobId_OpensThatJob()
+        {
+            Start(launch: "--push identifier=open_job jobId=101");
+
+            Assert.IsType<JobDetailActivity>(host.Foreground);
+            Assert.Equal(101, JsonConvert.DeserializeObject<Job>(host.Foreground.Intent.GetStringExtra("job")).Id);
+        }
+
+        [Fact]
+        public void ResetLink_OpensTheResetPasswordSheet_WithItsHash()
+        {
+            Start(launch: "gartebex://open?type=update_password&hash=abc123");
+
+            Assert.Contains("sheet ResetPasswordFragment", host.Execute("screen"));
+            Assert.Equal("abc123", Assert.IsType<LoginActivity>(host.Foreground).Intent.GetStringExtra("ResetPasswordHash"));
+        }
+
+        [Fact]
+        public void SearchLink_OpensTheJobsWithItsQuery()
+        {
+            Start(launch: "gartebex://open?type=search_jobs&search_query=Bartender");
+
+            Assert.IsType<JobsActivity>(host.Foreground);
+            Assert.Contains("EditText \"Bartender\"", host.Execute("screen"));
+            Assert.Equal(new[] { 104 }, JobsManager.Instance.GetListForSection(JobSection.Open).Items.Select(c => c.Job.Id));
+        }
+
+        [Fact]
+        public void LinkToAnUnknownJob_ShowsTheJobUnavailableScreen()
+        {
+            Start(launch: "gartebex://open?type=job_detail&job_id=999");
+
+            Assert.IsType<JobUnavailableActivity>(host.Foreground);
+        }
+
+        /// <summary>Starts the server on the seed (Sam's pending substitute request declined, then edit), and the app
+        /// with a stored login and the launch arguments the program takes.</summary>
+        private void Start(Action<JsonNode> edit = null, string launch = null)
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            // The jobs screen would otherwise open the pending substitute requests screen over what the test looks at.
+            seed["substituteRequests"][0]["status"] = "declined";
+            edit?.Invoke(seed);
+            File.WriteAllText(seedPath, seed.ToJsonString());
+            server = GarteBexServer.Program.Start("http://127.0.0.1:0", seedPath);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            // As in a new process, no contractor is loaded before the app starts (the app's managers outlive a test).
+            ContractorManager.Instance.CurrentContractor = null;
+            host.Start(Program.LaunchIntent(launch?.Split(' ') ?? new string[0]));
+        }
+    }
+}
