@@ -632,15 +632,45 @@ namespace GarteBex.Droid
                     .Subscribe(_ => OpenClaimJob())
                     .DisposeWith(d);
 
+                this.OneWayBind(ViewModel, model => model.ShowClaimButtons, view => view.ClaimButtonsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .DisposeWith(d);
+                this.BindCommand(ViewModel, model => model.DoNotClaimJobConfirmation, view => view.DoNotClaimButton).DisposeWith(d);
+                ViewModel.DoNotClaimJob
+                    .Subscribe(_ => SupportFinishAfterTransition())
+                    .DisposeWith(d);
+
                 // Select substitute
 
                 Observable.FromEventPattern(h => SelectSubstituteButton.Click += h, h => SelectSubstituteButton.Click -= h)
                     .Subscribe(_ => HandleSelectSubstituteThroughGarteBexButtonClicked())
                     .DisposeWith(d);
 
+                this.OneWayBind(ViewModel, model => model.ShowSelectSubstituteButton, view => view.SelectSubstituteButton.IsVisible).DisposeWith(d);
+
+                // Delete substitute request / substitute through GarteBex
+
+                this.BindCommand(ViewModel, model => model.DeleteSubstituteRequest, view => view.DeleteSubstituteRequestButton, this.WhenAnyValue(v => v.ViewModel.Job))
+                    .DisposeWith(d);
+                ViewModel.DeleteSubstituteRequest
+                    .Subscribe(HandleIncomingUpdatedJob)
+                    .DisposeWith(d);
+                this.BindCommand(ViewModel, model => model.DeleteSubstituteThroughGarteBex, view => view.DeleteSubstituteThroughGarteBexButton, this.WhenAnyValue(v => v.ViewModel.Job))
+                    .DisposeWith(d);
+                ViewModel.DeleteSubstituteThroughGarteBex
+                    .Subscribe(HandleIncomingUpdatedJob)
+                    .DisposeWith(d);
+
                 // Substitute Request for regular jobs
 
                 this.OneWayBind(ViewModel, model => model.ShowRecipientSubstitutionButtons, view => view.SubstituteRecipientButtonsLinearLayout.Visibility, v => v ? ViewStates.Visible : ViewStates.Gone)
+                    .DisposeWith(d);
+                this.BindCommand(ViewModel, model => model.AcceptSubstitutionConfirmation, view => view.SubstituteAcceptButton).DisposeWith(d);
+                ViewModel.AcceptSubstitution
+                    .Subscribe(HandleIncomingUpdatedJob)
+                    .DisposeWith(d);
+                this.BindCommand(ViewModel, model => model.DeclineSubstitutionConfirmation, view => view.SubstituteDeclineButton).DisposeWith(d);
+                ViewModel.DeclineSubstitution
+                    .Subscribe(_ => SupportFinishAfterTransition())
                     .DisposeWith(d);
             });
 

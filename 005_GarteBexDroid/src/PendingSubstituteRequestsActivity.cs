@@ -88,7 +88,7 @@ namespace GarteBex.Droid
             }
         }
         
-        private void ClosePendingSubstituteRequests(InteractionContext<Unit, Unit> interaction)
+        private void ClosePendingSubstituteRequests(IInteractionContext<Unit, Unit> interaction)
         {
             interaction.SetOutput(Unit.Default);
             SupportFinishAfterTransition();

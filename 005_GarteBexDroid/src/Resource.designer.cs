@@ -242,8 +242,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08001f
 			public const int AcceptButton = 2131230751;
 			
-			// aapt resource value: 0x7f08011a
-			public const int AccountNumberEditText = 2131231002;
+			// aapt resource value: 0x7f080122
+			public const int AccountNumberEditText = 2131231010;
 			
 			// aapt resource value: 0x7f080009
 			public const int action_close = 2131230729;
@@ -254,23 +254,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080008
 			public const int action_share_job = 2131230728;
 			
-			// aapt resource value: 0x7f080151
-			public const int ActionButton = 2131231057;
+			// aapt resource value: 0x7f08015d
+			public const int ActionButton = 2131231069;
 			
-			// aapt resource value: 0x7f080150
-			public const int ActionDescriptionTextView = 2131231056;
+			// aapt resource value: 0x7f08015c
+			public const int ActionDescriptionTextView = 2131231068;
 			
-			// aapt resource value: 0x7f08014e
-			public const int ActionLinearLayout = 2131231054;
+			// aapt resource value: 0x7f08015a
+			public const int ActionLinearLayout = 2131231066;
 			
 			// aapt resource value: 0x7f08000d
 			public const int ActionsMenuButton = 2131230733;
 			
-			// aapt resource value: 0x7f08014f
-			public const int ActionTitleTextView = 2131231055;
+			// aapt resource value: 0x7f08015b
+			public const int ActionTitleTextView = 2131231067;
 			
-			// aapt resource value: 0x7f08018e
-			public const int ActiveIndicatorImageView = 2131231118;
+			// aapt resource value: 0x7f080197
+			public const int ActiveIndicatorImageView = 2131231127;
 			
 			// aapt resource value: 0x7f08000b
 			public const int activity_job_overview_header_image_gradient = 2131230731;
@@ -323,8 +323,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080032
 			public const int AdditionalExpensesWrapperLayout = 2131230770;
 			
-			// aapt resource value: 0x7f080160
-			public const int AdditionEditText = 2131231072;
+			// aapt resource value: 0x7f08016c
+			public const int AdditionEditText = 2131231084;
 			
 			// aapt resource value: 0x7f0800b5
 			public const int AddressInformationButton = 2131230901;
@@ -332,26 +332,32 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08004f
 			public const int AddToCalendarButton = 2131230799;
 			
-			// aapt resource value: 0x7f0800e1
-			public const int AgreementCheckBox = 2131230945;
+			// aapt resource value: 0x7f0800da
+			public const int AfterClientPaidRadioButton = 2131230938;
 			
-			// aapt resource value: 0x7f0800e4
-			public const int AgreementDressCodesCheckBox = 2131230948;
+			// aapt resource value: 0x7f0800ea
+			public const int AgreementCheckBox = 2131230954;
 			
-			// aapt resource value: 0x7f0800e3
-			public const int AgreementDressCodesLinearLayout = 2131230947;
+			// aapt resource value: 0x7f0800ed
+			public const int AgreementDressCodesCheckBox = 2131230957;
 			
-			// aapt resource value: 0x7f0800e5
-			public const int AgreementDressCodesTextView = 2131230949;
+			// aapt resource value: 0x7f0800ec
+			public const int AgreementDressCodesLinearLayout = 2131230956;
 			
-			// aapt resource value: 0x7f080159
-			public const int AgreementLinearLayout = 2131231065;
+			// aapt resource value: 0x7f0800ee
+			public const int AgreementDressCodesTextView = 2131230958;
 			
-			// aapt resource value: 0x7f0800e2
-			public const int AgreementTextView = 2131230946;
+			// aapt resource value: 0x7f080165
+			public const int AgreementLinearLayout = 2131231077;
 			
-			// aapt resource value: 0x7f08015d
-			public const int AppStoreButton = 2131231069;
+			// aapt resource value: 0x7f0800eb
+			public const int AgreementTextView = 2131230955;
+			
+			// aapt resource value: 0x7f080144
+			public const int AlertTextView = 2131231044;
+			
+			// aapt resource value: 0x7f080169
+			public const int AppStoreButton = 2131231081;
 			
 			// aapt resource value: 0x7f080083
 			public const int ArchivedDetailAdditionalExpensesAmountTextView = 2131230851;
@@ -380,35 +386,35 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08007f
 			public const int ArchivedDetailTotalTimeTextView = 2131230847;
 			
-			// aapt resource value: 0x7f0800d6
-			public const int AttentionTextView = 2131230934;
+			// aapt resource value: 0x7f0800df
+			public const int AttentionTextView = 2131230943;
 			
-			// aapt resource value: 0x7f0800e9
-			public const int AutoCancelImageView = 2131230953;
+			// aapt resource value: 0x7f0800f2
+			public const int AutoCancelImageView = 2131230962;
 			
-			// aapt resource value: 0x7f0800e8
-			public const int AutoCancelLinearLayout = 2131230952;
+			// aapt resource value: 0x7f0800f1
+			public const int AutoCancelLinearLayout = 2131230961;
 			
-			// aapt resource value: 0x7f0800eb
-			public const int AutoCancelSwitch = 2131230955;
+			// aapt resource value: 0x7f0800f4
+			public const int AutoCancelSwitch = 2131230964;
 			
-			// aapt resource value: 0x7f0800ea
-			public const int AutoCancelTextView = 2131230954;
+			// aapt resource value: 0x7f0800f3
+			public const int AutoCancelTextView = 2131230963;
 			
 			// aapt resource value: 0x7f08000c
 			public const int BackButton = 2131230732;
 			
-			// aapt resource value: 0x7f080113
-			public const int BankAccountNumberEditText = 2131230995;
+			// aapt resource value: 0x7f08011b
+			public const int BankAccountNumberEditText = 2131231003;
 			
-			// aapt resource value: 0x7f080112
-			public const int BankButton = 2131230994;
+			// aapt resource value: 0x7f08011a
+			public const int BankButton = 2131231002;
 			
-			// aapt resource value: 0x7f080118
-			public const int BBANWrapper = 2131231000;
+			// aapt resource value: 0x7f080120
+			public const int BBANWrapper = 2131231008;
 			
-			// aapt resource value: 0x7f08016e
-			public const int BirthDateEditText = 2131231086;
+			// aapt resource value: 0x7f080178
+			public const int BirthDateEditText = 2131231096;
 			
 			// aapt resource value: 0x7f0800b2
 			public const int BlockedClientsButton = 2131230898;
@@ -422,53 +428,53 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08001a
 			public const int BreakDurationTextView = 2131230746;
 			
-			// aapt resource value: 0x7f080152
-			public const int BreakTextView = 2131231058;
+			// aapt resource value: 0x7f08015e
+			public const int BreakTextView = 2131231070;
 			
 			// aapt resource value: 0x7f08002b
 			public const int BreakTimeTextView = 2131230763;
 			
-			// aapt resource value: 0x7f08017b
-			public const int BsnNumberDefaultTextInputLayout = 2131231099;
+			// aapt resource value: 0x7f080184
+			public const int BsnNumberDefaultTextInputLayout = 2131231108;
 			
-			// aapt resource value: 0x7f08017c
-			public const int BsnNumberEditText = 2131231100;
+			// aapt resource value: 0x7f080185
+			public const int BsnNumberEditText = 2131231109;
 			
 			// aapt resource value: 0x7f0800b7
 			public const int BusinessInformationButton = 2131230903;
 			
-			// aapt resource value: 0x7f08018a
-			public const int ButtonLinearLayout = 2131231114;
+			// aapt resource value: 0x7f080193
+			public const int ButtonLinearLayout = 2131231123;
 			
 			// aapt resource value: 0x7f080044
 			public const int ButtonWrapperLayout = 2131230788;
 			
-			// aapt resource value: 0x7f08011c
-			public const int CalculatedIBANEditText = 2131231004;
+			// aapt resource value: 0x7f080124
+			public const int CalculatedIBANEditText = 2131231012;
 			
-			// aapt resource value: 0x7f08011b
-			public const int CalculatedIBANLinearLayout = 2131231003;
+			// aapt resource value: 0x7f080123
+			public const int CalculatedIBANLinearLayout = 2131231011;
 			
-			// aapt resource value: 0x7f080144
-			public const int CalendarActiveMonthLabelTextView = 2131231044;
+			// aapt resource value: 0x7f080150
+			public const int CalendarActiveMonthLabelTextView = 2131231056;
 			
-			// aapt resource value: 0x7f080148
-			public const int CalendarClearButton = 2131231048;
+			// aapt resource value: 0x7f080154
+			public const int CalendarClearButton = 2131231060;
 			
-			// aapt resource value: 0x7f080146
-			public const int CalendarDayNamesRecyclerView = 2131231046;
+			// aapt resource value: 0x7f080152
+			public const int CalendarDayNamesRecyclerView = 2131231058;
 			
-			// aapt resource value: 0x7f080147
-			public const int CalendarDaysRecyclerView = 2131231047;
+			// aapt resource value: 0x7f080153
+			public const int CalendarDaysRecyclerView = 2131231059;
 			
-			// aapt resource value: 0x7f080145
-			public const int CalendarNextMonthButton = 2131231045;
+			// aapt resource value: 0x7f080151
+			public const int CalendarNextMonthButton = 2131231057;
 			
-			// aapt resource value: 0x7f080143
-			public const int CalendarPreviousMonthButton = 2131231043;
+			// aapt resource value: 0x7f08014f
+			public const int CalendarPreviousMonthButton = 2131231055;
 			
-			// aapt resource value: 0x7f080142
-			public const int CalendarWrapperLinearLayout = 2131231042;
+			// aapt resource value: 0x7f08014e
+			public const int CalendarWrapperLinearLayout = 2131231054;
 			
 			// aapt resource value: 0x7f080090
 			public const int CallClientButton = 2131230864;
@@ -479,11 +485,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08005c
 			public const int CancelButton = 2131230812;
 			
-			// aapt resource value: 0x7f080158
-			public const int CancellationTextView = 2131231064;
+			// aapt resource value: 0x7f0800d3
+			public const int CancellationPeriodExpiredTextView = 2131230931;
 			
-			// aapt resource value: 0x7f080157
-			public const int CancellationWrapper = 2131231063;
+			// aapt resource value: 0x7f080164
+			public const int CancellationTextView = 2131231076;
+			
+			// aapt resource value: 0x7f080163
+			public const int CancellationWrapper = 2131231075;
 			
 			// aapt resource value: 0x7f0800cf
 			public const int CardIssuerImageView = 2131230927;
@@ -494,11 +503,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800bf
 			public const int ChangePasswordButton = 2131230911;
 			
-			// aapt resource value: 0x7f080111
-			public const int ChecksumEditText = 2131230993;
+			// aapt resource value: 0x7f080119
+			public const int ChecksumEditText = 2131231001;
 			
-			// aapt resource value: 0x7f080162
-			public const int CityEditText = 2131231074;
+			// aapt resource value: 0x7f08016e
+			public const int CityEditText = 2131231086;
 			
 			// aapt resource value: 0x7f080052
 			public const int ClaimButton = 2131230802;
@@ -509,8 +518,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080074
 			public const int ClientAllJobsButton = 2131230836;
 			
-			// aapt resource value: 0x7f080186
-			public const int ClientBackgroundImageView = 2131231110;
+			// aapt resource value: 0x7f08018f
+			public const int ClientBackgroundImageView = 2131231119;
 			
 			// aapt resource value: 0x7f080010
 			public const int ClientCompanyNameTextView = 2131230736;
@@ -545,8 +554,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800b0
 			public const int ClientsGroupSpacer = 2131230896;
 			
-			// aapt resource value: 0x7f08014d
-			public const int ClientTextView = 2131231053;
+			// aapt resource value: 0x7f080159
+			public const int ClientTextView = 2131231065;
 			
 			// aapt resource value: 0x7f080072
 			public const int ClientWebsiteButton = 2131230834;
@@ -554,20 +563,20 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080071
 			public const int ClientWebsiteLinearLayout = 2131230833;
 			
-			// aapt resource value: 0x7f0800d5
-			public const int CloseButton = 2131230933;
+			// aapt resource value: 0x7f0800de
+			public const int CloseButton = 2131230942;
 			
-			// aapt resource value: 0x7f080120
-			public const int CocEditText = 2131231008;
+			// aapt resource value: 0x7f080128
+			public const int CocEditText = 2131231016;
 			
-			// aapt resource value: 0x7f080101
-			public const int CocNumberEditText = 2131230977;
+			// aapt resource value: 0x7f080109
+			public const int CocNumberEditText = 2131230985;
 			
-			// aapt resource value: 0x7f080100
-			public const int CocNumberTextInputLayout = 2131230976;
+			// aapt resource value: 0x7f080108
+			public const int CocNumberTextInputLayout = 2131230984;
 			
-			// aapt resource value: 0x7f08011f
-			public const int CocTextInputLayout = 2131231007;
+			// aapt resource value: 0x7f080127
+			public const int CocTextInputLayout = 2131231015;
 			
 			// aapt resource value: 0x7f0800b9
 			public const int CollectiveBenefitsButton = 2131230905;
@@ -578,29 +587,32 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08002d
 			public const int CommentEditText = 2131230765;
 			
-			// aapt resource value: 0x7f0800de
-			public const int CommentTitleTextView = 2131230942;
+			// aapt resource value: 0x7f0800e7
+			public const int CommentTitleTextView = 2131230951;
 			
-			// aapt resource value: 0x7f0800ff
-			public const int CompanyNameEditText = 2131230975;
+			// aapt resource value: 0x7f0800d7
+			public const int CommunityButton = 2131230935;
+			
+			// aapt resource value: 0x7f080107
+			public const int CompanyNameEditText = 2131230983;
 			
 			// aapt resource value: 0x7f0800cc
 			public const int CompanyNameTextView = 2131230924;
 			
-			// aapt resource value: 0x7f0800f7
-			public const int CompleteProfileButton = 2131230967;
-			
-			// aapt resource value: 0x7f080129
-			public const int ConfirmButtonsLayout = 2131231017;
-			
-			// aapt resource value: 0x7f080128
-			public const int ConfirmFrameLayout = 2131231016;
-			
-			// aapt resource value: 0x7f080130
-			public const int ConfirmNewPasswordEditText = 2131231024;
+			// aapt resource value: 0x7f080100
+			public const int CompleteProfileButton = 2131230976;
 			
 			// aapt resource value: 0x7f080131
-			public const int ConfirmNewPasswordVisibilityButton = 2131231025;
+			public const int ConfirmButtonsLayout = 2131231025;
+			
+			// aapt resource value: 0x7f080130
+			public const int ConfirmFrameLayout = 2131231024;
+			
+			// aapt resource value: 0x7f080137
+			public const int ConfirmNewPasswordEditText = 2131231031;
+			
+			// aapt resource value: 0x7f080138
+			public const int ConfirmNewPasswordVisibilityButton = 2131231032;
 			
 			// aapt resource value: 0x7f080002
 			public const int ContractorCityTextView = 2131230722;
@@ -620,29 +632,29 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080017
 			public const int CounterproposalTitleTextView = 2131230743;
 			
-			// aapt resource value: 0x7f080110
-			public const int CountryCodeEditText = 2131230992;
+			// aapt resource value: 0x7f080118
+			public const int CountryCodeEditText = 2131231000;
 			
 			// aapt resource value: 0x7f0800d0
 			public const int CreditCardEditText = 2131230928;
 			
-			// aapt resource value: 0x7f080117
-			public const int CreditCardEntryView = 2131230999;
+			// aapt resource value: 0x7f08011f
+			public const int CreditCardEntryView = 2131231007;
 			
-			// aapt resource value: 0x7f080116
-			public const int CreditCardWrapper = 2131230998;
+			// aapt resource value: 0x7f08011e
+			public const int CreditCardWrapper = 2131231006;
 			
-			// aapt resource value: 0x7f080168
-			public const int CurrentPasswordEditText = 2131231080;
+			// aapt resource value: 0x7f080174
+			public const int CurrentPasswordEditText = 2131231092;
 			
-			// aapt resource value: 0x7f080169
-			public const int CurrentPasswordVisibilityButton = 2131231081;
+			// aapt resource value: 0x7f080175
+			public const int CurrentPasswordVisibilityButton = 2131231093;
 			
-			// aapt resource value: 0x7f0800e0
-			public const int CustomAgreementAlertTextView = 2131230944;
+			// aapt resource value: 0x7f0800e9
+			public const int CustomAgreementAlertTextView = 2131230953;
 			
-			// aapt resource value: 0x7f0800df
-			public const int CustomAgreementFrameLayout = 2131230943;
+			// aapt resource value: 0x7f0800e8
+			public const int CustomAgreementFrameLayout = 2131230952;
 			
 			// aapt resource value: 0x7f0800c4
 			public const int DarkThemeButton = 2131230916;
@@ -653,11 +665,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800c5
 			public const int DarkThemeTextView = 2131230917;
 			
-			// aapt resource value: 0x7f0800d2
-			public const int DatePicker = 2131230930;
+			// aapt resource value: 0x7f0800db
+			public const int DatePicker = 2131230939;
 			
-			// aapt resource value: 0x7f080139
-			public const int DatePickerTitleTextView = 2131231033;
+			// aapt resource value: 0x7f080141
+			public const int DatePickerTitleTextView = 2131231041;
 			
 			// aapt resource value: 0x7f080012
 			public const int DateTextView = 2131230738;
@@ -716,23 +728,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080068
 			public const int DressCodesRecyclerView = 2131230824;
 			
-			// aapt resource value: 0x7f080156
-			public const int DressCodesWrapper = 2131231062;
+			// aapt resource value: 0x7f080162
+			public const int DressCodesWrapper = 2131231074;
 			
-			// aapt resource value: 0x7f08010f
-			public const int DutchBankAccountlinearLayout = 2131230991;
+			// aapt resource value: 0x7f080117
+			public const int DutchBankAccountlinearLayout = 2131230999;
 			
-			// aapt resource value: 0x7f080171
-			public const int EducationEditText = 2131231089;
+			// aapt resource value: 0x7f08017a
+			public const int EducationEditText = 2131231098;
 			
 			// aapt resource value: 0x7f080093
 			public const int EmailAddressEditText = 2131230867;
 			
-			// aapt resource value: 0x7f080155
-			public const int EmployeeCountTextView = 2131231061;
+			// aapt resource value: 0x7f080161
+			public const int EmployeeCountTextView = 2131231073;
 			
-			// aapt resource value: 0x7f080154
-			public const int EmployeeCountWrapper = 2131231060;
+			// aapt resource value: 0x7f080160
+			public const int EmployeeCountWrapper = 2131231072;
 			
 			// aapt resource value: 0x7f08002a
 			public const int EndAtDateTextView = 2131230762;
@@ -773,11 +785,11 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800ae
 			public const int FavoriteClientsRelativeLayout = 2131230894;
 			
-			// aapt resource value: 0x7f0800f1
-			public const int FilterButton = 2131230961;
+			// aapt resource value: 0x7f0800fa
+			public const int FilterButton = 2131230970;
 			
-			// aapt resource value: 0x7f08016c
-			public const int FirstNameEditText = 2131231084;
+			// aapt resource value: 0x7f080145
+			public const int FirstNameEditText = 2131231045;
 			
 			// aapt resource value: 0x7f080096
 			public const int ForgotPasswordButton = 2131230870;
@@ -788,26 +800,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080098
 			public const int FullNameTextView = 2131230872;
 			
-			// aapt resource value: 0x7f080173
-			public const int GenderEditText = 2131231091;
+			// aapt resource value: 0x7f08017c
+			public const int GenderEditText = 2131231100;
 			
-			// aapt resource value: 0x7f080172
-			public const int GenderRelativeLayout = 2131231090;
+			// aapt resource value: 0x7f08017b
+			public const int GenderRelativeLayout = 2131231099;
 			
-			// aapt resource value: 0x7f08016b
-			public const int GeneralNotificationsSwitch = 2131231083;
+			// aapt resource value: 0x7f080177
+			public const int GeneralNotificationsSwitch = 2131231095;
 			
 			// aapt resource value: 0x7f08005f
 			public const int googleMapsContainer = 2131230815;
 			
-			// aapt resource value: 0x7f080183
-			public const int GuaranteedPaymentBodyTextView = 2131231107;
+			// aapt resource value: 0x7f08018c
+			public const int GuaranteedPaymentBodyTextView = 2131231116;
 			
-			// aapt resource value: 0x7f080182
-			public const int GuaranteedPaymentTitleTextView = 2131231106;
+			// aapt resource value: 0x7f08018b
+			public const int GuaranteedPaymentTitleTextView = 2131231115;
 			
-			// aapt resource value: 0x7f080181
-			public const int GuaranteedPaymentWrapper = 2131231105;
+			// aapt resource value: 0x7f08018a
+			public const int GuaranteedPaymentWrapper = 2131231114;
 			
 			// aapt resource value: 0x7f080021
 			public const int header_image_gradient_view = 2131230753;
@@ -818,32 +830,32 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08000a
 			public const int HeaderImageView = 2131230730;
 			
-			// aapt resource value: 0x7f080184
-			public const int HelpDeskTextView = 2131231108;
+			// aapt resource value: 0x7f08018d
+			public const int HelpDeskTextView = 2131231117;
 			
 			// aapt resource value: 0x7f08004e
 			public const int HideJobButton = 2131230798;
 			
-			// aapt resource value: 0x7f0800d9
-			public const int HourlyRateCurrencySymbolTextView = 2131230937;
+			// aapt resource value: 0x7f0800e2
+			public const int HourlyRateCurrencySymbolTextView = 2131230946;
 			
-			// aapt resource value: 0x7f0800dc
-			public const int HourlyRateFractionalPartEditText = 2131230940;
+			// aapt resource value: 0x7f0800e5
+			public const int HourlyRateFractionalPartEditText = 2131230949;
 			
-			// aapt resource value: 0x7f0800d7
-			public const int HourlyRateInfoImageView = 2131230935;
+			// aapt resource value: 0x7f0800e0
+			public const int HourlyRateInfoImageView = 2131230944;
 			
-			// aapt resource value: 0x7f0800da
-			public const int HourlyRateIntegralPartEditText = 2131230938;
+			// aapt resource value: 0x7f0800e3
+			public const int HourlyRateIntegralPartEditText = 2131230947;
 			
-			// aapt resource value: 0x7f0800d8
-			public const int HourlyRateLinearLayout = 2131230936;
+			// aapt resource value: 0x7f0800e1
+			public const int HourlyRateLinearLayout = 2131230945;
 			
-			// aapt resource value: 0x7f0800db
-			public const int HourlyRateNumberDecimalSeparatorTextView = 2131230939;
+			// aapt resource value: 0x7f0800e4
+			public const int HourlyRateNumberDecimalSeparatorTextView = 2131230948;
 			
-			// aapt resource value: 0x7f0800dd
-			public const int HourlyRateRemarkErrorTextView = 2131230941;
+			// aapt resource value: 0x7f0800e6
+			public const int HourlyRateRemarkErrorTextView = 2131230950;
 			
 			// aapt resource value: 0x7f080016
 			public const int HourlyRateTextView = 2131230742;
@@ -851,50 +863,50 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080028
 			public const int HoursAndReviewRows = 2131230760;
 			
-			// aapt resource value: 0x7f080164
-			public const int HouseNameEditText = 2131231076;
+			// aapt resource value: 0x7f080170
+			public const int HouseNameEditText = 2131231088;
 			
-			// aapt resource value: 0x7f080163
-			public const int HouseNameTextInputLayout = 2131231075;
+			// aapt resource value: 0x7f08016f
+			public const int HouseNameTextInputLayout = 2131231087;
 			
-			// aapt resource value: 0x7f08015f
-			public const int HouseNumberEditText = 2131231071;
+			// aapt resource value: 0x7f08016b
+			public const int HouseNumberEditText = 2131231083;
 			
-			// aapt resource value: 0x7f080115
-			public const int IbanEditText = 2131230997;
+			// aapt resource value: 0x7f08011d
+			public const int IbanEditText = 2131231005;
 			
-			// aapt resource value: 0x7f080114
-			public const int IbanTextInputLayout = 2131230996;
+			// aapt resource value: 0x7f08011c
+			public const int IbanTextInputLayout = 2131231004;
 			
-			// aapt resource value: 0x7f08010e
-			public const int IBANWrapper = 2131230990;
+			// aapt resource value: 0x7f080116
+			public const int IBANWrapper = 2131230998;
 			
-			// aapt resource value: 0x7f08018d
-			public const int IconImageButton = 2131231117;
+			// aapt resource value: 0x7f080196
+			public const int IconImageButton = 2131231126;
 			
-			// aapt resource value: 0x7f080124
-			public const int ImageContainer = 2131231012;
+			// aapt resource value: 0x7f08012c
+			public const int ImageContainer = 2131231020;
 			
-			// aapt resource value: 0x7f080122
-			public const int ImageView = 2131231010;
+			// aapt resource value: 0x7f08012a
+			public const int ImageView = 2131231018;
 			
-			// aapt resource value: 0x7f08015c
-			public const int IndicatorSwitch = 2131231068;
+			// aapt resource value: 0x7f080168
+			public const int IndicatorSwitch = 2131231080;
 			
-			// aapt resource value: 0x7f08017a
-			public const int InternationalBankAccountTextView = 2131231098;
+			// aapt resource value: 0x7f080183
+			public const int InternationalBankAccountTextView = 2131231107;
 			
-			// aapt resource value: 0x7f080179
-			public const int InternationalIbanBankAccountNumberEditText = 2131231097;
+			// aapt resource value: 0x7f080182
+			public const int InternationalIbanBankAccountNumberEditText = 2131231106;
 			
-			// aapt resource value: 0x7f080178
-			public const int InternationalIbanCountryCodeEditText = 2131231096;
+			// aapt resource value: 0x7f080181
+			public const int InternationalIbanCountryCodeEditText = 2131231105;
 			
-			// aapt resource value: 0x7f080177
-			public const int InternationalIbanlinearLayout = 2131231095;
+			// aapt resource value: 0x7f080180
+			public const int InternationalIbanlinearLayout = 2131231104;
 			
-			// aapt resource value: 0x7f080132
-			public const int IntroTextView = 2131231026;
+			// aapt resource value: 0x7f08013a
+			public const int IntroTextView = 2131231034;
 			
 			// aapt resource value: 0x7f0800bb
 			public const int InvoicesButton = 2131230907;
@@ -905,14 +917,14 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080061
 			public const int JobInfoView = 2131230817;
 			
-			// aapt resource value: 0x7f08014b
-			public const int JobRadiusEditText = 2131231051;
+			// aapt resource value: 0x7f080157
+			public const int JobRadiusEditText = 2131231063;
 			
 			// aapt resource value: 0x7f080047
 			public const int JobScrollView = 2131230791;
 			
-			// aapt resource value: 0x7f0800f6
-			public const int JobsNestedScrollView = 2131230966;
+			// aapt resource value: 0x7f0800ff
+			public const int JobsNestedScrollView = 2131230975;
 			
 			// aapt resource value: 0x7f080053
 			public const int JobStatusButtonsLinearLayout = 2131230803;
@@ -932,8 +944,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08004a
 			public const int JobStatusTextView = 2131230794;
 			
-			// aapt resource value: 0x7f08014c
-			public const int JobTitlesRecyclerView = 2131231052;
+			// aapt resource value: 0x7f080158
+			public const int JobTitlesRecyclerView = 2131231064;
 			
 			// aapt resource value: 0x7f0800c8
 			public const int LanguageButton = 2131230920;
@@ -950,38 +962,38 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800c9
 			public const int LanguageTextView = 2131230921;
 			
-			// aapt resource value: 0x7f08016d
-			public const int LastNameEditText = 2131231085;
+			// aapt resource value: 0x7f080146
+			public const int LastNameEditText = 2131231046;
 			
-			// aapt resource value: 0x7f08015b
-			public const int LayoutRoot = 2131231067;
+			// aapt resource value: 0x7f080167
+			public const int LayoutRoot = 2131231079;
 			
-			// aapt resource value: 0x7f0800fe
-			public const int LoadingIndicator = 2131230974;
+			// aapt resource value: 0x7f080106
+			public const int LoadingIndicator = 2131230982;
 			
 			// aapt resource value: 0x7f08006b
 			public const int LoadMoreShiftsButton = 2131230827;
 			
-			// aapt resource value: 0x7f080166
-			public const int LocalityNameEditText = 2131231078;
+			// aapt resource value: 0x7f080172
+			public const int LocalityNameEditText = 2131231090;
 			
-			// aapt resource value: 0x7f080165
-			public const int LocalityNameTextInputLayout = 2131231077;
+			// aapt resource value: 0x7f080171
+			public const int LocalityNameTextInputLayout = 2131231089;
 			
 			// aapt resource value: 0x7f080015
 			public const int LocationTextView = 2131230741;
 			
-			// aapt resource value: 0x7f08018c
-			public const int LoginButton = 2131231116;
+			// aapt resource value: 0x7f080195
+			public const int LoginButton = 2131231125;
 			
 			// aapt resource value: 0x7f0800ca
 			public const int LogOutButton = 2131230922;
 			
-			// aapt resource value: 0x7f080174
-			public const int map = 2131231092;
+			// aapt resource value: 0x7f08017d
+			public const int map = 2131231101;
 			
-			// aapt resource value: 0x7f080167
-			public const int map_container = 2131231079;
+			// aapt resource value: 0x7f080173
+			public const int map_container = 2131231091;
 			
 			// aapt resource value: 0x7f080060
 			public const int MapButton = 2131230816;
@@ -1007,44 +1019,44 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800a4
 			public const int MinorLinearLayout = 2131230884;
 			
-			// aapt resource value: 0x7f0800d3
-			public const int MinutesNumberPicker = 2131230931;
+			// aapt resource value: 0x7f0800dc
+			public const int MinutesNumberPicker = 2131230940;
 			
-			// aapt resource value: 0x7f08017d
-			public const int MoreInfoButton = 2131231101;
+			// aapt resource value: 0x7f080186
+			public const int MoreInfoButton = 2131231110;
 			
-			// aapt resource value: 0x7f0800ef
-			public const int MyProfileImageView = 2131230959;
+			// aapt resource value: 0x7f0800f8
+			public const int MyProfileImageView = 2131230968;
 			
 			// aapt resource value: 0x7f080097
 			public const int MyProfileRootView = 2131230871;
 			
-			// aapt resource value: 0x7f08013f
-			public const int NewFeatureCloseButton = 2131231039;
+			// aapt resource value: 0x7f08014b
+			public const int NewFeatureCloseButton = 2131231051;
 			
-			// aapt resource value: 0x7f08013e
-			public const int NewFeatureRelativeLayout = 2131231038;
+			// aapt resource value: 0x7f08014a
+			public const int NewFeatureRelativeLayout = 2131231050;
 			
-			// aapt resource value: 0x7f08012e
-			public const int NewPasswordEditText = 2131231022;
+			// aapt resource value: 0x7f080135
+			public const int NewPasswordEditText = 2131231029;
 			
-			// aapt resource value: 0x7f08012f
-			public const int NewPasswordVisibilityButton = 2131231023;
+			// aapt resource value: 0x7f080136
+			public const int NewPasswordVisibilityButton = 2131231030;
 			
-			// aapt resource value: 0x7f0800ee
-			public const int NoConnectionLinearLayout = 2131230958;
+			// aapt resource value: 0x7f0800f7
+			public const int NoConnectionLinearLayout = 2131230967;
 			
-			// aapt resource value: 0x7f08011e
-			public const int NoFavoritesTextView = 2131231006;
+			// aapt resource value: 0x7f080126
+			public const int NoFavoritesTextView = 2131231014;
 			
-			// aapt resource value: 0x7f0800fb
-			public const int NoJobsLinearLayout = 2131230971;
+			// aapt resource value: 0x7f080103
+			public const int NoJobsLinearLayout = 2131230979;
 			
-			// aapt resource value: 0x7f0800fd
-			public const int NoJobsPreferencesButton = 2131230973;
+			// aapt resource value: 0x7f080105
+			public const int NoJobsPreferencesButton = 2131230981;
 			
-			// aapt resource value: 0x7f0800fc
-			public const int NoJobsTitleTextView = 2131230972;
+			// aapt resource value: 0x7f080104
+			public const int NoJobsTitleTextView = 2131230980;
 			
 			// aapt resource value: 0x7f080027
 			public const int NoShowSwitch = 2131230759;
@@ -1064,23 +1076,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800a2
 			public const int NotVerifiedTextView = 2131230882;
 			
-			// aapt resource value: 0x7f08012b
-			public const int NoVatButton = 2131231019;
-			
-			// aapt resource value: 0x7f080135
-			public const int NoVatCheckBox = 2131231029;
-			
-			// aapt resource value: 0x7f08012a
-			public const int NoVatLinearLayout = 2131231018;
-			
-			// aapt resource value: 0x7f080136
-			public const int NoVatTextView = 2131231030;
-			
 			// aapt resource value: 0x7f080133
-			public const int OfficialCheckBox = 2131231027;
+			public const int NoVatButton = 2131231027;
 			
-			// aapt resource value: 0x7f080134
-			public const int OfficialTextView = 2131231028;
+			// aapt resource value: 0x7f08013d
+			public const int NoVatCheckBox = 2131231037;
+			
+			// aapt resource value: 0x7f080132
+			public const int NoVatLinearLayout = 2131231026;
+			
+			// aapt resource value: 0x7f08013e
+			public const int NoVatTextView = 2131231038;
+			
+			// aapt resource value: 0x7f08013b
+			public const int OfficialCheckBox = 2131231035;
+			
+			// aapt resource value: 0x7f08013c
+			public const int OfficialTextView = 2131231036;
 			
 			// aapt resource value: 0x7f08009f
 			public const int OnboardingNotCompletedLinearLayout = 2131230879;
@@ -1091,8 +1103,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080099
 			public const int OpenReviewsButton = 2131230873;
 			
-			// aapt resource value: 0x7f0800ec
-			public const int OptionsRecyclerView = 2131230956;
+			// aapt resource value: 0x7f0800f5
+			public const int OptionsRecyclerView = 2131230965;
 			
 			// aapt resource value: 0x7f080094
 			public const int PasswordEditText = 2131230868;
@@ -1100,26 +1112,26 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080095
 			public const int PasswordVisibilityButton = 2131230869;
 			
-			// aapt resource value: 0x7f080180
-			public const int PaymentTermDisabledIntroTextView = 2131231104;
+			// aapt resource value: 0x7f080189
+			public const int PaymentTermDisabledIntroTextView = 2131231113;
 			
-			// aapt resource value: 0x7f08017f
-			public const int PaymentTermDisabledIntroWrapper = 2131231103;
+			// aapt resource value: 0x7f080188
+			public const int PaymentTermDisabledIntroWrapper = 2131231112;
 			
-			// aapt resource value: 0x7f08017e
-			public const int PaymentTermEnabledIntroWrapper = 2131231102;
+			// aapt resource value: 0x7f080187
+			public const int PaymentTermEnabledIntroWrapper = 2131231111;
 			
 			// aapt resource value: 0x7f080041
 			public const int PayoutAfterClientPaidInvoiceRadioButton = 2131230785;
 			
-			// aapt resource value: 0x7f08010d
-			public const int PayoutMethodsDisabledTextView = 2131230989;
+			// aapt resource value: 0x7f080115
+			public const int PayoutMethodsDisabledTextView = 2131230997;
 			
-			// aapt resource value: 0x7f080176
-			public const int PayoutMethodsLinearLayout = 2131231094;
+			// aapt resource value: 0x7f08017f
+			public const int PayoutMethodsLinearLayout = 2131231103;
 			
-			// aapt resource value: 0x7f080175
-			public const int PayoutMethodsWrapper = 2131231093;
+			// aapt resource value: 0x7f08017e
+			public const int PayoutMethodsWrapper = 2131231102;
 			
 			// aapt resource value: 0x7f08003f
 			public const int PayoutPreferenceDisabledTextView = 2131230783;
@@ -1148,23 +1160,23 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800b3
 			public const int PersonalInformationLinearLayout = 2131230899;
 			
-			// aapt resource value: 0x7f08016f
-			public const int PhoneNumberCountryEditText = 2131231087;
+			// aapt resource value: 0x7f080179
+			public const int PhoneNumberCountryEditText = 2131231097;
 			
-			// aapt resource value: 0x7f080170
-			public const int PhoneNumberEditText = 2131231088;
+			// aapt resource value: 0x7f080147
+			public const int PhoneNumberEditText = 2131231047;
 			
-			// aapt resource value: 0x7f080126
-			public const int PlaceholderImageView = 2131231014;
+			// aapt resource value: 0x7f08012e
+			public const int PlaceholderImageView = 2131231022;
 			
 			// aapt resource value: 0x7f0800a3
 			public const int PlanWelcomeCallButton = 2131230883;
 			
-			// aapt resource value: 0x7f080153
-			public const int PositionTextView = 2131231059;
+			// aapt resource value: 0x7f08015f
+			public const int PositionTextView = 2131231071;
 			
-			// aapt resource value: 0x7f08015e
-			public const int PostalCodeEditText = 2131231070;
+			// aapt resource value: 0x7f08016a
+			public const int PostalCodeEditText = 2131231082;
 			
 			// aapt resource value: 0x7f0800a9
 			public const int ProfileInfoLinearLayout = 2131230889;
@@ -1172,35 +1184,38 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0800a8
 			public const int QueuedLinearLayout = 2131230888;
 			
-			// aapt resource value: 0x7f080141
-			public const int QuickFiltersRecyclerView = 2131231041;
+			// aapt resource value: 0x7f08014d
+			public const int QuickFiltersRecyclerView = 2131231053;
 			
-			// aapt resource value: 0x7f080140
-			public const int QuickFiltersWrapperLinearLayout = 2131231040;
+			// aapt resource value: 0x7f08014c
+			public const int QuickFiltersWrapperLinearLayout = 2131231052;
 			
-			// aapt resource value: 0x7f08011d
-			public const int ReasonEditText = 2131231005;
+			// aapt resource value: 0x7f080125
+			public const int ReasonEditText = 2131231013;
 			
-			// aapt resource value: 0x7f0800ed
-			public const int ReasonTextView = 2131230957;
+			// aapt resource value: 0x7f0800f6
+			public const int ReasonTextView = 2131230966;
 			
-			// aapt resource value: 0x7f0800fa
-			public const int RecyclerView = 2131230970;
+			// aapt resource value: 0x7f080102
+			public const int RecyclerView = 2131230978;
 			
-			// aapt resource value: 0x7f08018b
-			public const int RegisterButton = 2131231115;
+			// aapt resource value: 0x7f080194
+			public const int RegisterButton = 2131231124;
 			
 			// aapt resource value: 0x7f08009a
 			public const int ReliabilityMetricsLinearLayout = 2131230874;
 			
-			// aapt resource value: 0x7f08012d
-			public const int RemarkEditText = 2131231021;
+			// aapt resource value: 0x7f0800d5
+			public const int RemarkEditText = 2131230933;
+			
+			// aapt resource value: 0x7f0800d4
+			public const int RemarkTitleTextView = 2131230932;
 			
 			// aapt resource value: 0x7f08008d
 			public const int ReplyButtonsLinearLayout = 2131230861;
 			
-			// aapt resource value: 0x7f08012c
-			public const int ReportOptionsRecyclerView = 2131231020;
+			// aapt resource value: 0x7f080134
+			public const int ReportOptionsRecyclerView = 2131231028;
 			
 			// aapt resource value: 0x7f08003b
 			public const int ReviewRemarkEditText = 2131230779;
@@ -1214,35 +1229,35 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080046
 			public const int RootView = 2131230790;
 			
-			// aapt resource value: 0x7f0800f4
-			public const int SearchClearImageView = 2131230964;
+			// aapt resource value: 0x7f0800fd
+			public const int SearchClearImageView = 2131230973;
 			
-			// aapt resource value: 0x7f0800f3
-			public const int SearchEditText = 2131230963;
+			// aapt resource value: 0x7f0800fc
+			public const int SearchEditText = 2131230972;
 			
-			// aapt resource value: 0x7f0800f0
-			public const int SearchImageButton = 2131230960;
+			// aapt resource value: 0x7f0800f9
+			public const int SearchImageButton = 2131230969;
 			
-			// aapt resource value: 0x7f0800f2
-			public const int SearchWrapperView = 2131230962;
+			// aapt resource value: 0x7f0800fb
+			public const int SearchWrapperView = 2131230971;
 			
-			// aapt resource value: 0x7f080189
-			public const int SelectCountryEditText = 2131231113;
+			// aapt resource value: 0x7f080192
+			public const int SelectCountryEditText = 2131231122;
 			
-			// aapt resource value: 0x7f080187
-			public const int SelectCountryRelativeLayout = 2131231111;
+			// aapt resource value: 0x7f080190
+			public const int SelectCountryRelativeLayout = 2131231120;
 			
-			// aapt resource value: 0x7f080188
-			public const int SelectCountryTextInputLayout = 2131231112;
+			// aapt resource value: 0x7f080191
+			public const int SelectCountryTextInputLayout = 2131231121;
 			
-			// aapt resource value: 0x7f08018f
-			public const int SelectedCheckBox = 2131231119;
+			// aapt resource value: 0x7f080198
+			public const int SelectedCheckBox = 2131231128;
 			
-			// aapt resource value: 0x7f08014a
-			public const int SelectLocationSourceEditText = 2131231050;
+			// aapt resource value: 0x7f080156
+			public const int SelectLocationSourceEditText = 2131231062;
 			
-			// aapt resource value: 0x7f080149
-			public const int SelectLocationSourceRelativeLayout = 2131231049;
+			// aapt resource value: 0x7f080155
+			public const int SelectLocationSourceRelativeLayout = 2131231061;
 			
 			// aapt resource value: 0x7f080006
 			public const int SelectSubstituteButton = 2131230726;
@@ -1253,17 +1268,17 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08006a
 			public const int ShiftRecyclerView = 2131230826;
 			
-			// aapt resource value: 0x7f0800e6
-			public const int ShiftsLinearLayout = 2131230950;
+			// aapt resource value: 0x7f0800ef
+			public const int ShiftsLinearLayout = 2131230959;
 			
-			// aapt resource value: 0x7f0800e7
-			public const int ShiftsRecyclerView = 2131230951;
+			// aapt resource value: 0x7f0800f0
+			public const int ShiftsRecyclerView = 2131230960;
 			
 			// aapt resource value: 0x7f080069
 			public const int ShiftWrapperView = 2131230825;
 			
-			// aapt resource value: 0x7f08015a
-			public const int ShowJobsButton = 2131231066;
+			// aapt resource value: 0x7f080166
+			public const int ShowJobsButton = 2131231078;
 			
 			// aapt resource value: 0x7f0800a0
 			public const int ShowOnboardingButton = 2131230880;
@@ -1280,35 +1295,35 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080066
 			public const int SkillsRecyclerView = 2131230822;
 			
+			// aapt resource value: 0x7f080129
+			public const int SkipButton = 2131231017;
+			
+			// aapt resource value: 0x7f080114
+			public const int SmallBusinessSchemeButton = 2131230996;
+			
+			// aapt resource value: 0x7f080113
+			public const int SmallBusinessSchemeEditText = 2131230995;
+			
+			// aapt resource value: 0x7f080143
+			public const int SmallBusinessSchemeEndDateTextView = 2131231043;
+			
+			// aapt resource value: 0x7f080142
+			public const int SmallBusinessSchemeStartDateEditText = 2131231042;
+			
+			// aapt resource value: 0x7f080112
+			public const int SmallBusinessSchemeTextView = 2131230994;
+			
+			// aapt resource value: 0x7f080111
+			public const int SmallBusinessSchemeTitleTextView = 2131230993;
+			
+			// aapt resource value: 0x7f080110
+			public const int SmallBusinessSchemeWrapper = 2131230992;
+			
 			// aapt resource value: 0x7f080121
-			public const int SkipButton = 2131231009;
+			public const int SortCodeEditText = 2131231009;
 			
-			// aapt resource value: 0x7f08010c
-			public const int SmallBusinessSchemeButton = 2131230988;
-			
-			// aapt resource value: 0x7f08010b
-			public const int SmallBusinessSchemeEditText = 2131230987;
-			
-			// aapt resource value: 0x7f08013b
-			public const int SmallBusinessSchemeEndDateTextView = 2131231035;
-			
-			// aapt resource value: 0x7f08013a
-			public const int SmallBusinessSchemeStartDateEditText = 2131231034;
-			
-			// aapt resource value: 0x7f08010a
-			public const int SmallBusinessSchemeTextView = 2131230986;
-			
-			// aapt resource value: 0x7f080109
-			public const int SmallBusinessSchemeTitleTextView = 2131230985;
-			
-			// aapt resource value: 0x7f080108
-			public const int SmallBusinessSchemeWrapper = 2131230984;
-			
-			// aapt resource value: 0x7f080119
-			public const int SortCodeEditText = 2131231001;
-			
-			// aapt resource value: 0x7f08013d
-			public const int SortOptionEditText = 2131231037;
+			// aapt resource value: 0x7f080149
+			public const int SortOptionEditText = 2131231049;
 			
 			// aapt resource value: 0x7f080029
 			public const int StartAtDateTextView = 2131230761;
@@ -1331,8 +1346,8 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08008c
 			public const int StickyFooterLinearLayout = 2131230860;
 			
-			// aapt resource value: 0x7f080161
-			public const int StreetEditText = 2131231073;
+			// aapt resource value: 0x7f08016d
+			public const int StreetEditText = 2131231085;
 			
 			// aapt resource value: 0x7f080045
 			public const int SubmitButton = 2131230789;
@@ -1355,38 +1370,41 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f080024
 			public const int SubstituteRequestInfoButton = 2131230756;
 			
+			// aapt resource value: 0x7f080139
+			public const int SubstitutesRecyclerView = 2131231033;
+			
 			// aapt resource value: 0x7f080059
 			public const int SubstituteThroughGarteBexButton = 2131230809;
 			
 			// aapt resource value: 0x7f080058
 			public const int SubstituteThroughGarteBexLinearLayout = 2131230808;
 			
-			// aapt resource value: 0x7f080123
-			public const int SubTitleTextView = 2131231011;
+			// aapt resource value: 0x7f08012b
+			public const int SubTitleTextView = 2131231019;
 			
-			// aapt resource value: 0x7f0800f5
-			public const int SwipeContainer = 2131230965;
+			// aapt resource value: 0x7f0800fe
+			public const int SwipeContainer = 2131230974;
 			
 			// aapt resource value: 0x7f080092
 			public const int TabsRecyclerView = 2131230866;
 			
-			// aapt resource value: 0x7f0800d4
-			public const int TextTextView = 2131230932;
+			// aapt resource value: 0x7f0800dd
+			public const int TextTextView = 2131230941;
 			
-			// aapt resource value: 0x7f080137
-			public const int ThreeYearNoChangeCheckBox = 2131231031;
+			// aapt resource value: 0x7f08013f
+			public const int ThreeYearNoChangeCheckBox = 2131231039;
 			
-			// aapt resource value: 0x7f080138
-			public const int ThreeYearNoChangeTextView = 2131231032;
+			// aapt resource value: 0x7f080140
+			public const int ThreeYearNoChangeTextView = 2131231040;
 			
-			// aapt resource value: 0x7f08013c
-			public const int TimePicker = 2131231036;
+			// aapt resource value: 0x7f080148
+			public const int TimePicker = 2131231048;
 			
 			// aapt resource value: 0x7f080013
 			public const int TimeTextView = 2131230739;
 			
-			// aapt resource value: 0x7f08016a
-			public const int TitleButton = 2131231082;
+			// aapt resource value: 0x7f080176
+			public const int TitleButton = 2131231094;
 			
 			// aapt resource value: 0x7f080011
 			public const int TitleTextView = 2131230737;
@@ -1397,38 +1415,47 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f08002c
 			public const int TotalTimeTextView = 2131230764;
 			
-			// aapt resource value: 0x7f0800f9
-			public const int TouchpointButton = 2131230969;
+			// aapt resource value: 0x7f0800d6
+			public const int TouchpointButton = 2131230934;
 			
-			// aapt resource value: 0x7f0800f8
-			public const int TouchpointLinearLayout = 2131230968;
+			// aapt resource value: 0x7f080101
+			public const int TouchpointLinearLayout = 2131230977;
 			
-			// aapt resource value: 0x7f080127
-			public const int UploadButton = 2131231015;
+			// aapt resource value: 0x7f08012f
+			public const int UploadButton = 2131231023;
 			
-			// aapt resource value: 0x7f080125
-			public const int UserImageView = 2131231013;
+			// aapt resource value: 0x7f08012d
+			public const int UserImageView = 2131231021;
 			
-			// aapt resource value: 0x7f080103
-			public const int VatInfoTextView = 2131230979;
+			// aapt resource value: 0x7f08010b
+			public const int VatInfoTextView = 2131230987;
 			
-			// aapt resource value: 0x7f080107
-			public const int VatInvoiceNumberEditText = 2131230983;
+			// aapt resource value: 0x7f08010f
+			public const int VatInvoiceNumberEditText = 2131230991;
 			
-			// aapt resource value: 0x7f080106
-			public const int VatInvoiceNumberTextInputLayout = 2131230982;
+			// aapt resource value: 0x7f08010e
+			public const int VatInvoiceNumberTextInputLayout = 2131230990;
 			
-			// aapt resource value: 0x7f080105
-			public const int VatNumberEditText = 2131230981;
+			// aapt resource value: 0x7f08010d
+			public const int VatNumberEditText = 2131230989;
 			
-			// aapt resource value: 0x7f080104
-			public const int VatNumberTextInputLayout = 2131230980;
+			// aapt resource value: 0x7f08010c
+			public const int VatNumberTextInputLayout = 2131230988;
 			
-			// aapt resource value: 0x7f080102
-			public const int VatNumberTextView = 2131230978;
+			// aapt resource value: 0x7f08010a
+			public const int VatNumberTextView = 2131230986;
 			
-			// aapt resource value: 0x7f080185
-			public const int ViewJobButton = 2131231109;
+			// aapt resource value: 0x7f08018e
+			public const int ViewJobButton = 2131231118;
+			
+			// aapt resource value: 0x7f0800d2
+			public const int WarningTextView = 2131230930;
+			
+			// aapt resource value: 0x7f0800d8
+			public const int WithinDaysGuaranteeRadioButton = 2131230936;
+			
+			// aapt resource value: 0x7f0800d9
+			public const int WithinDaysGuaranteeTextView = 2131230937;
 			
 			// aapt resource value: 0x7f0800b6
 			public const int WorkExperienceButton = 2131230902;
@@ -1480,103 +1507,127 @@ namespace GarteBex.Droid {
 			public const int cell_review_item = 2131492873;
 			
 			// aapt resource value: 0x7f0c000a
-			public const int ClientFavoriteButtonView = 2131492874;
+			public const int cell_select_substitute_item = 2131492874;
 			
 			// aapt resource value: 0x7f0c000b
-			public const int controls_forgot_password = 2131492875;
+			public const int ClientFavoriteButtonView = 2131492875;
 			
 			// aapt resource value: 0x7f0c000c
-			public const int CreditCardEntryView = 2131492876;
+			public const int controls_forgot_password = 2131492876;
 			
 			// aapt resource value: 0x7f0c000d
-			public const int fragment_bottom_sheet_my_profile_workexperience = 2131492877;
+			public const int CreditCardEntryView = 2131492877;
 			
 			// aapt resource value: 0x7f0c000e
-			public const int fragment_date_picker = 2131492878;
+			public const int fragment_bottom_sheet_my_profile_workexperience = 2131492878;
 			
 			// aapt resource value: 0x7f0c000f
-			public const int Fragment_Dialog_Declaration_AdditionalExpensesMoreInfo = 2131492879;
+			public const int fragment_cancel_job = 2131492879;
 			
 			// aapt resource value: 0x7f0c0010
-			public const int fragment_duration_picker = 2131492880;
+			public const int fragment_claim_job = 2131492880;
 			
 			// aapt resource value: 0x7f0c0011
-			public const int fragment_info_modal = 2131492881;
+			public const int fragment_date_picker = 2131492881;
 			
 			// aapt resource value: 0x7f0c0012
-			public const int fragment_job_apply = 2131492882;
+			public const int Fragment_Dialog_Declaration_AdditionalExpensesMoreInfo = 2131492882;
 			
 			// aapt resource value: 0x7f0c0013
-			public const int fragment_job_auto_cancel_expiration = 2131492883;
+			public const int fragment_duration_picker = 2131492883;
 			
 			// aapt resource value: 0x7f0c0014
-			public const int fragment_job_cannot_apply = 2131492884;
+			public const int fragment_info_modal = 2131492884;
 			
 			// aapt resource value: 0x7f0c0015
-			public const int fragment_jobs = 2131492885;
+			public const int fragment_job_apply = 2131492885;
 			
 			// aapt resource value: 0x7f0c0016
-			public const int fragment_my_profile_business_information = 2131492886;
+			public const int fragment_job_apply_substitute_through_gartebex = 2131492886;
 			
 			// aapt resource value: 0x7f0c0017
-			public const int fragment_my_profile_change_email_address = 2131492887;
+			public const int fragment_job_auto_cancel_expiration = 2131492887;
 			
 			// aapt resource value: 0x7f0c0018
-			public const int fragment_my_profile_delete_account = 2131492888;
+			public const int fragment_job_cannot_apply = 2131492888;
 			
 			// aapt resource value: 0x7f0c0019
-			public const int fragment_my_profile_favorite_clients = 2131492889;
+			public const int fragment_jobs = 2131492889;
 			
 			// aapt resource value: 0x7f0c001a
-			public const int fragment_my_profile_kluscv = 2131492890;
+			public const int fragment_my_profile_business_information = 2131492890;
 			
 			// aapt resource value: 0x7f0c001b
-			public const int fragment_onboarding_coc = 2131492891;
+			public const int fragment_my_profile_change_email_address = 2131492891;
 			
 			// aapt resource value: 0x7f0c001c
-			public const int fragment_onboarding_completed = 2131492892;
+			public const int fragment_my_profile_delete_account = 2131492892;
 			
 			// aapt resource value: 0x7f0c001d
-			public const int fragment_onboarding_photo = 2131492893;
+			public const int fragment_my_profile_favorite_clients = 2131492893;
 			
 			// aapt resource value: 0x7f0c001e
-			public const int fragment_onboarding_vat_number = 2131492894;
+			public const int fragment_my_profile_kluscv = 2131492894;
 			
 			// aapt resource value: 0x7f0c001f
-			public const int fragment_onboarding_work_experience = 2131492895;
+			public const int fragment_onboarding_coc = 2131492895;
 			
 			// aapt resource value: 0x7f0c0020
-			public const int fragment_report_client = 2131492896;
+			public const int fragment_onboarding_completed = 2131492896;
 			
 			// aapt resource value: 0x7f0c0021
-			public const int fragment_reset_password = 2131492897;
+			public const int fragment_onboarding_photo = 2131492897;
 			
 			// aapt resource value: 0x7f0c0022
-			public const int fragment_small_business_scheme = 2131492898;
+			public const int fragment_onboarding_vat_number = 2131492898;
 			
 			// aapt resource value: 0x7f0c0023
-			public const int fragment_time_picker = 2131492899;
+			public const int fragment_onboarding_work_experience = 2131492899;
 			
 			// aapt resource value: 0x7f0c0024
-			public const int FragmentJobFilter = 2131492900;
+			public const int fragment_report_client = 2131492900;
 			
 			// aapt resource value: 0x7f0c0025
-			public const int item_skill = 2131492901;
+			public const int fragment_reset_password = 2131492901;
 			
 			// aapt resource value: 0x7f0c0026
-			public const int job_item = 2131492902;
+			public const int fragment_select_substitute_through_gartebex = 2131492902;
 			
 			// aapt resource value: 0x7f0c0027
-			public const int JobInfoView = 2131492903;
+			public const int fragment_small_business_scheme = 2131492903;
 			
 			// aapt resource value: 0x7f0c0028
-			public const int layout_register = 2131492904;
+			public const int fragment_substitute_request = 2131492904;
 			
 			// aapt resource value: 0x7f0c0029
-			public const int layout_register_complete = 2131492905;
+			public const int fragment_substitute_request_info = 2131492905;
 			
 			// aapt resource value: 0x7f0c002a
-			public const int list_item_branch = 2131492906;
+			public const int fragment_substitute_through_gartebex = 2131492906;
+			
+			// aapt resource value: 0x7f0c002b
+			public const int fragment_time_picker = 2131492907;
+			
+			// aapt resource value: 0x7f0c002c
+			public const int FragmentJobFilter = 2131492908;
+			
+			// aapt resource value: 0x7f0c002d
+			public const int item_skill = 2131492909;
+			
+			// aapt resource value: 0x7f0c002e
+			public const int job_item = 2131492910;
+			
+			// aapt resource value: 0x7f0c002f
+			public const int JobInfoView = 2131492911;
+			
+			// aapt resource value: 0x7f0c0030
+			public const int layout_register = 2131492912;
+			
+			// aapt resource value: 0x7f0c0031
+			public const int layout_register_complete = 2131492913;
+			
+			// aapt resource value: 0x7f0c0032
+			public const int list_item_branch = 2131492914;
 			
 			// aapt resource value: 0x7f0c007d
 			public const int list_item_job_title = 2131492989;
@@ -1593,89 +1644,89 @@ namespace GarteBex.Droid {
 			// aapt resource value: 0x7f0c0081
 			public const int list_item_job_title_toggle = 2131492993;
 			
-			// aapt resource value: 0x7f0c002b
-			public const int list_item_notification_child = 2131492907;
-			
-			// aapt resource value: 0x7f0c002c
-			public const int list_item_notification_locked = 2131492908;
-			
-			// aapt resource value: 0x7f0c002d
-			public const int list_item_notification_parent = 2131492909;
-			
-			// aapt resource value: 0x7f0c002e
-			public const int list_item_notification_toggle = 2131492910;
-			
-			// aapt resource value: 0x7f0c002f
-			public const int ListItem_NotificationPreferenceHeader = 2131492911;
-			
-			// aapt resource value: 0x7f0c0030
-			public const int lo_app_update_modal_fragment = 2131492912;
-			
-			// aapt resource value: 0x7f0c0031
-			public const int modal_reviews = 2131492913;
-			
-			// aapt resource value: 0x7f0c0032
-			public const int my_profile_address_information_fragment = 2131492914;
-			
 			// aapt resource value: 0x7f0c0033
-			public const int my_profile_change_password = 2131492915;
+			public const int list_item_notification_child = 2131492915;
 			
 			// aapt resource value: 0x7f0c0034
-			public const int myprofilelistview_row = 2131492916;
+			public const int list_item_notification_locked = 2131492916;
 			
 			// aapt resource value: 0x7f0c0035
-			public const int MyProfileNotificationPreferencesFragment = 2131492917;
+			public const int list_item_notification_parent = 2131492917;
 			
 			// aapt resource value: 0x7f0c0036
-			public const int onboarding_personal_information = 2131492918;
+			public const int list_item_notification_toggle = 2131492918;
 			
 			// aapt resource value: 0x7f0c0037
-			public const int OnboardingAddressInformationFragment = 2131492919;
+			public const int ListItem_NotificationPreferenceHeader = 2131492919;
 			
 			// aapt resource value: 0x7f0c0038
-			public const int OnboardingPayoutPreferenceFragment = 2131492920;
+			public const int lo_app_update_modal_fragment = 2131492920;
 			
 			// aapt resource value: 0x7f0c0039
-			public const int page_onboarding_bsn = 2131492921;
+			public const int modal_reviews = 2131492921;
 			
 			// aapt resource value: 0x7f0c003a
-			public const int PaymentTermInfo = 2131492922;
+			public const int my_profile_address_information_fragment = 2131492922;
 			
 			// aapt resource value: 0x7f0c003b
-			public const int PendingSubstituteRequestsActivity = 2131492923;
+			public const int my_profile_change_password = 2131492923;
 			
 			// aapt resource value: 0x7f0c003c
-			public const int pushnotificationpermission_layout = 2131492924;
+			public const int myprofilelistview_row = 2131492924;
 			
 			// aapt resource value: 0x7f0c003d
-			public const int QuickCloseLayout = 2131492925;
+			public const int MyProfileNotificationPreferencesFragment = 2131492925;
 			
 			// aapt resource value: 0x7f0c003e
-			public const int review_item = 2131492926;
+			public const int onboarding_personal_information = 2131492926;
 			
 			// aapt resource value: 0x7f0c003f
-			public const int similarjoblist_row = 2131492927;
+			public const int OnboardingAddressInformationFragment = 2131492927;
 			
 			// aapt resource value: 0x7f0c0040
-			public const int Start_Activity = 2131492928;
+			public const int OnboardingPayoutPreferenceFragment = 2131492928;
 			
 			// aapt resource value: 0x7f0c0041
-			public const int tab_item = 2131492929;
+			public const int page_onboarding_bsn = 2131492929;
 			
 			// aapt resource value: 0x7f0c0042
-			public const int viewcell_auto_cancel_expiration = 2131492930;
+			public const int PaymentTermInfo = 2131492930;
 			
 			// aapt resource value: 0x7f0c0043
-			public const int viewcell_client_report_row = 2131492931;
+			public const int PendingSubstituteRequestsActivity = 2131492931;
 			
 			// aapt resource value: 0x7f0c0044
-			public const int viewcell_quick_filter = 2131492932;
+			public const int pushnotificationpermission_layout = 2131492932;
 			
 			// aapt resource value: 0x7f0c0045
-			public const int viewcell_shift_date = 2131492933;
+			public const int QuickCloseLayout = 2131492933;
 			
 			// aapt resource value: 0x7f0c0046
-			public const int viewcell_shift_row = 2131492934;
+			public const int review_item = 2131492934;
+			
+			// aapt resource value: 0x7f0c0047
+			public const int similarjoblist_row = 2131492935;
+			
+			// aapt resource value: 0x7f0c0048
+			public const int Start_Activity = 2131492936;
+			
+			// aapt resource value: 0x7f0c0049
+			public const int tab_item = 2131492937;
+			
+			// aapt resource value: 0x7f0c004a
+			public const int viewcell_auto_cancel_expiration = 2131492938;
+			
+			// aapt resource value: 0x7f0c004b
+			public const int viewcell_client_report_row = 2131492939;
+			
+			// aapt resource value: 0x7f0c004c
+			public const int viewcell_quick_filter = 2131492940;
+			
+			// aapt resource value: 0x7f0c004d
+			public const int viewcell_shift_date = 2131492941;
+			
+			// aapt resource value: 0x7f0c004e
+			public const int viewcell_shift_row = 2131492942;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
