@@ -1,0 +1,94 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Reactive.Linq;
+using System.Text;
+using Akavache;
+using AndroidHost;
+using GarteBex.Droid;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// Claiming, not claiming and cancelling a job from its detail screen (A11), through the host against the server
+    /// replacement on a free loopback port, logged in by a stored login.
+    /// </summary>
+    [Collection("App")]
+    public class ClaimCancelTests : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
+        private readonly Host host = new Host();
+
+        public ClaimCancelTests()
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+
+        private void OpenJob(JobSection section, int id)
+        {
+            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            host.Start();
+            ContractorManager.Instance.GetCurrentContractor().Wait();
+            var job = GarteBexRestService.Instance.GetJobs(section, 30).Wait().Single(j => j.Id == id);
+            host.Foreground.StartActivity(JobDetailActivity.CreateIntent(host.Foreground, job, true));
+            host.Execute("wait 0");
+        }
+
+        private Job Archived(int id) => GarteBexRestService.Instance.GetJobs(JobSection.Archived, 30).Wait().SingleOrDefault(j => j.Id == id);
+
+        [Fact]
+        public void A11_ClaimingWithAPayoutPreference_AndNotClaimingAnother_MoveBothOutOfDeclarable()
+        {
+            OpenJob(JobSection.Declarable, 132);
+            host.Execute("tap ClaimButton");
+            Assert.Contains("SubmitButton                       Button \"ClaimJob_SubmitButtonText\"  (disabled)", host.Execute("screen"));
+            host.Execute("check AfterClientPaidRadioButton");
+            host.Execute("tap SubmitButton");
+
+            Assert.False(host.Foreground is JobDetailActivity);
+            Assert.Equal(ClaimStatus.Submitted, Archived(132).ContractorData.ClaimStatus);
+            using var client = new HttpClient();
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
+            Assert.Contains("\"payoutPreference\":\"after_client_paid_invoice\"", client.GetStringAsync(server.Urls.First() + "/v2/jobs/132").Result);
+
+            var job = GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 30).Wait().Single(j => j.Id == 133);
+            host.Foreground.StartActivity(JobDetailActivity.CreateIntent(host.Foreground, job, true));
+            host.Execute("wait 0");
+            host.Execute("tap DoNotClaimButton");
+            host.Execute("tap ClaimJob_DoNotClaimAlertPositiveButton");
+
+            Assert.False(host.Foreground is JobDetailActivity);
+            Assert.Equal(ClaimStatus.Unknown, Archived(133).ContractorData.ClaimStatus);
+            Assert.DoesNotContain(GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 30).Wait(), j => j.Id == 132 || j.Id == 133);
+        }
+
+        [Fact]
+        public void A11_CancellingAReadyJob_TakesARemark()
+        {
+            OpenJob(JobSection.ReadyForExecution, 120);
+            host.Execute("tap CancelButton");
+            Assert.Contains("SubmitButton                       Button \"CancelJob_SubmitButton\"  (disabled)", host.Execute("screen"));
+            host.Execute("type RemarkEditText I broke my arm.");
+            host.Execute("tap SubmitButton");
+            host.Execute("tap CancelJob_ConfirmPositive");
+
+            Assert.False(host.Foreground is JobDetailActivity);
+            Assert.NotNull(Archived(120).ContractorData.CancelledAt);
+        }
+    }
+}
