@@ -13,7 +13,7 @@ namespace GarteBex.Tests
 {
     /// <summary>
     /// Substitutes (A12) through the host against the server replacement on a free loopback port, logged in by a stored
-    /// login as Eva, whom Sam's seeded requests sr-1 (job 122) and sr-2 (job 123) ask to take over; Sam applied to
+    /// login as Eva, whom Sam's seeded requests sr-1 (job 122) and sr-2 (job 123) ask to take over; Noah applied to
     /// substitute for her job 124.
     /// </summary>
     [Collection("App")]
@@ -91,7 +91,7 @@ namespace GarteBex.Tests
         {
             OpenJob(124);
             host.Execute("tap SelectSubstituteButton");
-            Assert.Contains("ContractorNameAgeTextView          TextView \"Sam (", host.Execute("screen"));
+            Assert.Contains("ContractorNameAgeTextView          TextView \"Noah (", host.Execute("screen"));
             host.Execute("item SubstitutesRecyclerView 1 SelectSubstituteButton");
             host.Execute("tap SelectSubstituteThroughGarteBex_ConfirmButton");
 
