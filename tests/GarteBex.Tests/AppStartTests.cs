@@ -16,36 +16,15 @@ namespace GarteBex.Tests
     /// with the server replacement on a free loopback port.
     /// </summary>
     [Collection("App")]
-    public class AppStartTests : IDisposable
+    public class AppStartTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private readonly Host host = new Host();
-
-        public AppStartTests()
-        {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-            // As a fresh process would: no contractor from an earlier test (one with a pending substitute request would
-            // open that screen over the jobs).
-            ContractorManager.Instance.CurrentContractor = null;
-        }
-
-        public void Dispose()
-        {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
-        }
-
         [Theory]
         [InlineData(false, typeof(StartActivity))]
         [InlineData(true, typeof(JobsActivity))]
         public void Start_GoesFromTheSplashToTheStartScreen_OrWithAStoredLoginToTheJobs(bool storedLogin, Type screen)
         {
             if (storedLogin)
-                BlobCache.Secure.SaveLogin("sam@example.com", "Secret123!").Wait();
+                StoreLogin("sam@example.com");
 
             host.Start();
 

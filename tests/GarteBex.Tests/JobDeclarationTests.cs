@@ -19,36 +19,16 @@ namespace GarteBex.Tests
     /// replacement.
     /// </summary>
     [Collection("App")]
-    public class JobDeclarationTests : IDisposable
+    public class JobDeclarationTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private readonly Host host = new Host();
-
-        public JobDeclarationTests()
+        public JobDeclarationTests() : base(NoPendingSubstituteRequests)
         {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
         }
 
-        public void Dispose()
-        {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
-        }
-
-        /// <summary>Starts the app logged in and opens item N of the declarable tab. The seed's substitute request for this
-        /// contractor is declined first, as its screen (issue 9) would: until then the jobs screen shows that screen.</summary>
+        /// <summary>Starts the app logged in and opens item N of the declarable tab.</summary>
         private void Open(int item)
         {
-            using (var http = new HttpClient())
-            {
-                http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
-                http.PatchAsync(server.Urls.First() + "/v2/substitute-requests/sr-1/_decline", new StringContent("{}", Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
-            }
-            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            StoreLogin("complete@example.com");
             host.Start();
             host.Execute("item TabsRecyclerView 4");
             host.Execute($"item RecyclerView {item}");

@@ -18,29 +18,11 @@ namespace GarteBex.Tests
     /// execution 122 (accepted by its client).
     /// </summary>
     [Collection("App")]
-    public class JobDetailTests : IDisposable
+    public class JobDetailTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private readonly Host host = new Host();
-
-        public JobDetailTests()
-        {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-        }
-
-        public void Dispose()
-        {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
-        }
-
         private string OpenJob(string email, int tab, int item)
         {
-            BlobCache.Secure.SaveLogin(email, "Secret123!").Wait();
+            StoreLogin(email);
             host.Start();
             if (tab > 1)
                 host.Execute($"item TabsRecyclerView {tab}");

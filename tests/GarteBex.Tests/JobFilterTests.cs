@@ -18,34 +18,20 @@ namespace GarteBex.Tests
     /// The filter sheet of the open jobs, used through the host from the jobs screen as complete@example.com.
     /// </summary>
     [Collection("App")]
-    public class JobFilterTests : IDisposable
+    public class JobFilterTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private readonly Host host = new Host();
-
-        public JobFilterTests()
+        public JobFilterTests() : base(NoPendingSubstituteRequests)
         {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-            // The jobs screen opens the pending substitute requests screen (not in the build yet) while Sam's request
-            // to this contractor is pending, so the contractor declines it first.
-            using var client = new HttpClient();
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
-            client.PatchAsync(server.Urls.First() + "/v2/substitute-requests/sr-1/_decline", null).Result.EnsureSuccessStatusCode();
-            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
+            StoreLogin("complete@example.com");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
+            base.Dispose();
             // The filters live as long as the app; the next test's app starts without them.
             var filters = JobsFilterManager.GetInstanceForSection(JobSection.Open);
             (filters.SortOption, filters.QuickFilters) = (null, new List<QuickFilterIdentifier>());
             filters.ClearDays();
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
         [Fact]

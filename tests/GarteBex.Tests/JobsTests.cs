@@ -22,18 +22,13 @@ namespace GarteBex.Tests
     /// a second page, and no pending substitute request, which would open its own screen over the jobs.
     /// </summary>
     [Collection("App")]
-    public class JobsTests : IDisposable
+    public class JobsTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly string seed = Path.Combine(Path.GetTempPath(), "gartebex-seed-" + Guid.NewGuid().ToString("N") + ".json");
-        private readonly WebApplication server;
-        private readonly Host host = new Host();
         private readonly IDisposable loadingWatch;
         private bool loading;
 
-        public JobsTests()
+        public JobsTests() : base(json =>
         {
-            var json = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))).AsObject();
             json["substituteRequests"] = new JsonArray();
             var jobs = json["jobs"].AsArray();
             var shopAssistant = jobs.Single(j => (int)j["id"] == 105);
@@ -43,28 +38,21 @@ namespace GarteBex.Tests
                 (job["id"], job["title"], job["startsAt"], job["endsAt"]) = (200 + i, "Stock clerk " + i, $"@{6 + i} 09:00", $"@{6 + i} 17:00");
                 jobs.Add(job);
             }
-            File.WriteAllText(seed, json.ToJsonString());
-            server = GarteBexServer.Program.Start("http://127.0.0.1:0", seed);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
-            // As a fresh process would: no contractor and no jobs from an earlier test's start (the jobs only exist once
-            // an app start has registered the remote config).
-            ContractorManager.Instance.CurrentContractor = null;
+        })
+        {
+            StoreLogin("complete@example.com");
+            // As a fresh process would: no jobs from an earlier test's start (the jobs only exist once an app start has
+            // registered the remote config).
             if (Locator.Current.GetService<IRemoteConfigService>() != null)
                 JobsManager.Instance.Clear();
             host.Start();
             loadingWatch = JobsManager.Instance.GetJobs.IsExecuting.Subscribe(executing => loading = executing);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             loadingWatch.Dispose();
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
-            File.Delete(seed);
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+            base.Dispose();
         }
 
         /// <summary>The screen, once it shows the text and the jobs are loaded (the first load may still be under way after

@@ -18,22 +18,13 @@ namespace GarteBex.Tests
     /// update) and what the app is launched with (a push's extras, a link), each against a seed written for the test.
     /// </summary>
     [Collection("App")]
-    public class LinksTests : IDisposable
+    public class LinksTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly string seedPath = Path.Combine(Path.GetTempPath(), "gartebex-seed-" + Guid.NewGuid().ToString("N") + ".json");
-        private readonly Host host = new Host();
-        private WebApplication server;
-
-        public void Dispose()
+        public override void Dispose()
         {
-            host.Dispose();
-            server?.DisposeAsync().AsTask().Wait();
-            File.Delete(seedPath);
+            base.Dispose();
             // A search link's query stays with the app's open jobs; the next test's app starts without it.
             JobsFilterManager.GetInstanceForSection(JobSection.Open).SearchQuery = string.Empty;
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
         [Fact]
@@ -89,21 +80,16 @@ namespace GarteBex.Tests
             Assert.IsType<JobUnavailableActivity>(host.Foreground);
         }
 
-        /// <summary>Starts the server on the seed (Sam's pending substitute request declined, then edit), and the app
-        /// with a stored login and the launch arguments the program takes.</summary>
+        /// <summary>Serves the seed (Sam's pending substitute requests declined, then edit), and starts the app with a
+        /// stored login and the launch arguments the program takes.</summary>
         private void Start(Action<JsonNode> edit = null, string launch = null)
         {
-            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            // The jobs screen would otherwise open the pending substitute requests screen over what the test looks at.
-            seed["substituteRequests"][0]["status"] = "declined";
-            edit?.Invoke(seed);
-            File.WriteAllText(seedPath, seed.ToJsonString());
-            server = GarteBexServer.Program.Start("http://127.0.0.1:0", seedPath);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
-            // As in a new process, no contractor is loaded before the app starts (the app's managers outlive a test).
-            ContractorManager.Instance.CurrentContractor = null;
+            Serve(seed =>
+            {
+                NoPendingSubstituteRequests(seed);
+                edit?.Invoke(seed);
+            });
+            StoreLogin("complete@example.com");
             host.Start(Program.LaunchIntent(launch?.Split(' ') ?? new string[0]));
         }
     }

@@ -15,29 +15,20 @@ namespace GarteBex.Tests
     /// replacement on a free loopback port (whose printed mails are read for the reset link), on an empty data folder.
     /// </summary>
     [Collection("App")]
-    public class LoginTests : IDisposable
+    public class LoginTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
         private readonly TextWriter console = Console.Out;
         private readonly StringWriter mails = new StringWriter();
-        private readonly WebApplication server;
-        private Host host = new Host();
 
         public LoginTests()
         {
             Console.SetOut(TextWriter.Synchronized(mails));
-            server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
+            base.Dispose();
             Console.SetOut(console);
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
         private void OpenLogin()

@@ -24,29 +24,17 @@ namespace GarteBex.Tests
     /// against the server replacement, each time on an empty data folder.
     /// </summary>
     [Collection("App")]
-    public class ProfileTests : IDisposable
+    public class ProfileTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
         private readonly TextWriter console = Console.Out;
         private readonly StringWriter printed = new StringWriter();
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private Host host = new Host();
         private readonly FieldInfo[] dialogsServices = typeof(Dialogs).GetFields(BindingFlags.Instance | BindingFlags.NonPublic);
         private readonly object[] heldDialogsServices;
 
-        public ProfileTests()
+        public ProfileTests() : base(NoPendingSubstituteRequests)
         {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
             Console.SetOut(printed);
-            // The seed's substitute request for this contractor would put its screen over the jobs screen: declined first.
-            using var client = new HttpClient();
-            var request = new HttpRequestMessage(HttpMethod.Patch, server.Urls.First() + "/v2/substitute-requests/sr-1/_decline");
-            request.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
-            client.Send(request).EnsureSuccessStatusCode();
-            BlobCache.Secure.SaveLogin("complete@example.com", "Secret123!").Wait();
-            // The app starts as a new process would: with no contractor left from another test's app.
-            ContractorManager.Instance.CurrentContractor = null;
+            StoreLogin("complete@example.com");
             host.Start();
             // Dialogs.Instance is made once a process: another test's recording alerts and HUD may hold it. Here it shows
             // the app's own, which its start registered, as in the app's process.
@@ -56,16 +44,13 @@ namespace GarteBex.Tests
             host.Execute("tap MyProfileImageView");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            host.Dispose();
+            base.Dispose();
             for (var i = 0; i < dialogsServices.Length; i++)
                 dialogsServices[i].SetValue(Dialogs.Instance, heldDialogsServices[i]);
-            server.DisposeAsync().AsTask().Wait();
             Console.SetOut(console);
             AppCompatDelegate.DefaultNightMode = AppCompatDelegate.ModeNightFollowSystem;
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
         }
 
         [Fact]

@@ -17,26 +17,8 @@ namespace GarteBex.Tests
     /// Register (A5) and onboarding (A6) on the host, against the server replacement, each time on an empty data folder.
     /// </summary>
     [Collection("App")]
-    public class RegisterOnboardingTests : IDisposable
+    public class RegisterOnboardingTests : HostTest
     {
-        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
-        private readonly WebApplication server = GarteBexServer.Program.Start("http://127.0.0.1:0");
-        private readonly Host host = new Host();
-
-        public RegisterOnboardingTests()
-        {
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
-        }
-
-        public void Dispose()
-        {
-            host.Dispose();
-            server.DisposeAsync().AsTask().Wait();
-            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
-            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
-        }
-
         private string Run(params string[] commands) => string.Concat(commands.Select(host.Execute));
 
         /// <summary>Lets the app's clock run until the condition holds (50 steps at most): an answer from the server can come

@@ -5,6 +5,7 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using GarteBex.Mobile;
+using Android.OS;
 using Microsoft.AspNetCore.Builder;
 using ObvaTra.NotificationBanner;
 using Pririrex.Dialogs;
@@ -104,6 +105,14 @@ namespace GarteBex.Tests
             Assert.True(condition());
         }
 
+        // The core's singletons deliver on the scheduler of their making, which is the main looper when a host test
+        // made them first: the looper's work is run here as the main thread would.
+        static async Task OnLooper(Task task)
+        {
+            await Until(() => Looper.MainLooper.RunPending() >= 0 && task.IsCompleted);
+            await task;
+        }
+
         static async Task<Contractor> LogIn(string email)
             => await new LoginViewModel { Username = email, Password = "Secret123!" }.Login.Execute();
 
@@ -112,7 +121,7 @@ namespace GarteBex.Tests
             var jobs = new JobsViewModel(section);
             var loaded = JobsManager.Instance.GetJobs.FirstAsync().ToTask();
             jobs.GetJobs(true);
-            await loaded;
+            await OnLooper(loaded);
             return jobs.JobTableCells.Select(c => c.Job).ToList();
         }
 
@@ -155,7 +164,7 @@ namespace GarteBex.Tests
         public async Task ApplyForJob_MovesItToPending()
         {
             await LogIn("complete@example.com");
-            await GlobalDataManager.Instance.RefreshGlobalData.Execute(true);
+            await OnLooper(GlobalDataManager.Instance.RefreshGlobalData.Execute(true).ToTask());
             await Until(() => GlobalDataManager.Instance.GlobalData != null);
             var job = (await ListJobs(JobSection.Open)).Single(j => j.Id == 103);
             var apply = new JobApplyViewModel(job);

@@ -6,6 +6,8 @@ namespace Android
         public static class Permission
         {
             public const string PostNotifications = "android.permission.POST_NOTIFICATIONS";
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
     }
 }

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Text.Json.Nodes;
+using Akavache;
+using AndroidHost;
+using GarteBex.Mobile;
+using Microsoft.AspNetCore.Builder;
+
+namespace GarteBex.Tests
+{
+    /// <summary>
+    /// A test of the app on the host as a new process would run it: the server replacement on a free loopback port (on
+    /// the seed, edited where the test asks), a fresh data folder, and no contractor left from an earlier test's app.
+    /// </summary>
+    public abstract class HostTest : IDisposable
+    {
+        private readonly string data = Environment.GetEnvironmentVariable("GARTEBEX_DATA");
+        private readonly string seedPath = Path.Combine(Path.GetTempPath(), "gartebex-seed-" + Guid.NewGuid().ToString("N") + ".json");
+        protected Host host = new Host();
+        protected WebApplication server;
+
+        protected HostTest(Action<JsonNode> seed = null)
+        {
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", Path.Combine(Path.GetTempPath(), "gartebex-tests-" + Guid.NewGuid().ToString("N")));
+            ContractorManager.Instance.CurrentContractor = null;
+            Serve(seed);
+        }
+
+        /// <summary>(Re)starts the server on the seed, changed by edit, and points the app at it.</summary>
+        protected void Serve(Action<JsonNode> edit)
+        {
+            server?.DisposeAsync().AsTask().Wait();
+            if (edit != null)
+            {
+                var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+                edit(seed);
+                File.WriteAllText(seedPath, seed.ToJsonString());
+            }
+            server = GarteBexServer.Program.Start("http://127.0.0.1:0", edit == null ? null : seedPath);
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", server.Urls.First());
+        }
+
+        /// <summary>A seed edit: Sam's substitute requests declined, which the jobs screen would otherwise open a screen for.</summary>
+        protected static void NoPendingSubstituteRequests(JsonNode seed)
+        {
+            foreach (var request in seed["substituteRequests"].AsArray())
+                request["status"] = "declined";
+        }
+
+        /// <summary>The login the app keeps from an earlier start.</summary>
+        protected static void StoreLogin(string email) => BlobCache.Secure.SaveLogin(email, "Secret123!").Wait();
+
+        public virtual void Dispose()
+        {
+            host.Dispose();
+            server.DisposeAsync().AsTask().Wait();
+            File.Delete(seedPath);
+            Environment.SetEnvironmentVariable("GARTEBEX_API_URL", null);
+            Environment.SetEnvironmentVariable("GARTEBEX_DATA", data);
+        }
+    }
+}
