@@ -1,12 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reactive.Linq;
-using Akavache;
-using AndroidHost;
 using GarteBex.Droid;
 using GarteBex.Mobile;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace GarteBex.Tests

@@ -1,15 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Reactive.Linq;
-using System.Text;
-using Akavache;
-using AndroidHost;
 using GarteBex.Droid;
 using GarteBex.Mobile;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace GarteBex.Tests

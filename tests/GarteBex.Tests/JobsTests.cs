@@ -1,16 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Reactive.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using Akavache;
-using AndroidHost;
 using GarteBex.Mobile;
-using Microsoft.AspNetCore.Builder;
 using Splat;
 using Xunit;
 

@@ -1,13 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Text.Json.Nodes;
-using Akavache;
 using AndroidHost;
 using GarteBex.Droid;
 using GarteBex.Mobile;
-using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
 using Xunit;
 

@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Android.Content;
 using AndroidHost;
 using GarteBex.Droid;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace GarteBex.Tests

@@ -1,14 +1,11 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json.Nodes;
-using AndroidHost;
 using AndroidX.Fragment.App;
 using GarteBex.Droid;
-using Microsoft.AspNetCore.Builder;
 using Xunit;
 
 namespace GarteBex.Tests
