@@ -133,11 +133,14 @@ namespace AndroidHost
             });
         }
 
-        /// <summary>Closes the app as the system does when the process ends: every activity is destroyed.</summary>
+        /// <summary>Closes the app as the system does when the process ends: every activity is destroyed and every popup
+        /// (a banner not yet timed out) closes.</summary>
         public void Dispose()
         {
             for (var i = stack.Count - 1; i >= 0; i--)
                 Try(() => Destroy(stack[i]));
+            foreach (var popup in PopupWindow.ShowingPopups)
+                popup.Dismiss();
             if (ActivityHost.Current == this)
                 ActivityHost.Current = null;
             if (previousScheduler != null)
