@@ -110,6 +110,19 @@ namespace GarteBex.Tests
             Assert.Contains("StreetEditText                     DefaultEditText \"Oudegracht\"", host.Execute("screen"));
             host.Execute("back");
 
+            host.Execute("tap BusinessInformationButton");
+            host.Execute("tap SmallBusinessSchemeButton");
+            Assert.Contains("SubmitButton is disabled", host.Execute("tap SubmitButton"));
+            host.Execute("check OfficialCheckBox");
+            host.Execute("check NoVatCheckBox");
+            host.Execute("check ThreeYearNoChangeCheckBox");
+            host.Execute("tap SmallBusinessSchemeStartDateEditText");
+            host.Execute("type DatePicker 2027-01-01");
+            host.Execute("tap SubmitButton");
+            host.Execute("tap SubmitButton");
+            Assert.Contains("SmallBusinessSchemeEditText        DefaultEditText \"01-01-2027\"", host.Execute("screen"));
+            host.Execute("back");
+
             host.Execute("tap ChangePasswordButton");
             host.Execute("type CurrentPasswordEditText wrong");
             host.Execute("type NewPasswordEditText NewSecret1!");
