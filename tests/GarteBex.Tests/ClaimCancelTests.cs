@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Reactive.Linq;
-using System.Text;
 using GarteBex.Droid;
 using GarteBex.Mobile;
 using Xunit;
@@ -40,9 +37,8 @@ namespace GarteBex.Tests
 
             Assert.False(host.Foreground is JobDetailActivity);
             Assert.Equal(ClaimStatus.Submitted, Archived(132).ContractorData.ClaimStatus);
-            using var client = new HttpClient();
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
-            Assert.Contains("\"payoutPreference\":\"after_client_paid_invoice\"", client.GetStringAsync(server.Urls.First() + "/v2/jobs/132").Result);
+            using var client = ServerClient("complete@example.com");
+            Assert.Contains("\"payoutPreference\":\"after_client_paid_invoice\"", client.GetStringAsync("/v2/jobs/132").Result);
 
             var job = GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 30).Wait().Single(j => j.Id == 134);
             host.Foreground.StartActivity(JobDetailActivity.CreateIntent(host.Foreground, job, true));

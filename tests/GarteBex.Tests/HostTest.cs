@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Reactive.Linq;
+using System.Text;
 using System.Text.Json.Nodes;
 using Akavache;
 using AndroidHost;
@@ -47,6 +50,14 @@ namespace GarteBex.Tests
         {
             foreach (var request in seed["substituteRequests"].AsArray())
                 request["status"] = "declined";
+        }
+
+        /// <summary>A client of the server, logged in as email with the seeded password; paths are the server's.</summary>
+        protected HttpClient ServerClient(string email)
+        {
+            var client = new HttpClient { BaseAddress = new Uri(server.Urls.First()) };
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":Secret123!")));
+            return client;
         }
 
         /// <summary>The login the app keeps from an earlier start.</summary>

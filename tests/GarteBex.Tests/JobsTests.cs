@@ -1,9 +1,5 @@
 using System;
 using System.Linq;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using GarteBex.Mobile;
 using Splat;
@@ -24,7 +20,7 @@ namespace GarteBex.Tests
 
         public JobsTests() : base(json =>
         {
-            json["substituteRequests"] = new JsonArray();
+            NoPendingSubstituteRequests(json);
             var jobs = json["jobs"].AsArray();
             var shopAssistant = jobs.Single(j => (int)j["id"] == 105);
             for (var i = 0; i < 30; i++)
@@ -83,11 +79,8 @@ namespace GarteBex.Tests
         public void PullToRefresh_FetchesTheListAgain_AndScrollingToTheEnd_LoadsTheNextPage()
         {
             ScreenWith("\"Bartender weekend\"");
-            using (var client = new HttpClient())
-            {
-                client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("complete@example.com:Secret123!")));
-                client.PutAsync(server.Urls.First() + "/v2/jobs/104/_read", null).Result.EnsureSuccessStatusCode();
-            }
+            using (var client = ServerClient("complete@example.com"))
+                client.PutAsync("/v2/jobs/104/_read", null).Result.EnsureSuccessStatusCode();
 
             host.Execute("refresh SwipeContainer");
             var refreshed = host.Execute("screen");

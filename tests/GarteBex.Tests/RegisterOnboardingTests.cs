@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Net.Http;
-using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json.Nodes;
 using AndroidX.Fragment.App;
@@ -33,10 +32,9 @@ namespace GarteBex.Tests
         /// <summary>The server's answer to GET /me (or a POST with a body) for a seeded password.</summary>
         private JsonNode Me(string email, string update = null)
         {
-            using var http = new HttpClient();
-            http.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(email + ":Secret123!")));
-            var answer = update == null ? http.GetAsync(server.Urls.First() + "/v2/me")
-                : http.PostAsync(server.Urls.First() + "/v2/me/_update", new StringContent(update, Encoding.UTF8, "application/json"));
+            using var http = ServerClient(email);
+            var answer = update == null ? http.GetAsync("/v2/me")
+                : http.PostAsync("/v2/me/_update", new StringContent(update, Encoding.UTF8, "application/json"));
             return JsonNode.Parse(answer.Result.Content.ReadAsStringAsync().Result);
         }
 
