@@ -457,20 +457,15 @@ namespace AndroidHost
                 Say($"a dialog is in front: tap one of its buttons or items, or go back");
                 return;
             }
-            var view = Find(target);
-            if (view != null && Usable(view))
-                view.PerformClick();
+            Reachable(target)?.PerformClick();
         }
 
         private void Type(string id, string text)
         {
-            if (AlertInFront())
-            {
-                Say("a dialog is in front: answer it or go back");
+            if (DialogBlocks())
                 return;
-            }
-            var view = Find(id);
-            if (view == null || !Usable(view))
+            var view = Reachable(id);
+            if (view == null)
                 return;
             if (view is TextView textView)
             {
@@ -505,13 +500,10 @@ namespace AndroidHost
 
         private void Check(string id)
         {
-            if (AlertInFront())
-            {
-                Say("a dialog is in front: answer it or go back");
+            if (DialogBlocks())
                 return;
-            }
-            var view = Find(id);
-            if (view == null || !Usable(view))
+            var view = Reachable(id);
+            if (view == null)
                 return;
             if (view is CompoundButton)
                 view.PerformClick();
@@ -522,13 +514,10 @@ namespace AndroidHost
         /// <summary>Presses the keyboard's action key on a text field.</summary>
         private void Enter(string id)
         {
-            if (AlertInFront())
-            {
-                Say("a dialog is in front: answer it or go back");
+            if (DialogBlocks())
                 return;
-            }
-            var view = Find(id);
-            if (view == null || !Usable(view))
+            var view = Reachable(id);
+            if (view == null)
                 return;
             if (view is TextView text)
                 text.OnEditorAction(text.ImeActionId);
@@ -539,8 +528,8 @@ namespace AndroidHost
         /// <summary>Pulls a swipe-to-refresh layout down.</summary>
         private void Refresh(string id)
         {
-            var view = Find(id);
-            if (view == null || !Usable(view))
+            var view = Reachable(id);
+            if (view == null)
                 return;
             if (view is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout layout)
                 layout.PerformRefresh();
@@ -551,8 +540,8 @@ namespace AndroidHost
         /// <summary>Flings a scroll view to its end.</summary>
         private void Scroll(string id)
         {
-            var view = Find(id);
-            if (view == null || !Usable(view))
+            var view = Reachable(id);
+            if (view == null)
                 return;
             if (view is AndroidX.Core.Widget.NestedScrollView scrollView)
                 scrollView.FullScroll((int)FocusSearchDirection.Down);
@@ -572,13 +561,10 @@ namespace AndroidHost
                     Alert(dialog).PerformItemClick(number - 1);
                 return;
             }
-            if (AlertInFront())
-            {
-                Say("a dialog is in front: answer it or go back");
+            if (DialogBlocks())
                 return;
-            }
-            var list = Find(id);
-            if (list == null || !Usable(list))
+            var list = Reachable(id);
+            if (list == null)
                 return;
             var items = Items(ListOf(list) ?? list);
             if (number < 1 || number > items.Count)
@@ -628,6 +614,22 @@ namespace AndroidHost
             if (view == null)
                 Say($"no view \"{id}\" on the screen");
             return view;
+        }
+
+        /// <summary>The view with that id name if a user can touch it, else null (having said why).</summary>
+        private View Reachable(string id)
+        {
+            var view = Find(id);
+            return view != null && Usable(view) ? view : null;
+        }
+
+        /// <summary>Whether a dialog in front takes the input instead (said so).</summary>
+        private bool DialogBlocks()
+        {
+            var blocked = AlertInFront();
+            if (blocked)
+                Say("a dialog is in front: answer it or go back");
+            return blocked;
         }
 
         /// <summary>Whether a user can touch it: disabled views (or views in a disabled one) take no input.</summary>
