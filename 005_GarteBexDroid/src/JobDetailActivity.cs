@@ -329,6 +329,10 @@ namespace GarteBex.Droid
 
                 // Header
 
+                this.WhenAnyValue(v => v.ViewModel.Job.Client)
+                    .Subscribe(UpdateHeaderImageView)
+                    .DisposeWith(d);
+
                 this.OneWayBind(ViewModel, model => model.Job.Client.CompanyName, view => view.ClientCompanyNameTextView.Text).DisposeWith(d);
 
                 this.OneWayBind(ViewModel, model => model.Job.Title, view => view.TitleTextView.Text).DisposeWith(d);
@@ -492,6 +496,11 @@ namespace GarteBex.Droid
                     .DisposeWith(d);
                 this.OneWayBind(ViewModel, model => model.Job.Client.ReviewAverage, view => view.ClientRatingStarView.StarRating).DisposeWith(d);
                 this.OneWayBind(ViewModel, model => model.Job.Client.Description, view => view.ClientDescriptionTextView.Text).DisposeWith(d);
+
+                this.WhenAnyValue(v => v.ViewModel.ClientPaymentTermText)
+                    .Where(s => !string.IsNullOrWhiteSpace(s))
+                    .Subscribe(HandleClientPaymentTermText)
+                    .DisposeWith(d);
 
                 Observable.FromEventPattern(h => ClientDescriptionMoreButton.Click += h, h => ClientDescriptionMoreButton.Click -= h)
                     .Subscribe(_ => HandleClientDescriptionMoreButtonClicked())

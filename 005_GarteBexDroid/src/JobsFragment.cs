@@ -188,6 +188,17 @@ namespace GarteBex.Droid
                     .WhenAnyValue(x => x.ViewModel.SearchActive)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(HandleSearchActive));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.SectionString)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.TitleTextView.Text));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ShowSearchButton)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .BindTo(this, x => x.SearchImageButton.Visibility));
                 // A deferred search applies only to the Open section and only when a query is
                 // set. The handler clears the query afterwards, which stops it from running a
                 // second time. It comes after the search state above, whose first value (inactive)
@@ -235,6 +246,16 @@ namespace GarteBex.Droid
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, x => x.NotVerifiedLinearLayout.Visibility));
 
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.NotVerifiedText)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.NotVerifiedTextView.Text));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.PlanWelcomeCallButtonText)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.PlanWelcomeCallButton.Text));
+
                 disposables(Observable.FromEventPattern(h => PlanWelcomeCallButton.Click += h, h => PlanWelcomeCallButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.PlanWelcomeCall.Execute().Subscribe()));
                 
                 disposables(this
@@ -242,6 +263,43 @@ namespace GarteBex.Droid
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
                     .BindTo(this, x => x.MinorLinearLayout.Visibility));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ShowExtraInformationView)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .BindTo(this, x => x.ExtraInformationLinearLayout.Visibility));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ExtraInformationTitle)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.ExtraInformationTitleTextView.Text));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ExtraInformationText)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.ExtraInformationTextTextView.Text));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ExtraInformationButtonText)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .BindTo(this, x => x.ExtraInformationButton.Text));
+
+                disposables(Observable.FromEventPattern(h => ExtraInformationButton.Click += h, h => ExtraInformationButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.OpenExtraInformation.Execute().Subscribe()));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ShowTouchpointView)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .BindTo(this, x => x.TouchpointLinearLayout.Visibility));
+
+                disposables(Observable.FromEventPattern(h => TouchpointButton.Click += h, h => TouchpointButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => ViewModel.OpenTouchpoint.Execute().Subscribe()));
+
+                disposables(this
+                    .WhenAnyValue(x => x.ViewModel.ShowQueuedView)
+                    .ObserveOn(RxApp.MainThreadScheduler)
+                    .Select(show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .BindTo(this, x => x.QueuedLinearLayout.Visibility));
                 
                 disposables(this
                     .WhenAnyValue(x => x.ViewModel.ShowNoJobs)
@@ -251,6 +309,7 @@ namespace GarteBex.Droid
 
                 disposables(JobsManager.Instance.GetJobs.ObserveOn(RxApp.MainThreadScheduler).Subscribe(OnRefreshJobs));
                 disposables(JobsManager.Instance.GetMoreJobs.ObserveOn(RxApp.MainThreadScheduler).Subscribe(OnGetMoreJobs));
+                disposables(JobsManager.Instance.GetJobs.ThrownExceptions.ObserveOn(RxApp.MainThreadScheduler).Subscribe(OnRefreshJobsThrownExceptions));
 
                 disposables(this
                     .WhenAnyValue(x => x.ViewModel.JobTableCells)

@@ -45,6 +45,10 @@ namespace GarteBex.Droid
             
             this.WhenActivated(d =>
             {
+                this.OneWayBind(ViewModel, vm => vm.Title, v => v.TitleTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, vm => vm.SubTitle, v => v.SubTitleTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, vm => vm.Text, v => v.TextTextView.Text).DisposeWith(d);
+                this.OneWayBind(ViewModel, vm => vm.SubmitButtonText, v => v.SubmitButton.Text).DisposeWith(d);
                 this.BindCommand(ViewModel, vm => vm.Submit, v => v.SubmitButton).DisposeWith(d);
                 ViewModel.Submit.Subscribe(_ => HandleSubmit()).DisposeWith(d);
             });

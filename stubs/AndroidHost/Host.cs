@@ -457,7 +457,18 @@ namespace AndroidHost
                 Say($"a dialog is in front: tap one of its buttons or items, or go back");
                 return;
             }
-            Reachable(target)?.PerformClick();
+            var idAndPhrase = target.Split(' ', 2);
+            var view = Reachable(idAndPhrase[0]);
+            if (view == null || view.PerformClick() || view is not TextView { TextFormatted: Android.Text.ISpanned text })
+                return;
+            // A text view with no click handler of its own: the touch goes to the clickable span under it.
+            var span = text.GetSpans(0, text.Length(), Java.Lang.Class.FromType(typeof(Android.Text.Style.ClickableSpan)))
+                .FirstOrDefault(s => idAndPhrase.Length == 1
+                                     || string.Equals(text.ToString()[text.GetSpanStart(s)..text.GetSpanEnd(s)], idAndPhrase[1], StringComparison.OrdinalIgnoreCase));
+            if (span != null)
+                ((Android.Text.Style.ClickableSpan)span).OnClick(view);
+            else if (idAndPhrase.Length > 1)
+                Say($"{idAndPhrase[0]} has no link \"{idAndPhrase[1]}\"");
         }
 
         private void Type(string id, string text)

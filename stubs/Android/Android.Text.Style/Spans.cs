@@ -112,9 +112,8 @@ namespace Android.Text.Style
         public URLSpan(string url) => URL = url;
         public string URL { get; }
 
-        public override void OnClick(View widget)
-        {
-        }
+        /// <summary>Opens the URL as a VIEW intent, as Android does.</summary>
+        public override void OnClick(View widget) => widget.Context.StartActivity(new Content.Intent(Content.Intent.ActionView, Net.Uri.Parse(URL)));
     }
 
     public class AlignmentSpanStandard : Java.Lang.Object, IParagraphStyle

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform: Android.Views.LayoutInflater. It builds views from a part's Resources/layout/*.xml,
 // copied by each Android part to <output>/Resources/<AssemblyName>/layout/. A layout id is looked up in the Layout class
-// of every loaded type named Resource; "@+id/x" is the field x of that part's Resource.Id.
+// of every loaded type named Resource; "@+id/x" is the field x of that part's Resource.Id; android:visibility="gone"
+// hides a view.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -55,6 +56,8 @@ namespace Android.Views
             var id = element.Attribute(AndroidNs + "id")?.Value;
             if (id != null)
                 view.Id = IdOf(resourceClass, id.Substring(id.IndexOf('/') + 1));
+            if (element.Attribute(AndroidNs + "visibility")?.Value == "gone")
+                view.Visibility = ViewStates.Gone;
 
             foreach (var child in element.Elements())
             {
