@@ -60,6 +60,23 @@ namespace GarteBex.Tests
             return client;
         }
 
+        /// <summary>Runs a command; what it showed, then what the app printed meanwhile (where the browser, launcher and share
+        /// stand-ins say what they would open).</summary>
+        protected string Printed(string command)
+        {
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                return host.Execute(command) + printed;
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+        }
+
         /// <summary>The login the app keeps from an earlier start.</summary>
         protected static void StoreLogin(string email) => BlobCache.Secure.SaveLogin(email, "Secret123!").Wait();
 

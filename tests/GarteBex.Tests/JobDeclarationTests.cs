@@ -1,7 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
+using Android.Text;
+using Android.Text.Style;
+using Android.Widget;
 using GarteBex.Droid;
 using GarteBex.Mobile;
 using Xunit;
@@ -37,6 +39,10 @@ namespace GarteBex.Tests
         {
             Open(1);
             var day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Contains("[browser] https://www.shiftapp.example/deed-of-assignment", Printed("tap PayoutPreferenceWithinDaysGuaranteeSubTextView"));
+            var title = (ISpanned)host.Foreground.FindViewById<TextView>(Resource.Id.AdditionalExpensesAmountTitleTextView).TextFormatted;
+            var smaller = title.GetSpans(0, title.Length(), Java.Lang.Class.FromType(typeof(TextAppearanceSpan))).Single();
+            Assert.Equal("Declaration_AdditionalExpensesVat", title.ToString()[title.GetSpanStart(smaller)..title.GetSpanEnd(smaller)]);
 
             foreach (var command in new[]
             {
@@ -112,19 +118,7 @@ namespace GarteBex.Tests
             host.Execute("tap DeclineButton");
             Assert.Contains("sheet JobCallClientFragment", host.Execute("screen"));
 
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
-            {
-                host.Execute("tap CallClientButton");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            Assert.Contains("[browser] tel:0031101234567", printed.ToString());
+            Assert.Contains("[browser] tel:0031101234567", Printed("tap CallClientButton"));
             Assert.Equal(DeclarationStatus.Declined, Stored(131).ClientData.DeclarationStatus);
         }
     }

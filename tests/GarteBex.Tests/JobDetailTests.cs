@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
 using GarteBex.Droid;
@@ -34,6 +33,8 @@ namespace GarteBex.Tests
 
             Assert.Contains("TitleTextView                      TextView \"Waiter evening service\"", screen);
             Assert.Contains("ClientCompanyNameTextView          TextView \"Harbour Brasserie\"", screen);
+            Assert.Contains("HeaderImageView                    ImageView  image \"https://cdn.shiftapp.example/clients/1.jpg\"", screen);
+            Assert.Contains("ClientPaymentTermTextView          TextView \"Client_PaymentTermString\"", screen);
             Assert.Contains("ShiftRecyclerView                  RecyclerView  2 items", screen);
             Assert.Contains("SimilarJobsViewPager               ViewPager2  2 items", screen);
 
@@ -43,20 +44,10 @@ namespace GarteBex.Tests
             host.Execute("tap FavoriteButton");
             Assert.Empty(GarteBexRestService.Instance.GetFavoriteClients().Wait());
 
-            var console = Console.Out;
-            var shared = new StringWriter();
-            Console.SetOut(shared);
-            try
-            {
-                host.Execute("tap ActionsMenuButton");
-                host.Execute("tap action_share_job");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.Contains("[share] ", shared.ToString());
-            Assert.Contains("?job_id=101&", shared.ToString());
+            host.Execute("tap ActionsMenuButton");
+            var shared = Printed("tap action_share_job");
+            Assert.Contains("[share] ", shared);
+            Assert.Contains("?job_id=101&", shared);
         }
 
         [Fact]
@@ -121,6 +112,7 @@ namespace GarteBex.Tests
             OpenJob("sam@example.com", 1, 4);
 
             host.Execute("tap AcceptButton");
+            Assert.Contains("[browser] https://www.shiftapp.example/agreement/1400", Printed("tap AgreementTextView ApplyForJob_AgreementLink"));
             host.Execute("type HourlyRateIntegralPartEditText " + rate);
             if (agree)
                 host.Execute("check AgreementCheckBox");

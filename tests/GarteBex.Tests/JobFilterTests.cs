@@ -34,6 +34,7 @@ namespace GarteBex.Tests
             Assert.Equal(new[] { 103, 101, 102, 105, 104 }, OpenJobIds());
 
             host.Execute("tap FilterButton");
+            Assert.Matches("1\\. TitleTextView +TextView \"Hospitality\"\\s+2\\.", host.Execute("screen"));
             host.Execute("tap SortOptionEditText");
             host.Execute("tap Suggested");
             host.Execute("item QuickFiltersRecyclerView 1");

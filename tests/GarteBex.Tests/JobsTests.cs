@@ -73,6 +73,10 @@ namespace GarteBex.Tests
             var screen = ScreenWith($"\"{job}\"");
             Assert.Contains($"\"{job}\"", screen);
             Assert.DoesNotContain($"\"{otherSectionsJob}\"", screen);
+            Assert.Matches("\n  TitleTextView +TextView \"JobSection_", screen);
+            Assert.Equal(tab is 1 or 5, screen.Contains("SearchImageButton"));
+            Assert.Equal(tab == 1, Printed("tap ExtraInformationButton").Contains("[browser] https://gartebex.example/extra-information"));
+            Assert.Equal(tab == 1, Printed("tap TouchpointButton").Contains("[browser] https://gartebex.example/touchpoints/five-star-rating"));
         }
 
         [Fact]

@@ -37,7 +37,9 @@ namespace GarteBex.Tests
         {
             Start(seed => seed["userAgentStatus"] = "upgrade");
 
-            Assert.Contains("sheet AppUpdateModalFragment", host.Execute("screen"));
+            var screen = host.Execute("screen");
+            Assert.Contains("sheet AppUpdateModalFragment", screen);
+            Assert.Contains("TitleTextView                      DefaultTextView \"AppUpdateModal_TitleLabel\"", screen);
             Assert.Contains("[intent] android.intent.action.VIEW market://details?id=com.gartebex.app", host.Execute("tap AppStoreButton"));
         }
 

@@ -56,7 +56,7 @@ namespace GarteBex.Tests
         public void LoggingIn_ShowsTheJobsFromTheServer_AndTheNextStartGoesStraightToThem()
         {
             OpenLogin();
-            LogIn("sam@example.com", "Secret123!");
+            LogIn("queued@example.com", "Secret123!");
 
             Assert.IsType<JobsActivity>(host.Foreground);
             // The first load of the jobs may still be under way.
@@ -64,6 +64,8 @@ namespace GarteBex.Tests
             for (var i = 0; i < 20 && !screen.Contains("\"Order picker early shift\""); i++)
                 screen = host.Execute("screen");
             Assert.Contains("\"Order picker early shift\"", screen);
+            // A contractor in the queue sees the jobs under the queued notice.
+            Assert.Contains("QueuedLinearLayout", screen);
 
             Restart();
             Assert.IsType<JobsActivity>(Assert.Single(host.Activities));

@@ -59,6 +59,7 @@ namespace GarteBex.Tests
         public void Register_ThenJobPreferences_ReachesRegisterComplete_ThenTheJobs()
         {
             StartRegister("fresh@example.com", true);
+            Assert.Contains("[browser] https://www.shiftapp.example/agreement", Printed("tap AgreementTextView"));
             host.Execute("tap SubmitButton");
             Until(() => host.Foreground is RegisterJobPreferencesActivity);
             Run("item BranchesRecyclerView 1", "tap SubmitButton");
@@ -112,6 +113,7 @@ namespace GarteBex.Tests
             Until(() => photo.ViewModel.ImageUrl != null);
             Step("tap SubmitButton");
             Assert.Equal("PersonalInformation AddressInformation PayoutPreference Bsn VatNumber Coc WorkExperience Photo Completed", pages);
+            Assert.Contains("TextTextView                       TextView \"OnboardingCompleted_TextLabel\"", host.Execute("screen"));
 
             host.Execute("tap SubmitButton");
 
