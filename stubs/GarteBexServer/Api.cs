@@ -79,7 +79,7 @@ namespace GarteBexServer
             On(g, "GET", "/job-ids", false, JobIds);
             On(g, "GET", "/jobs/{id:int}", false, GetJob);
             On(g, "GET", "/jobs/{id:int}/recommended-jobs", false, (c, me, b) => Array(Entries(me).Where(o => IsOpen(o) && Similar(o, JobById(Id(c)))).Take(5)));
-            On(g, "POST", "/jobs/_apply", false, (c, me, b) => ApplyMany(me, b["jobs"].AsArray().Select(x => ((int)x["id"], x)).ToList()));
+            On(g, "POST", "/jobs/_apply", false, (c, me, b) => ApplyMany(me, b["jobs"].AsArray().Select(x => ((int)x["id"], x)).ToList(), true));
             On(g, "POST", "/jobs/{id:int}/_apply", false, (c, me, b) => ApplyMany(me, new List<(int, JsonNode)> { (Id(c), b) })[0].DeepClone());
             On(g, "POST", "/jobs/{id:int}/_update-work-intent", false, UpdateWorkIntent);
             On(g, "PUT", "/jobs/{id:int}/_read", false, ReadJob);
@@ -389,22 +389,30 @@ namespace GarteBexServer
             throw new ApiError(404, "job:match_does_not_exist", "This job is not available.");
         }
 
-        /// <summary>Applies to all given jobs or, when one of them fails its checks, to none.</summary>
-        JsonArray ApplyMany(JsonObject me, List<(int Id, JsonNode Body)> applications)
+        /// <summary>
+        /// Applies to all given jobs or, when one of them fails its checks, to none. With update, a job already applied
+        /// for has its work intent updated instead (as /_update-work-intent does).
+        /// </summary>
+        JsonArray ApplyMany(JsonObject me, List<(int Id, JsonNode Body)> applications, bool update = false)
         {
             foreach (var (id, body) in applications)
             {
                 var job = JobById(id);
                 var match = Match(me, id);
-                CheckApply(me, job, body, match != null && (string)match["section"] == Pending, match != null || !Has(job, "open", true));
+                var applied = match != null && (string)match["section"] == Pending;
+                if (!(update && applied))
+                    CheckApply(me, job, body, applied, match != null || !Has(job, "open", true));
                 if (!((int?)body?["hourlyRate"] >= (int)job["hourlyRateInMoney"]["value"]))
                     throw new ApiError(422, "job:work_intent_hourly_rate_below_threshold", "The hourly rate is below the job's rate.");
             }
             var result = new JsonArray();
             foreach (var (id, body) in applications)
             {
-                var match = new JsonObject { ["contractor"] = (int)me["id"], ["job"] = id, ["section"] = Pending, ["contractorData"] = WorkIntent(body, null), ["clientData"] = new JsonObject { ["status"] = Pending } };
-                Arr("matches").Add(match);
+                var match = update ? Match(me, id) : null;
+                if (match != null)
+                    WorkIntent(body, Data(match, "contractorData"));
+                else
+                    Arr("matches").Add(match = new JsonObject { ["contractor"] = (int)me["id"], ["job"] = id, ["section"] = Pending, ["contractorData"] = WorkIntent(body, null), ["clientData"] = new JsonObject { ["status"] = Pending } });
                 result.Add(Job(JobById(id), me, match));
             }
             return result;

@@ -98,6 +98,19 @@ namespace GarteBex.Tests
             host.Execute("back");
             host.Execute("item TabsRecyclerView 2");
             Assert.Contains("RecyclerView                       RecyclerView  1 items", host.Execute("screen"));
+
+            // Updating a pending application with a second shift of the job applies for that shift too.
+            GarteBexRestService.Instance.PostApplyForJob(101, "Evenings suit me.", new Money { Value = 1650 }, false, 0).Wait();
+            host.Execute("refresh SwipeContainer");
+            host.Execute("item RecyclerView 1");
+            host.Execute("tap JobStatusHourlyRateLinearLayout");
+            host.Execute("item ShiftsRecyclerView 2");
+            host.Execute("type HourlyRateIntegralPartEditText 17");
+            host.Execute("type CommentEditText Both evenings.");
+            host.Execute("tap SubmitButton");
+            host.Execute("tap Global_Confirm");
+            var shifts = GarteBexRestService.Instance.GetJobs(JobSection.Pending, 30).Wait().Where(j => j.Id == 101 || j.Id == 102);
+            Assert.Equal(2, shifts.Count(j => j.ContractorData.ApplyRemark == "Both evenings." && j.ContractorData.HourlyRate.Value == 1750));
         }
 
         [Fact]
