@@ -831,8 +831,8 @@ namespace GarteBex.Mobile
 			AnalyticsHelper.TrackEvent("claim_job");
 
 			MessageBus.Current.SendMessage(new NotificationBannerEvent(BannerStyle.Success, AppResources.Jobs_DetailSuccessMessage.FormatAppResource()));
-			// This marks the Declarable list stale so it reloads with this job's new status.
-			JobsManager.Instance.SetRefreshRequired(JobSection.Declarable, true);
+			// This marks the job's list (Declarable or Archived) stale so it reloads with this job's new status.
+			JobsManager.Instance.SetRefreshRequired(Job.Section, true);
 		}
 
 		#endregion

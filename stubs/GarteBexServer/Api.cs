@@ -531,7 +531,7 @@ namespace GarteBexServer
         /// <summary>Claims (or declines to claim) the pay of a job the client revoked or cancelled late.</summary>
         object Claim(HttpContext c, JsonObject me, JsonNode b)
         {
-            var match = Mine(me, Id(c), "job:match_not_declarable", Declarable);
+            var match = Mine(me, Id(c), "job:match_not_declarable", Declarable, Archived);
             if ((string)match["contractorData"]?["claimStatus"] != Pending)
                 throw Failed("This job can't be claimed.");
             if (Has(b, "claim", true))

@@ -14,6 +14,8 @@ namespace GarteBex.Tests
     [Collection("App")]
     public class ClaimCancelTests : HostTest
     {
+        public ClaimCancelTests() : base(NoPendingSubstituteRequests) { }
+
         private void OpenJob(JobSection section, int id)
         {
             StoreLogin("complete@example.com");
@@ -49,6 +51,14 @@ namespace GarteBex.Tests
             Assert.False(host.Foreground is JobDetailActivity);
             Assert.Equal(ClaimStatus.Unknown, Archived(134).ContractorData.ClaimStatus);
             Assert.DoesNotContain(GarteBexRestService.Instance.GetJobs(JobSection.Declarable, 30).Wait(), j => j.Id == 132 || j.Id == 134);
+
+            // 135 is archived with a pending claim: from the list, its detail screen takes the do-not-claim too.
+            host.Execute("item TabsRecyclerView 5");
+            host.Execute("item RecyclerView 3");
+            host.Execute("tap DoNotClaimButton");
+            host.Execute("tap ClaimJob_DoNotClaimAlertPositiveButton");
+            Assert.Equal(JobStatus.CancelledByClient, Archived(135).JobStatus);
+            Assert.DoesNotContain("\"JobTableCell_ActionDescriptionClaimPending\"", host.Execute("screen"));
         }
 
         [Fact]
