@@ -16,13 +16,16 @@ namespace GarteBex.Mobile
 
         public static JobsFilterManager GetInstanceForSection(JobSection section)
         {
-            if (!_instances.TryGetValue(section, out var manager))
+            lock (_instances)
             {
-                manager = new JobsFilterManager(section);
-                _instances.Add(section, manager);
-            }
+                if (!_instances.TryGetValue(section, out var manager))
+                {
+                    manager = new JobsFilterManager(section);
+                    _instances.Add(section, manager);
+                }
 
-            return manager;
+                return manager;
+            }
         }
 
         protected SourceList<DateTime> _days;
