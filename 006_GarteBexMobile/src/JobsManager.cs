@@ -517,16 +517,19 @@ namespace GarteBex.Mobile
         /// </summary>
         public void SetRefreshRequired(JobSection section, bool required)
         {
-            if (required)
+            lock (sectionsToRefresh)
             {
-                if (sectionsToRefresh.Contains(section) == false)
+                if (required)
                 {
-                    sectionsToRefresh.Add(section);
+                    if (sectionsToRefresh.Contains(section) == false)
+                    {
+                        sectionsToRefresh.Add(section);
+                    }
                 }
-            }
-            else
-            {
-                sectionsToRefresh.Remove(section);
+                else
+                {
+                    sectionsToRefresh.Remove(section);
+                }
             }
         }
 
