@@ -492,7 +492,7 @@ namespace GarteBex.Droid
         }
 
 		/// <summary>
-		/// The preference is set before the dialog opens; cancelling the dialog resets it to None,
+		/// The preference is set before the dialog opens; cancelling the dialog resets it to null,
 		/// so the radio buttons clear through HandlePayoutPreference.
 		/// </summary>
 		private void HandlePayoutPreferenceWithinDaysGuaranteeButtonClicked()
@@ -513,7 +513,7 @@ namespace GarteBex.Droid
 
 		private void HandleCancelFactoringAuthorization()
 		{
-			ViewModel.PayoutPreference = PayoutPreference.Unknown;
+			ViewModel.PayoutPreference = null;
 		}
 
 		private ClientFavoriteButtonView ClientFavoriteButtonView { get; set; }

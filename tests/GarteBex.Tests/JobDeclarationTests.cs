@@ -90,6 +90,10 @@ namespace GarteBex.Tests
             screen = host.Execute("screen");
             Assert.DoesNotContain("AdditionalExpensesRemarkErrorTextView", screen);
             Assert.DoesNotContain("(disabled)", screen);
+
+            host.Execute("tap PayoutPreferenceWithinDaysGuaranteeRadioButton");
+            host.Execute("tap CancelButton");
+            Assert.Matches(@"SubmitButton +Button """" +\(disabled\)", host.Execute("screen"));
         }
 
         [Fact]
