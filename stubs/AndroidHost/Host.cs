@@ -225,7 +225,7 @@ namespace AndroidHost
             var requests = AndHUD.Shared.Requests;
             for (; hudRequestsSeen < requests.Count; hudRequestsSeen++)
                 Say($"[hud] {requests[hudRequestsSeen].Kind}{(string.IsNullOrEmpty(requests[hudRequestsSeen].Status) ? "" : ": " + requests[hudRequestsSeen].Status)}");
-            foreach (var popup in PopupWindow.ShowingPopups.Where(popupsSeen.Add))
+            foreach (var popup in Popups().Where(popupsSeen.Add))
                 Say("[banner] " + string.Join(" / ", Views(popup.ContentView).OfType<TextView>().Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t))));
             popupsSeen.IntersectWith(PopupWindow.ShowingPopups);
         }
@@ -380,6 +380,9 @@ namespace AndroidHost
         private List<Dialog> Dialogs() =>
             Dialog.ShowingDialogs.Where(d => d != AndHUD.Shared.CurrentDialog && (OwnerOf(d) == null || OwnerOf(d) == Foreground)).ToList();
 
+        /// <summary>The popups showing in the window of the activity in front (or of no activity), oldest first.</summary>
+        private List<PopupWindow> Popups() => PopupWindow.ShowingPopups.Where(p => p.Activity == null || p.Activity == Foreground).ToList();
+
         private static Activity OwnerOf(Dialog dialog)
         {
             for (var context = dialog.Context; context != null; context = (context as ContextWrapper)?.BaseContext)
@@ -426,7 +429,7 @@ namespace AndroidHost
                         Say($"  button {button.Text}");
                 }
             }
-            var popups = PopupWindow.ShowingPopups;
+            var popups = Popups();
             for (var i = 0; i < popups.Count; i++)
             {
                 Say($"popup {i + 1}");

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Reactive.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Akavache;
 using AndroidHost;
@@ -68,6 +69,9 @@ namespace GarteBex.Tests
             host.Execute("tap FavoriteClientsButton");
             Assert.Contains("\"Harbour Brasserie\"", host.Execute("screen"));
             host.Execute("back");
+            host.Execute("item ExternalLinksRecyclerView 1");
+            Assert.Single(Regex.Matches(host.Execute("tap SubmitButton"), "MyProfileKlusCV_SuccessMessage"));
+            Assert.Single(Regex.Matches(host.Execute("screen"), "MyProfileKlusCV_SuccessMessage"));
             host.Execute("tap InvoicesButton");
             host.Execute("item ExternalLinksRecyclerView 2");
             Assert.Contains("[browser] https://www.shiftapp.example/invoices?contractor=1", printed.ToString());
@@ -150,6 +154,10 @@ namespace GarteBex.Tests
             host.Execute("tap LogOutButton");
             host.Execute("tap MyProfile_LogOut");
             Assert.IsType<StartActivity>(Assert.Single(host.Activities));
+            foreach (var command in new[] { "tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton", "type EmailAddressEditText complete@example.com", "type PasswordEditText wrong" })
+                host.Execute(command);
+            Assert.Single(Regex.Matches(host.Execute("tap SubmitButton"), "Login_LoginCommandExceptionUnauthorized"));
+            Assert.Single(Regex.Matches(host.Execute("screen"), "Login_LoginCommandExceptionUnauthorized"));
 
             host.Dispose();
             host = new Host();

@@ -1,5 +1,8 @@
 // Stand-in for the Android platform: Android.Widget.PopupWindow. Showing popups are listed so a caller (a test, later the host) can find and touch them.
+// A popup shows in the window of its parent view's activity; a finished activity has none, so a popup shown for it does not show.
 using System.Collections.Generic;
+using Android.App;
+using Android.Content;
 using Android.Views;
 
 namespace Android.Widget
@@ -32,9 +35,14 @@ namespace Android.Widget
         /// <summary>Stand-in hook: the edge it was shown at.</summary>
         public GravityFlags Gravity { get; private set; }
 
+        /// <summary>Stand-in hook: the activity whose window it shows in (its parent view's), or null.</summary>
+        public Activity Activity { get; private set; }
+
         public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y)
         {
-            if (IsShowing || ContentView == null)
+            for (var context = parent?.Context; context != null && Activity == null; context = (context as ContextWrapper)?.BaseContext)
+                Activity = context as Activity;
+            if (IsShowing || ContentView == null || Activity?.IsFinishing == true)
                 return;
             Gravity = gravity;
             IsShowing = true;
