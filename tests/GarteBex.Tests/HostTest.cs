@@ -60,6 +60,9 @@ namespace GarteBex.Tests
             return client;
         }
 
+        /// <summary>Runs the commands in turn; what they showed.</summary>
+        protected string Run(params string[] commands) => string.Concat(commands.Select(host.Execute));
+
         /// <summary>Runs a command; what it showed, then what the app printed meanwhile (where the browser, launcher and share
         /// stand-ins say what they would open).</summary>
         protected string Printed(string command)

@@ -44,16 +44,12 @@ namespace GarteBex.Tests
             var smaller = title.GetSpans(0, title.Length(), Java.Lang.Class.FromType(typeof(TextAppearanceSpan))).Single();
             Assert.Equal("Declaration_AdditionalExpensesVat", title.ToString()[title.GetSpanStart(smaller)..title.GetSpanEnd(smaller)]);
 
-            foreach (var command in new[]
-            {
-                "tap StartAtDateTextView", $"type DatePicker {day}", "tap SubmitButton", "type TimePicker 17:15", "tap SubmitButton",
+            Run("tap StartAtDateTextView", $"type DatePicker {day}", "tap SubmitButton", "type TimePicker 17:15", "tap SubmitButton",
                 "tap EndAtDateTextView", "tap SubmitButton", "type TimePicker 23:30", "tap SubmitButton",
                 "tap BreakTimeTextView", "type MinutesNumberPicker 45", "tap SubmitButton",
                 "check AdditionalExpensesSwitch", "type AdditionalExpensesAmountIntegralPartEditText 12",
                 "type AdditionalExpensesAmountFractionalPartEditText 50", "type AdditionalExpensesRemarkEditText Parking",
-                "type ReviewScoreStarView 4", "tap PayoutAfterClientPaidInvoiceRadioButton", "tap SubmitButton"
-            })
-                host.Execute(command);
+                "type ReviewScoreStarView 4", "tap PayoutAfterClientPaidInvoiceRadioButton", "tap SubmitButton");
 
             Assert.IsNotType<JobDeclarationActivity>(host.Foreground);
             var declaration = Stored(130).Declaration;

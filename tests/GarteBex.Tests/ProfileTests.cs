@@ -154,8 +154,7 @@ namespace GarteBex.Tests
             host.Execute("tap LogOutButton");
             host.Execute("tap MyProfile_LogOut");
             Assert.IsType<StartActivity>(Assert.Single(host.Activities));
-            foreach (var command in new[] { "tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton", "type EmailAddressEditText complete@example.com", "type PasswordEditText wrong" })
-                host.Execute(command);
+            Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton", "type EmailAddressEditText complete@example.com", "type PasswordEditText wrong");
             Assert.Single(Regex.Matches(host.Execute("tap SubmitButton"), "Login_LoginCommandExceptionUnauthorized"));
             Assert.Single(Regex.Matches(host.Execute("screen"), "Login_LoginCommandExceptionUnauthorized"));
 

@@ -15,8 +15,6 @@ namespace GarteBex.Tests
     [Collection("App")]
     public class RegisterOnboardingTests : HostTest
     {
-        private string Run(params string[] commands) => string.Concat(commands.Select(host.Execute));
-
         /// <summary>Lets the app's clock run until the condition holds (50 steps at most): an answer from the server can come
         /// after the host has gone quiet.</summary>
         private void Until(Func<bool> condition)
