@@ -6,9 +6,10 @@ using Android.Widget;
 namespace GarteBex.Droid
 {
     /// <summary>
-    /// The app's plain button; IsVisible lets a bool be bound to its visibility.
+    /// The app's plain button; IsVisible lets a bool be bound to its visibility, and its text can be set
+    /// from a translation key given in XML through the ITranslatable styleable attribute.
     /// </summary>
-    public class DefaultButton : Button
+    public class DefaultButton : Button, ITranslatable
     {
         public DefaultButton(Context context) : base(context)
         {
@@ -16,6 +17,17 @@ namespace GarteBex.Droid
 
         public DefaultButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            Translate(context, attrs);
+        }
+
+        public void Translate(Context context, IAttributeSet attrs)
+        {
+            var text = context.TranslatedKey(attrs);
+            // Without a key the view keeps the text the XML gave it.
+            if (text != null)
+            {
+                Text = text;
+            }
         }
 
         /// <summary>

@@ -5,9 +5,10 @@ using Android.Widget;
 namespace GarteBex.Droid
 {
     /// <summary>
-    /// The app's plain switch; Checked changes raise CheckedChange.
+    /// The app's plain switch; Checked changes raise CheckedChange, and its text can be set from a
+    /// translation key given in XML through the ITranslatable styleable attribute.
     /// </summary>
-    public class DefaultSwitch : Switch
+    public class DefaultSwitch : Switch, ITranslatable
     {
         public DefaultSwitch(Context context) : base(context)
         {
@@ -15,6 +16,17 @@ namespace GarteBex.Droid
 
         public DefaultSwitch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
+            Translate(context, attrs);
+        }
+
+        public void Translate(Context context, IAttributeSet attrs)
+        {
+            var text = context.TranslatedKey(attrs);
+            // Without a key the view keeps the text the XML gave it.
+            if (text != null)
+            {
+                Text = text;
+            }
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Android.Content;
 using Android.Util;
 using Android.Widget;
@@ -22,13 +21,11 @@ namespace GarteBex.Droid
 
         public void Translate(Context context, IAttributeSet attrs)
         {
-            var typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.ITranslatable, 0, 0);
-            var value = typedArray.GetString(Resource.Styleable.ITranslatable_translateKey);
-            typedArray.Recycle();
+            var text = context.TranslatedKey(attrs);
             // Without a key the view keeps the text the XML gave it.
-            if (String.IsNullOrWhiteSpace(value) == false)
+            if (text != null)
             {
-                Text = value.Translate();
+                Text = text;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System;
 using Android.Content;
 using Android.Util;
 
@@ -10,5 +11,19 @@ namespace GarteBex.Droid
     public interface ITranslatable
     {
         void Translate(Context context, IAttributeSet attrs);
+    }
+
+    public static class TranslatableExtensions
+    {
+        /// <summary>
+        /// The translation of the key given in XML, or null where none is given.
+        /// </summary>
+        public static string TranslatedKey(this Context context, IAttributeSet attrs)
+        {
+            var typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.ITranslatable, 0, 0);
+            var value = typedArray.GetString(Resource.Styleable.ITranslatable_translateKey);
+            typedArray.Recycle();
+            return String.IsNullOrWhiteSpace(value) ? null : value.Translate();
+        }
     }
 }

@@ -406,6 +406,11 @@ namespace GarteBex.Droid
                 this.OneWayBind(ViewModel, model => model.ShowCancel, view => view.CancelButton.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
+                this.OneWayBind(ViewModel, model => model.CancelButtonText, view => view.CancelButton.Text).DisposeWith(d);
+
+                this.OneWayBind(ViewModel, model => model.ShowShifts, view => view.ShiftWrapperView.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
+                    .DisposeWith(d);
+
                 // Scroll to shift
 
                 Observable.FromEventPattern(h => ShiftIndicatorTextView.Click += h, h => ShiftIndicatorTextView.Click -= h)
@@ -518,13 +523,14 @@ namespace GarteBex.Droid
                 // This treats the bound value as text, and the button shows only when that text is
                 // non-blank.
                 this.OneWayBind(ViewModel, model => model.ClientAllJobsButtonText, view => view.ClientAllJobsButton.Visibility, text => string.IsNullOrWhiteSpace(text) ? ViewStates.Gone : ViewStates.Visible).DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.ClientAllJobsButtonText, view => view.ClientAllJobsButton.Text).DisposeWith(d);
 
                 Observable.FromEventPattern(h => ClientAllJobsButton.Click += h, h => ClientAllJobsButton.Click -= h)
                     .Subscribe(_ => OnAllJobsButtonClicked())
                     .DisposeWith(d);
 
                 // Similar jobs
-                this.OneWayBind(ViewModel, model => model.SimilarJobs, view => view.SimilarJobsLinearLayout.Visibility, c => c == null ? ViewStates.Gone : ViewStates.Visible)
+                this.OneWayBind(ViewModel, model => model.ShowSimilarJobs, view => view.SimilarJobsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
 
                 // The adapter is created only once, on the first emission. Later SimilarJobs
@@ -643,6 +649,7 @@ namespace GarteBex.Droid
 
                 this.OneWayBind(ViewModel, model => model.ShowClaimButtons, view => view.ClaimButtonsLinearLayout.Visibility, show => show ? ViewStates.Visible : ViewStates.Gone)
                     .DisposeWith(d);
+                this.OneWayBind(ViewModel, model => model.Job.ClaimableSalaryString, view => view.ClaimButton.Text).DisposeWith(d);
                 this.BindCommand(ViewModel, model => model.DoNotClaimJobConfirmation, view => view.DoNotClaimButton).DisposeWith(d);
                 ViewModel.DoNotClaimJob
                     .Subscribe(_ => SupportFinishAfterTransition())
@@ -680,6 +687,11 @@ namespace GarteBex.Droid
                 this.BindCommand(ViewModel, model => model.DeclineSubstitutionConfirmation, view => view.SubstituteDeclineButton).DisposeWith(d);
                 ViewModel.DeclineSubstitution
                     .Subscribe(_ => SupportFinishAfterTransition())
+                    .DisposeWith(d);
+
+                MessageBus.Current
+                    .Listen<NotificationBannerEvent>()
+                    .Subscribe(HandleNotificationBannerEvent)
                     .DisposeWith(d);
             });
 

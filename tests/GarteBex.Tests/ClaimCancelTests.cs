@@ -32,6 +32,7 @@ namespace GarteBex.Tests
         public void A11_ClaimingWithAPayoutPreference_AndNotClaimingAnother_MoveBothOutOfDeclarable()
         {
             OpenJob(JobSection.Declarable, 132);
+            Assert.Contains("ClaimButton                        Button \"ClaimJob_AcceptButtonText\"", host.Execute("screen"));
             host.Execute("tap ClaimButton");
             Assert.Contains("SubmitButton                       Button \"ClaimJob_SubmitButtonText\"  (disabled)", host.Execute("screen"));
             host.Execute("check AfterClientPaidRadioButton");

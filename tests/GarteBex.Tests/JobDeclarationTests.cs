@@ -86,7 +86,7 @@ namespace GarteBex.Tests
 
             var screen = host.Execute("screen");
             Assert.Contains("AdditionalExpensesRemarkErrorTextView", screen);
-            Assert.Matches(@"SubmitButton +Button """" +\(disabled\)", screen);
+            Assert.Matches(@"SubmitButton +DefaultButton ""JobDeclaration_SubmitButton"" +\(disabled\)", screen);
 
             host.Execute("type AdditionalExpensesRemarkEditText Parking");
             screen = host.Execute("screen");
@@ -95,7 +95,7 @@ namespace GarteBex.Tests
 
             host.Execute("tap PayoutPreferenceWithinDaysGuaranteeRadioButton");
             host.Execute("tap CancelButton");
-            Assert.Matches(@"SubmitButton +Button """" +\(disabled\)", host.Execute("screen"));
+            Assert.Matches(@"SubmitButton +DefaultButton ""JobDeclaration_SubmitButton"" +\(disabled\)", host.Execute("screen"));
         }
 
         [Fact]

@@ -37,6 +37,7 @@ namespace GarteBex.Tests
             Assert.Contains("ClientPaymentTermTextView          TextView \"Client_PaymentTermString\"", screen);
             Assert.Contains("ShiftRecyclerView                  RecyclerView  2 items", screen);
             Assert.Contains("SimilarJobsViewPager               ViewPager2  2 items", screen);
+            Assert.Contains("ClientAllJobsButton                Button \"ClientDetail_AllJobsButtonText\"", screen);
 
             host.Execute("tap FavoriteButton");
             Assert.Contains("\"ClientFavoriteButton_DeleteText\"", host.Execute("screen"));
@@ -70,7 +71,10 @@ namespace GarteBex.Tests
         [Fact]
         public void A10_ApplyingWithARateRemarkAndAgreement_MovesTheJobToPending()
         {
-            OpenJob("sam@example.com", 1, 4);
+            // One shift and no similar jobs: neither section shows.
+            var detail = OpenJob("sam@example.com", 1, 4);
+            Assert.DoesNotContain("ShiftWrapperView", detail);
+            Assert.DoesNotContain("SimilarJobsLinearLayout", detail);
 
             host.Execute("tap AcceptButton");
             host.Execute("type HourlyRateIntegralPartEditText 15");
@@ -83,6 +87,7 @@ namespace GarteBex.Tests
             var screen = host.Execute("screen");
             Assert.Contains("JobStatusTextView                  TextView \"JobStatus_Pending\"", screen);
             Assert.Contains("HourlyRateTextView                 TextView \"€ 15,50\"", screen);
+            Assert.Contains("CancelButton                       Button \"JobDetail_CancelApplication\"", screen);
             Assert.DoesNotContain("sheet JobApplyFragment", screen);
             var applied = GarteBexRestService.Instance.GetJobs(JobSection.Pending, 30).Wait().Single(j => j.Id == 105);
             Assert.Equal("I have worked in retail for years.", applied.ContractorData.ApplyRemark);

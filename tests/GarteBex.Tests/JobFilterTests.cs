@@ -34,7 +34,9 @@ namespace GarteBex.Tests
             Assert.Equal(new[] { 103, 101, 102, 105, 104 }, OpenJobIds());
 
             host.Execute("tap FilterButton");
-            Assert.Matches("1\\. TitleTextView +TextView \"Hospitality\"\\s+2\\.", host.Execute("screen"));
+            var sheet = host.Execute("screen");
+            Assert.Matches("1\\. TitleTextView +TextView \"Hospitality\"\\s+2\\.", sheet);
+            Assert.Contains("SubmitButton                       DefaultButton \"Global_Apply\"", sheet);
             host.Execute("tap SortOptionEditText");
             host.Execute("tap Suggested");
             host.Execute("item QuickFiltersRecyclerView 1");

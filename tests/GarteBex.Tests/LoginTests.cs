@@ -56,6 +56,9 @@ namespace GarteBex.Tests
         public void LoggingIn_ShowsTheJobsFromTheServer_AndTheNextStartGoesStraightToThem()
         {
             OpenLogin();
+            var login = host.Execute("screen");
+            Assert.Contains("hint \"Global_PasswordLabel\"", login);
+            Assert.Contains("SubmitButton                       DefaultButton \"Login_LoginButtonTitle\"", login);
             LogIn("queued@example.com", "Secret123!");
 
             Assert.IsType<JobsActivity>(host.Foreground);

@@ -58,6 +58,7 @@ namespace GarteBex.Tests
             Assert.Contains("\"Eva de Vries\"", screen);
             Assert.Contains("rating 4.5/5", screen);
             Assert.Contains("\"96%\"", screen);
+            Assert.Contains("LogOutButton                       DefaultButton \"MyProfile_LogOut\"", screen);
 
             host.Execute("tap ContractorImageView");
             host.Execute("tap Global_PickFromLibrary");
@@ -128,6 +129,7 @@ namespace GarteBex.Tests
             host.Execute("back");
 
             host.Execute("tap ChangePasswordButton");
+            Assert.Contains("hint \"MyProfileChangePassword_CurrentPassword\"", host.Execute("screen"));
             host.Execute("type CurrentPasswordEditText wrong");
             host.Execute("type NewPasswordEditText NewSecret1!");
             host.Execute("type ConfirmNewPasswordEditText NewSecret1!");

@@ -57,6 +57,7 @@ namespace GarteBex.Tests
         public void Register_ThenJobPreferences_ReachesRegisterComplete_ThenTheJobs()
         {
             StartRegister("fresh@example.com", true);
+            Assert.Contains("SubmitButton                       DefaultButton \"Register_SubmitButton\"", host.Execute("screen"));
             Assert.Contains("[browser] https://www.shiftapp.example/agreement", Printed("tap AgreementTextView"));
             host.Execute("tap SubmitButton");
             Until(() => host.Foreground is RegisterJobPreferencesActivity);
@@ -104,6 +105,7 @@ namespace GarteBex.Tests
             Step("type BsnNumberEditText 123456782", "check AgreementCheckBox", "tap SubmitButton");
             Step("type VatNumberEditText NL000099998B57", "tap SubmitButton");
             Step("type CocEditText 12345678", "tap SubmitButton");
+            Assert.Contains("hint \"OnboardingWorkExperience_Placeholder\"", host.Execute("screen"));
             Step("type WorkExperienceEditText Two years in a bakery.", "tap SubmitButton");
             // The photo sheet's library choice hands the media picker's picture to the page's upload.
             var photo = ((FragmentActivity)host.Foreground).SupportFragmentManager.Fragments.OfType<OnboardingPhotoFragment>().Single();

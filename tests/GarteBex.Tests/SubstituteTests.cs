@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reactive.Linq;
+using System.Text.RegularExpressions;
 using GarteBex.Droid;
 using GarteBex.Mobile;
 using Xunit;
@@ -84,7 +85,7 @@ namespace GarteBex.Tests
             Assert.IsType<PendingSubstituteRequestsActivity>(host.Foreground);
             host.Execute("tap ViewJobButton");
             host.Execute("tap SubstituteAcceptButton");
-            host.Execute("tap Global_Accept");
+            Assert.Single(Regex.Matches(Printed("tap Global_Accept"), "JobDetail_OnAcceptSubstitutionMessage"));
             Assert.NotNull(Ready(122));
 
             host.Execute("tap BackButton");
