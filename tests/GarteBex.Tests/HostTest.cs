@@ -63,6 +63,13 @@ namespace GarteBex.Tests
         /// <summary>Runs the commands in turn; what they showed.</summary>
         protected string Run(params string[] commands) => string.Concat(commands.Select(host.Execute));
 
+        /// <summary>From the start screen: picks the Netherlands and opens the login screen.</summary>
+        protected void OpenLogin() => Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton");
+
+        /// <summary>On the login screen: logs in with the address and password; what the submit showed.</summary>
+        protected string LogIn(string email, string password) =>
+            Run("type EmailAddressEditText " + email, "type PasswordEditText " + password, "tap SubmitButton");
+
         /// <summary>Runs a command; what it showed, then what the app printed meanwhile (where the browser, launcher and share
         /// stand-ins say what they would open).</summary>
         protected string Printed(string command)

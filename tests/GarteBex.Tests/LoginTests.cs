@@ -30,21 +30,6 @@ namespace GarteBex.Tests
             Console.SetOut(console);
         }
 
-        private void OpenLogin()
-        {
-            host.Start();
-            host.Execute("tap SelectCountryEditText");
-            host.Execute("tap Country_Netherlands");
-            host.Execute("tap LoginButton");
-        }
-
-        private string LogIn(string email, string password)
-        {
-            host.Execute("type EmailAddressEditText " + email);
-            host.Execute("type PasswordEditText " + password);
-            return host.Execute("tap SubmitButton");
-        }
-
         private void Restart(Intent launch = null)
         {
             host.Dispose();
@@ -55,6 +40,7 @@ namespace GarteBex.Tests
         [Fact]
         public void LoggingIn_ShowsTheJobsFromTheServer_AndTheNextStartGoesStraightToThem()
         {
+            host.Start();
             OpenLogin();
             var login = host.Execute("screen");
             Assert.Contains("hint \"Global_PasswordLabel\"", login);
@@ -77,6 +63,7 @@ namespace GarteBex.Tests
         [Fact]
         public void AWrongPassword_ShowsTheLoginError()
         {
+            host.Start();
             OpenLogin();
 
             Assert.Contains("[banner] Login_LoginCommandExceptionUnauthorized", LogIn("sam@example.com", "wrong"));
@@ -88,6 +75,7 @@ namespace GarteBex.Tests
         [InlineData("nobody@example.com", "ForgotPassword_ForgotPasswordCommandExceptionContractorNotFound")]
         public void ForgotPassword_ShowsTheSuccessBanner_OrForAnUnknownAddressTheError(string email, string banner)
         {
+            host.Start();
             OpenLogin();
             host.Execute("tap ForgotPasswordButton");
             host.Execute("type EmailAddressEditText " + email);
@@ -98,6 +86,7 @@ namespace GarteBex.Tests
         [Fact]
         public void TheResetLink_SetsThePasswordThatTheNextLoginUses()
         {
+            host.Start();
             OpenLogin();
             host.Execute("tap ForgotPasswordButton");
             host.Execute("type EmailAddressEditText sam@example.com");

@@ -156,8 +156,8 @@ namespace GarteBex.Tests
             host.Execute("tap LogOutButton");
             host.Execute("tap MyProfile_LogOut");
             Assert.IsType<StartActivity>(Assert.Single(host.Activities));
-            Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton", "type EmailAddressEditText complete@example.com", "type PasswordEditText wrong");
-            Assert.Single(Regex.Matches(host.Execute("tap SubmitButton"), "Login_LoginCommandExceptionUnauthorized"));
+            OpenLogin();
+            Assert.Single(Regex.Matches(LogIn("complete@example.com", "wrong"), "Login_LoginCommandExceptionUnauthorized"));
             Assert.Single(Regex.Matches(host.Execute("screen"), "Login_LoginCommandExceptionUnauthorized"));
 
             host.Dispose();

@@ -47,8 +47,8 @@ namespace GarteBex.Tests
         private void OpenOnboarding()
         {
             host.Start();
-            Run("tap SelectCountryEditText", "tap Country_Netherlands", "tap LoginButton",
-                "type EmailAddressEditText new@example.com", "type PasswordEditText Secret123!", "tap SubmitButton");
+            OpenLogin();
+            LogIn("new@example.com", "Secret123!");
             Until(() => host.Execute("screen").Contains("CompleteProfileButton"));
             host.Execute("tap CompleteProfileButton");
         }
