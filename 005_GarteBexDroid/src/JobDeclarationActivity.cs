@@ -116,6 +116,7 @@ namespace GarteBex.Droid
 
 			AdditionalExpensesAmountCurrencySymbolTextView.Text = CultureHelper.CurrencySymbol;
 			AdditionalExpensesAmountNumberDecimalSeparatorTextView.Text = CultureHelper.NumberDecimalSeparator;
+			PayoutAfterClientPaidInvoiceRadioButton.Text = "JobDeclaration_PayoutPreferenceAfterClientPaidInvoiceButton".Translate();
 
 			ReviewScoreStarView.ButtonsEnabled = true;
 

@@ -39,6 +39,7 @@ namespace GarteBex.Tests
         {
             Open(1);
             var day = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd");
+            Assert.Matches(@"PayoutAfterClientPaidInvoiceRadioButton +RadioButton ""JobDeclaration_PayoutPreferenceAfterClientPaidInvoiceButton""", host.Execute("screen"));
             Assert.Contains("[browser] https://www.shiftapp.example/deed-of-assignment", Printed("tap PayoutPreferenceWithinDaysGuaranteeSubTextView"));
             var title = (ISpanned)host.Foreground.FindViewById<TextView>(Resource.Id.AdditionalExpensesAmountTitleTextView).TextFormatted;
             var smaller = title.GetSpans(0, title.Length(), Java.Lang.Class.FromType(typeof(TextAppearanceSpan))).Single();
