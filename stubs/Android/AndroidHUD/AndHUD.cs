@@ -30,6 +30,8 @@ namespace AndroidHUD
     {
         public static AndHUD Shared { get; } = new AndHUD();
 
+        private readonly object gate = new object();
+
         public Dialog CurrentDialog { get; private set; }
 
         /// <summary>Stand-in hook: every request, oldest first.</summary>
@@ -49,17 +51,25 @@ namespace AndroidHUD
 
         public void Dismiss(Context context = null)
         {
-            CurrentDialog?.Dismiss();
-            CurrentDialog = null;
+            lock (gate)
+            {
+                CurrentDialog?.Dismiss();
+                CurrentDialog = null;
+            }
         }
 
-        /// <summary>Replaces the HUD showing; with a timeout, the new one dismisses itself on the main loop.</summary>
+        /// <summary>Replaces the HUD showing; with a timeout, the new one dismisses itself on the main loop. The app shows and
+        /// dismisses from any thread (cells dismiss as they are made, off the main thread), so one call runs at a time.</summary>
         private void Open(HudRequest request)
         {
-            CurrentDialog?.Dismiss();
-            var dialog = CurrentDialog = new Dialog(request.Context);
-            dialog.Show();
-            Requests.Add(request);
+            Dialog dialog;
+            lock (gate)
+            {
+                CurrentDialog?.Dismiss();
+                dialog = CurrentDialog = new Dialog(request.Context);
+                dialog.Show();
+                Requests.Add(request);
+            }
             if (request.Timeout is TimeSpan timeout)
                 new Handler().PostDelayed(() =>
                 {
