@@ -21,12 +21,7 @@ namespace GarteBex.Droid
 
         public void Translate(Context context, IAttributeSet attrs)
         {
-            var text = context.TranslatedKey(attrs);
-            // Without a key the view keeps the text the XML gave it.
-            if (text != null)
-            {
-                Text = text;
-            }
+            this.SetTranslatedText(context, attrs);
         }
     }
 }

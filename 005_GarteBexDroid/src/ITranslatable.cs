@@ -1,6 +1,7 @@
 using System;
 using Android.Content;
 using Android.Util;
+using Android.Widget;
 
 namespace GarteBex.Droid
 {
@@ -16,14 +17,18 @@ namespace GarteBex.Droid
     public static class TranslatableExtensions
     {
         /// <summary>
-        /// The translation of the key given in XML, or null where none is given.
+        /// Sets the view's text to the translation of the key given in XML; without a key the view
+        /// keeps the text the XML gave it.
         /// </summary>
-        public static string TranslatedKey(this Context context, IAttributeSet attrs)
+        public static void SetTranslatedText(this TextView view, Context context, IAttributeSet attrs)
         {
             var typedArray = context.ObtainStyledAttributes(attrs, Resource.Styleable.ITranslatable, 0, 0);
             var value = typedArray.GetString(Resource.Styleable.ITranslatable_translateKey);
             typedArray.Recycle();
-            return String.IsNullOrWhiteSpace(value) ? null : value.Translate();
+            if (!String.IsNullOrWhiteSpace(value))
+            {
+                view.Text = value.Translate();
+            }
         }
     }
 }
