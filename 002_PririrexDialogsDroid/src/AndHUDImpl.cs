@@ -78,9 +78,9 @@ namespace Pririrex.Dialogs.Droid
         public void ShowToast(string message = null, MaskType? maskType = null, ToastPosition? toastPosition = null, TimeSpan? timeout = null)
         {
             var type = maskType ?? DefaultMaskType;
-            // A null position reads as the enum default, not DefaultToastPosition; only Bottom
-            // maps to true, every other value to false.
-            var position = toastPosition.GetValueOrDefault() == ToastPosition.Bottom;
+            // A null position reads as DefaultToastPosition; only Center maps to true (centered),
+            // every other value to false.
+            var position = (toastPosition ?? DefaultToastPosition) == ToastPosition.Center;
 
             AndHUD.Shared.ShowToast(
                 CrossCurrentActivity.Current.Activity,
