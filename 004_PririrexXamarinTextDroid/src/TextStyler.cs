@@ -87,7 +87,7 @@ namespace Pririrex.Xamarin.Text.Droid
             var result = this;
             int startIndex = 0;
             int index = 0;
-            while (index != -1)
+            while (index != -1 && startIndex <= text.Length)
             {
                 index = text.IndexOf(matchText, startIndex, stringComparison);
                 if (index != -1)
