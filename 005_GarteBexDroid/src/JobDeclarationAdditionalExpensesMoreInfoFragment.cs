@@ -44,6 +44,12 @@ namespace GarteBex.Droid
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
+            if (Job == null)
+            {
+                Dismiss();
+                return;
+            }
+
             // The view model must exist before WhenActivated runs, because the bindings below read
             // from it.
             ViewModel = new JobDeclarationAdditionalExpensesMoreInfoViewModel(Job);
