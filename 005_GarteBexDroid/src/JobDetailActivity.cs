@@ -936,6 +936,7 @@ namespace GarteBex.Droid
         {
             job = job.WithContractorSection();
             ViewModel = new JobDetailViewModel(job);
+            ViewModel.OnHandleJobError.RegisterHandler(context => HandleJobError(context));
             JobScrollView.ScrollTo(0, 0);
         }
 
