@@ -130,8 +130,8 @@ namespace GarteBex.Droid
                 // registered handler first, so the handler with the latest bound position answers.
                 jobViewHolder.HandleJobCellAction.RegisterHandler(context =>
                 {
-                    // The position is the one captured at bind time.
-                    HandleJobCellAction(context, position);
+                    // The position is read from the holder when the action arrives.
+                    HandleJobCellAction(context, jobViewHolder.AdapterPosition);
                 });
 
                 // One-shot flag: only the next bind after RefreshSelectedViewHolder pushes
