@@ -101,6 +101,8 @@ namespace GarteBex.Droid
 		AndroidX.AppCompat.App.AlertDialog darkThemeDialog;
 		AndroidX.AppCompat.App.AlertDialog languageDialog;
 
+		IDisposable activeLanguageUpdatedHandler;
+
 		MyProfileAdapter Adapter { get; set; }
 		RecyclerView ExternalLinksRecyclerView { get; set; }
 
@@ -137,7 +139,7 @@ namespace GarteBex.Droid
 
 			// This is registered in OnCreate, not inside WhenActivated. It is therefore added once
 			// per activity instance and is not tied to the activation disposables.
-			LocalizationManager.Instance.OnActiveLanguageUpdated.RegisterHandler(context =>
+			activeLanguageUpdatedHandler = LocalizationManager.Instance.OnActiveLanguageUpdated.RegisterHandler(context =>
 			{
 				HandleActiveLanguageUpdated(context);
 			});
@@ -421,6 +423,14 @@ namespace GarteBex.Droid
 			base.OnResume();
 
 			AnalyticsHelper.TrackScreen(Screen.MyProfile, ToString());
+		}
+
+		protected override void OnDestroy()
+		{
+			activeLanguageUpdatedHandler?.Dispose();
+			activeLanguageUpdatedHandler = null;
+
+			base.OnDestroy();
 		}
 
 		/// <summary>
