@@ -49,6 +49,7 @@ namespace GarteBex.Droid
             // A fresh view model is made each time the view is created, so state does not survive
             // recreation of the view.
             ViewModel = new MyProfileFavoriteClientsViewModel();
+            Adapter = null;
             RecyclerView.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Vertical, false));
 
             this.WhenActivated(d =>
