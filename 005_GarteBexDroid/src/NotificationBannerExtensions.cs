@@ -18,6 +18,8 @@ namespace GarteBex.Droid
                 case BannerStyle.Info:
                     return Resource.Drawable.ic_banner_success;
                 case BannerStyle.Warning:
+                    return Resource.Drawable.ic_banner_warning;
+                case BannerStyle.Success:
                     return Resource.Drawable.ic_banner_success;
                 default:
                     return null;
