@@ -88,7 +88,7 @@ namespace GarteBex.Droid
                     break;
 
                 case CocNumberType.ON:
-                    CocEditText.InputType = InputTypes.NumberFlagDecimal;
+                    CocEditText.InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
                     break;
             }
         }
