@@ -39,8 +39,7 @@ namespace GarteBex.Droid
 
 
         /// <summary>
-        /// Parameterless constructor leaves Job null, so a view model built from it in
-        /// OnViewCreated gets no job.
+        /// Parameterless constructor leaves Job null, so OnViewCreated dismisses the sheet.
         /// </summary>
         public ReportClientFragment()
         {
@@ -59,6 +58,12 @@ namespace GarteBex.Droid
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
+
+            if (Job == null)
+            {
+                DismissAllowingStateLoss();
+                return;
+            }
 
             // The view model is created here rather than in the constructor, so a fresh one is
             // built each time the view is created.
