@@ -60,7 +60,10 @@ namespace GarteBex.Droid
         {
             // Returns early for default or blank images, so no load starts for them.
             if (client.IsDefaultBackgroundImage || string.IsNullOrWhiteSpace(client.BackgroundImage))
+            {
+                ClientBackgroundImageView.SetImageDrawable(null);
                 return;
+            }
 
             // Downsampled to 120 dip height and retried up to 3 times, 200 ms apart.
             ImageService.Instance.LoadUrl(client.BackgroundImage)

@@ -2,6 +2,7 @@
 // that a loader put in them (FFImageLoading), and the tint. Nothing is drawn; Source says in words what it shows.
 using Android.Content.Res;
 using Android.Graphics;
+using Android.Graphics.Drawables;
 
 namespace Android.Widget
 {
@@ -18,6 +19,8 @@ namespace Android.Widget
         public ColorStateList ImageTintList { get; set; }
 
         public void SetImageBitmap(Bitmap bm) => (Bitmap, ImageResource, source) = (bm, 0, bm == null ? null : "bitmap");
+
+        public void SetImageDrawable(Drawable drawable) => (Bitmap, ImageResource, source) = (null, drawable?.ResourceId ?? 0, null);
 
         /// <summary>An image loader shows what it loaded (its address, file or resource name).</summary>
         internal void ShowLoaded(string what, int resourceId) => (Bitmap, ImageResource, source) = (null, resourceId, what);
