@@ -144,11 +144,12 @@ namespace GarteBex.Droid
 
             // The checkboxes bind one way from the view model. A user tap raises CheckedChange,
             // which asks the view model to toggle. Writing Checked from the binding also raises
-            // CheckedChange, so the toggle command can run again whenever the bound value changes.
+            // CheckedChange, so the toggle runs only when the box differs from the view model.
             this.OneWayBind(ViewModel, vm => vm.AgreedOfficialCheckBox, v => v.OfficialCheckBox.Checked)
                 .DisposeWith(d);
             Observable
                 .FromEventPattern<CompoundButton.CheckedChangeEventArgs>(h => OfficialCheckBox.CheckedChange += h, h => OfficialCheckBox.CheckedChange -= h)
+                .Where(e => e.EventArgs.IsChecked != ViewModel.AgreedOfficialCheckBox)
                 .SelectUnit()
                 .InvokeCommand(ViewModel.ToggleOfficialCheckBox)
                 .DisposeWith(d);
@@ -160,6 +161,7 @@ namespace GarteBex.Droid
                 .DisposeWith(d);
             Observable
                 .FromEventPattern<CompoundButton.CheckedChangeEventArgs>(h => NoVatCheckBox.CheckedChange += h, h => NoVatCheckBox.CheckedChange -= h)
+                .Where(e => e.EventArgs.IsChecked != ViewModel.AgreedNoVatCheckBox)
                 .SelectUnit()
                 .InvokeCommand(ViewModel.ToggleNoVatCheckBox)
                 .DisposeWith(d);
@@ -171,6 +173,7 @@ namespace GarteBex.Droid
                 .DisposeWith(d);
             Observable
                 .FromEventPattern<CompoundButton.CheckedChangeEventArgs>(h => ThreeYearNoChangeCheckBox.CheckedChange += h, h => ThreeYearNoChangeCheckBox.CheckedChange -= h)
+                .Where(e => e.EventArgs.IsChecked != ViewModel.AgreedThreeYearNoChangeCheckBox)
                 .SelectUnit()
                 .InvokeCommand(ViewModel.ToggleThreeYearNoChangeCheckBox)
                 .DisposeWith(d);
