@@ -170,7 +170,7 @@ namespace GarteBex.Mobile
             // This runs on every contractor change, including a switch to another user, so the
             // once-only lookups that follow read that user's cache entries.
             LoggedEventsCacheKey = $"{EventsCacheKeyPrefix}{contractor.Id.ToString()}";
-            ContractorVerifiedCacheKey = $"{EventsCacheKeyPrefix}{contractor.Id.ToString()}";
+            ContractorVerifiedCacheKey = $"{VerifiedCacheKeyPrefix}{contractor.Id.ToString()}";
 
             // The id is set before the other properties so they attach to the new user rather than
             // the previous one.
