@@ -88,7 +88,7 @@ namespace GarteBex.Mobile
             // Rebuilt on every contractor change so the once-only checks use the current user's
             // entries.
             LoggedEventsCacheKey = $"{eventsCacheKeyPrefix}{contractor.Id.ToString()}";
-            ContractorVerifiedCacheKey = $"{eventsCacheKeyPrefix}{contractor.Id.ToString()}";
+            ContractorVerifiedCacheKey = $"{verifiedCacheKeyPrefix}{contractor.Id.ToString()}";
 
             // As in AnalyticsHelper, the flag is saved before the event is sent, so verification
             // is reported at most once per stored flag. No ObserveOn is applied here, so this runs
