@@ -23,6 +23,6 @@ namespace GarteBex.Mobile
 
 		public override bool Equals(object obj) => obj is BranchViewModel branchViewModel && Object.Equals(branchViewModel.Branch, Branch);
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => Branch?.GetHashCode() ?? 0;
 	}
 }
