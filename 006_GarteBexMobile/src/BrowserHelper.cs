@@ -41,7 +41,14 @@ namespace GarteBex.Mobile
                     // for any result.
                     Dialogs.Instance.ShowConfirm(AppResources.Global_Error.FormatAppResource(), "Global_ErrorOpenUrl".Translate(url), AppResources.Global_ErrorOpenUrlExternal.FormatAppResource(), AppResources.Global_Cancel.FormatAppResource(), async (buttonType) =>
                     {
-                        await Browser.OpenAsync(url, BrowserLaunchMode.External);
+                        try
+                        {
+                            await Browser.OpenAsync(url, BrowserLaunchMode.External);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHost.Default.Warn(ex, $"Error while opening URL externally: {url}");
+                        }
                     }, null);
                 }
                 catch (Exception)
