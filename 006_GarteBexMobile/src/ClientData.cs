@@ -35,11 +35,20 @@ namespace GarteBex.Mobile
         }
 
         /// <summary>
-        /// Reference hash despite value Equals, so equal instances need not share a hash.
+        /// Value hash over the same five fields as Equals, so equal instances share a hash.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + Status.GetHashCode();
+                hash = hash * 23 + AcceptedAt.GetHashCode();
+                hash = hash * 23 + CancelledAt.GetHashCode();
+                hash = hash * 23 + (CancelledRemark?.GetHashCode() ?? 0);
+                hash = hash * 23 + DeclarationStatus.GetHashCode();
+                return hash;
+            }
         }
 
     }
