@@ -31,7 +31,7 @@ namespace GarteBex.Mobile
 
             // Rekeys the caches whenever a non-null contractor becomes current. Null values, such
             // as after sign-out, keep the old keys.
-            ContractorManager.Instance.ObservableForProperty(mm => mm.CurrentContractor)
+            ContractorManager.Instance.ObservableForProperty(mm => mm.CurrentContractor, skipInitial: false)
                 .Where(change => change.Value != null)
                 .Select(change => change.Value)
                 .Subscribe(HandleCurrentContractorUpdated);
