@@ -56,7 +56,7 @@ namespace GarteBex.Mobile
                 this.WhenAnyValue(vm => vm.FirstTimeOpen)
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Do(OnRefreshCurrentContractorIsExcecuting)
-                    .Delay(TimeSpan.FromSeconds(FirstTimeOpen ? 0 : refreshContractorDelay))
+                    .Delay(firstTimeOpen => Observable.Timer(TimeSpan.FromSeconds(firstTimeOpen ? 0 : refreshContractorDelay)))
                     .SelectUnit()
                     .InvokeCommand(RefreshCurrentContractor)
                     .DisposeWith(d);
