@@ -70,11 +70,11 @@ namespace GarteBex.Mobile
                     // e.g. {"errors":[{"identifier":"009","property":"jobId","message":"jobId has to be greater than 0."}]}
                     var errors = JsonConvert.DeserializeObject<GarteBexRestErrorList>(responseString);
                     errors?.Add(yoRequestError);
-                    // Thrown inside the try, but only a serialization failure is caught, so this
+                    // Thrown inside the try, but only a parse failure is caught, so this
                     // escapes to the caller.
                     throw new GarteBexRestRequestException(request, response, errors);
                 }
-                catch (JsonSerializationException)
+                catch (Exception parseException) when (parseException is JsonException || parseException is ArgumentException)
                 {
                     try
                     {
@@ -86,7 +86,7 @@ namespace GarteBex.Mobile
                         };
                         throw new GarteBexRestRequestException(request, response, errors);
                     }
-                    catch (JsonSerializationException serializationException)
+                    catch (Exception serializationException) when (serializationException is JsonException || serializationException is ArgumentException)
                     {
                         this.Log().Warn(serializationException, $"Error deserializing object: {response.GetHashCode()}");
                         // When neither error form parses, the original status exception is
@@ -100,10 +100,12 @@ namespace GarteBex.Mobile
             if (AppUpdateAvailable != null && response.Headers.Contains(userAgentStatusHeader))
             {
                 var headerValue = response.Headers.GetValues(userAgentStatusHeader).FirstOrDefault();
-                // Case-insensitive; an unknown header value throws from Parse.
-                var status = (UserAgentStatus)Enum.Parse(typeof(UserAgentStatus), headerValue, true);
-
-                AppUpdateAvailable(this, status);
+                // Case-insensitive; an unknown header value is ignored.
+                UserAgentStatus status;
+                if (Enum.TryParse(headerValue, true, out status))
+                {
+                    AppUpdateAvailable(this, status);
+                }
             }
         }
     }

@@ -44,6 +44,17 @@ namespace GarteBex.Tests
         }
 
         [Fact]
+        public void AnUpdateStatusTheAppDoesNotKnow_IsIgnored_AndTheAppStarts()
+        {
+            Start(seed => seed["userAgentStatus"] = "sunset");
+
+            var screen = host.Execute("screen");
+            Assert.DoesNotContain("AppUpdateModalFragment", screen);
+            Assert.DoesNotContain("Global_GenericError", screen);
+            Assert.NotEmpty(JobsManager.Instance.GetListForSection(JobSection.Open).Items);
+        }
+
+        [Fact]
         public void PushWithAJobId_OpensThatJob()
         {
             Start(launch: "--push identifier=open_job jobId=101");
