@@ -208,12 +208,12 @@ namespace GarteBex.Mobile
         /// The pieces are escaped once here, and ShareURL embeds this value without escaping it
         /// again.
         /// </summary>
-        public string ShareDescription => Uri.EscapeUriString(this.JobTitle.Title + " - " + this.Address.City + " - " + this.DateString + " - " + this.HourlyRateStringShort);
+        public string ShareDescription => Uri.EscapeDataString(this.JobTitle.Title + " - " + this.Address.City + " - " + this.DateString + " - " + this.HourlyRateStringShort);
 
         /// <summary>
         /// The title is escaped separately because it is placed directly in the query string.
         /// </summary>
-        public string ShareURL => $"{App.Config.ShareJobURLPrefix}?job_id={Id}&utm_source=app&utm_medium=referral&$og_title={Uri.EscapeUriString(this.Title)}&$og_description={this.ShareDescription}";
+        public string ShareURL => $"{App.Config.ShareJobURLPrefix}?job_id={Id}&utm_source=app&utm_medium=referral&$og_title={Uri.EscapeDataString(this.Title)}&$og_description={this.ShareDescription}";
 
         /// <summary>
         /// The key is scoped per user and per section, so the same job cached under Open and
