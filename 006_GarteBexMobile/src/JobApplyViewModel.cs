@@ -273,6 +273,11 @@ namespace GarteBex.Mobile {
 
             OnError = new Interaction<Unit, Unit>();
 
+            // This property is created in the constructor, so ShowCustomAgreementAlert has a
+            // backing helper before the view first activates.
+            this.WhenAnyValue(vm => vm.Job.Agreement.Custom)
+                .ToProperty(this, vm => vm.ShowCustomAgreementAlert, out _showCustomAgreementAlert);
+
             // These subscriptions live only while the view is active. The shift lists and the
             // CanExecuteApply property are wired once in the constructor and outlive activation.
             this.WhenActivated(d => {
@@ -296,12 +301,6 @@ namespace GarteBex.Mobile {
                 this.WhenAnyValue(vm => vm.HourlyRate)
                     .Select(h => h.Value)
                     .Subscribe(ValidateHourlyRate)
-                    .DisposeWith(d);
-
-                // This property is created inside activation, so ShowCustomAgreementAlert has no
-                // backing helper until the view first activates.
-                this.WhenAnyValue(vm => vm.Job.Agreement.Custom)
-                    .ToProperty(this, vm => vm.ShowCustomAgreementAlert, out _showCustomAgreementAlert)
                     .DisposeWith(d);
             });
         }
