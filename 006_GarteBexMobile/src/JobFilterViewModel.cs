@@ -272,7 +272,7 @@ namespace GarteBex.Mobile
             Save = ReactiveCommand.CreateFromObservable(() =>
             {
                 var contractor = new PostUpdateContractor(
-                    new JobPreferences(JobRadius.Distance.GetValueOrDefault(), selectedJobIds.ToList()));
+                    new JobPreferences((JobRadius?.Distance ?? CurrentContractor?.JobRadius).GetValueOrDefault(), selectedJobIds.ToList()));
                 return GarteBexRestService.Instance.PostUpdateContractor(contractor);
             }, canExecute: this.WhenAnyValue(vm => vm.CanExecuteSubmit), outputScheduler: RxApp.MainThreadScheduler);
 
@@ -560,7 +560,7 @@ namespace GarteBex.Mobile
         /// </summary>
         private void HandleCancel()
         {
-            JobsFilterManager.GetInstanceForSection(Section).SetDays(initialSelectedCalendarDays);
+            JobsFilterManager.GetInstanceForSection(JobSection.Open).SetDays(initialSelectedCalendarDays);
             CloseNewFeatureBlock();
         }
 
