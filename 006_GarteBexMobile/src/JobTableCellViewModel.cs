@@ -76,7 +76,7 @@ namespace GarteBex.Mobile
 
 			// While the post runs a saving overlay is shown. It is dismissed when execution ends,
 			// on success and on failure alike.
-			DoNotClaimJob.IsExecuting.Subscribe(OnDoNotClaimJobIsExecuting);
+			DoNotClaimJob.IsExecuting.Skip(1).Subscribe(OnDoNotClaimJobIsExecuting);
 			DoNotClaimJob.ThrownExceptions.Subscribe(HandleDoNotClaimJobException);
 			DoNotClaimJob.Subscribe(OnDoNotClaimJob);
 
