@@ -285,7 +285,7 @@ namespace GarteBex.Mobile
                 .Do(_ => {
                     // After each batch, fetch the per-section id lists so jobs that moved to
                     // another section are pruned from the lists they no longer belong to.
-                    GarteBexRestService.Instance.GetJobIds().Subscribe(HandleNewJobIds);
+                    GarteBexRestService.Instance.GetJobIds().Subscribe(HandleNewJobIds, ex => { if (forceClear) OnGetJobsThrownExceptions(ex); else OnGetMoreJobsThrownExceptions(ex); });
                 })
                 .TakeUntil(CancelGetJobs);
         }
