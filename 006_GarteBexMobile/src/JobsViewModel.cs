@@ -215,14 +215,17 @@ namespace GarteBex.Mobile
             this.NotVerifiedText = AppResources.Jobs_NotVerifiedTextLabel.FormatAppResource();
             this.PlanWelcomeCallButtonText = AppResources.Jobs_NotVerifiedButton.FormatAppResource();
             
-            // These subscriptions are on the shared JobsManager command and are not disposed with
-            // the view model. Every instance, whatever its section, reacts to every GetJobs run,
-            // including its loading indicator and errors.
-            JobsManager.Instance.GetJobs.IsExecuting.Subscribe(this.OnRefreshJobsIsExecuting);
-            JobsManager.Instance.GetJobs.ThrownExceptions.Subscribe(this.OnRefreshJobsThrownExceptions);
-            JobsManager.Instance.GetJobs.Subscribe(_ =>
+            // These subscriptions are on the shared JobsManager command and are disposed when the
+            // view model deactivates. Every active instance, whatever its section, reacts to every
+            // GetJobs run, including its loading indicator and errors.
+            this.WhenActivated(d =>
             {
-                UpdateView();
+                JobsManager.Instance.GetJobs.IsExecuting.Subscribe(this.OnRefreshJobsIsExecuting).DisposeWith(d);
+                JobsManager.Instance.GetJobs.ThrownExceptions.Subscribe(this.OnRefreshJobsThrownExceptions).DisposeWith(d);
+                JobsManager.Instance.GetJobs.Subscribe(_ =>
+                {
+                    UpdateView();
+                }).DisposeWith(d);
             });
 
             this.PlanWelcomeCall = ReactiveCommand.CreateFromTask(this.OpenPlanWelcomeCall);
@@ -253,8 +256,8 @@ namespace GarteBex.Mobile
                 this.WhenAnyValue(vm => vm.JobDetailId)
                     .CombineLatest(ContractorManager.Instance.WhenAnyValue(cm => cm.CurrentContractor), (jobId, contractor) => (jobId, contractor))
                     .Where(t => t.jobId != 0 && t.contractor != null)
-                    .SelectMany(t => JobsManager.Instance.GetJob.Execute(t.jobId))
-                    .Catch(Observable.Return<Job>(null))
+                    .SelectMany(t => JobsManager.Instance.GetJob.Execute(t.jobId)
+                        .Catch(Observable.Return<Job>(null)))
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Do(_ => { this.JobDetailId = 0; })
                     .Subscribe(this.HandleJob)
