@@ -322,11 +322,13 @@ namespace GarteBex.Mobile
                 // The button is enabled only when the collective benefits URL is set and not
                 // blank. DoOpenCollectiveBenefits opens that same setting.
                 GlobalDataManager.Instance.WhenAnyValue(gdm => gdm.GlobalData)
+                                 .Where(globalData => globalData != null)
                                  .Select(globalData => !string.IsNullOrWhiteSpace(globalData.Settings.GetStringValue(SettingsIdentifiers.CollectiveBenefitsURL)))
                                  .ToProperty(this, vm => vm.CollectiveBenefitsButtonEnabled, out _collectiveBenefitsButtonEnabled)
                                  .DisposeWith(d);
 
                 GlobalDataManager.Instance.WhenAnyValue(gdm => gdm.GlobalData)
+                                 .Where(globalData => globalData != null)
                                  .Select(globalData => globalData.Settings.GetBoolValue(SettingsIdentifiers.InvoicesEnabled))
                                  .ToProperty(this, vm => vm.InvoicesEnabled, out _invoicesEnabled)
                                  .DisposeWith(d);
