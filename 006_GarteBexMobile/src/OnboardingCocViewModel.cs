@@ -51,6 +51,7 @@ namespace GarteBex.Mobile
             {
                 ContractorManager.Instance
                     .WhenAnyValue(vm => vm.CurrentContractor)
+                    .Where(contractor => contractor != null)
                     .Subscribe((contractor) =>
                     {
                         // Every contractor update overwrites the typed number with the stored one,
