@@ -157,8 +157,10 @@ namespace GarteBex.Mobile
 					.DisposeWith(d);
 
 				// PayoutMethodItems Active
-				PayoutMethodItems.Connect()
-					.WhenPropertyChanged(item => item.Active, notifyOnInitialValue: true)
+				this.WhenAnyValue(vm => vm.PayoutMethodItems)
+					.Select(items => items.Connect()
+						.WhenPropertyChanged(item => item.Active, notifyOnInitialValue: true))
+					.Switch()
 					.Where(active => active.Value)
 					.Subscribe(PayoutMethodItemChanged)
 					.DisposeWith(d);
@@ -176,7 +178,7 @@ namespace GarteBex.Mobile
 							bankAccountNumber) => HandleFieldsUpdated(countryCode, checksum, bankIdentifier, bankAccountNumber)
 					)
 					.Where(
-						iban => !IsInternationalBankAccount
+						iban => !IsInternationalBankAccount && SelectedPayoutMethod == PayoutMethodIdentifier.IBAN
 					)
 					.Subscribe(iban =>
 					{
@@ -267,9 +269,8 @@ namespace GarteBex.Mobile
 				// method. If the country lists none, the .Value on the next line throws.
 				SelectedPayoutMethod = LocalizationManager.Instance.ActiveCountry.PayoutMethods.FirstOrDefault();
 			}
-			// The item list is rebuilt on every contractor update; the Active subscription was
-			// made on the previous list, so changes on the new list's items are not observed by
-			// it.
+			// The item list is rebuilt on every contractor update; the Active subscription
+			// follows the property and moves to the new list.
 			CreatePayoutMethodItems(SelectedPayoutMethod.Value);
 			switch (SelectedPayoutMethod)
 			{
