@@ -89,6 +89,7 @@ namespace GarteBex.Mobile
 			this.WhenActivated((CompositeDisposable d) =>
 			{
 				ContractorManager.Instance.WhenAnyValue(vm => vm.CurrentContractor)
+					.Where(c => c != null)
 					.Subscribe(HandleCurrentContractorUpdated)
 					.DisposeWith(d);
 
