@@ -15,7 +15,7 @@ namespace GarteBex.Mobile
 		#region Properties
 
 		public OnboardingStep ActiveStep { get => _activeStep; set => this.RaiseAndSetIfChanged(ref _activeStep, value); }
-		public int TotalSteps => _totalSteps.Value;
+		public int TotalSteps => _totalSteps?.Value ?? 0;
 
 		#endregion
 		#region ViewModel Activation
