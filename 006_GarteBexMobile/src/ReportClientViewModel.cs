@@ -143,6 +143,8 @@ namespace GarteBex.Mobile
                     list.Clear();
                     list.AddRange(cells);
                 });
+
+                SelectedReportOption = null;
             }
         }
 
