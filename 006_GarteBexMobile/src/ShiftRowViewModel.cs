@@ -31,7 +31,7 @@ namespace GarteBex.Mobile
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return Shift.Id.GetHashCode();
 		}
 	}
 }
