@@ -24,12 +24,16 @@ namespace GarteBex.Mobile
         /// <returns></returns>
         public static async Task<Guid> GetGuidFromStorage(string key, Guid @default = default)
         {
-            // The finally block runs even when SecureStorage throws. The fallback value is set,
-            // but the exception still propagates to the caller.
+            // The finally block runs even when SecureStorage throws. The exception is logged and
+            // the fallback value is used.
             string value = null;
             try
             {
                 value = await SecureStorage.GetAsync(key);
+            }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET Guid with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
             }
             finally
             {
@@ -58,16 +62,21 @@ namespace GarteBex.Mobile
         public static async Task<int> GetIntFromStorage(string key, int @default = 0)
         {
             int value = @default;
+            bool found = false;
             try
             {
-                // Failed parsing sets value to 0, so a missing key falls through to Preferences.
-                int.TryParse(await SecureStorage.GetAsync(key), out value);
+                // A failed parse leaves found false, so a missing key falls through to Preferences.
+                found = int.TryParse(await SecureStorage.GetAsync(key), out value);
+            }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET int with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
             }
             finally
             {
-                // A stored 0 cannot be told apart from a missing key and also triggers the
-                // fallback, which returns @default when the key is absent there.
-                if (value == 0)
+                // Only a missing or unparsable value triggers the fallback, which returns
+                // @default when the key is absent there.
+                if (!found)
                 {
                     value = Preferences.Get(key, @default);
                 }
@@ -86,15 +95,20 @@ namespace GarteBex.Mobile
         public static async Task<long> GetLongFromStorage(string key, long @default = 0)
         {
             long value = @default;
+            bool found = false;
             try
             {
-                long.TryParse(await SecureStorage.GetAsync(key), out value);
+                found = long.TryParse(await SecureStorage.GetAsync(key), out value);
+            }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET long with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
             }
             finally
             {
-                // Same rule as the int version: a stored 0 and a missing key both fall back to
+                // Same rule as the int version: only a missing or unparsable value falls back to
                 // Preferences.
-                if (value == 0)
+                if (!found)
                 {
                     value = Preferences.Get(key, @default);
                 }
@@ -117,6 +131,10 @@ namespace GarteBex.Mobile
             {
                 value = await SecureStorage.GetAsync(key);
             }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET decimal with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
+            }
             finally
             {
                 if (value == null)
@@ -130,9 +148,9 @@ namespace GarteBex.Mobile
             if (!string.IsNullOrEmpty(value))
             {
                 decimal result = @default;
-                // Parses with the current culture, while the setters write invariant text, e.g.
-                // "1.5" may read as 15 under a comma-decimal culture. A failed parse gives 0.
-                decimal.TryParse(value, out result);
+                // Parses with the invariant culture, matching the text the setters write. A failed
+                // parse gives 0.
+                decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
                 return result;
             }
 
@@ -154,6 +172,10 @@ namespace GarteBex.Mobile
             {
                 value = await SecureStorage.GetAsync(key);
             }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET string with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
+            }
             finally
             {
                 if (value == null)
@@ -162,8 +184,7 @@ namespace GarteBex.Mobile
                 }
             }
 
-            // Can be null only if SecureStorage throws, because the exception then propagates past
-            // the finally block.
+            // Can be null only if the key is missing from both stores and @default is null.
             return value;
         }
 
@@ -181,6 +202,10 @@ namespace GarteBex.Mobile
             {
                 value = await SecureStorage.GetAsync(key);
             }
+            catch (Exception e)
+            {
+                logger.Error($"Could not GET boolean with key: {key} from 'SecureStorage', using 'Preferences' instead", e);
+            }
             finally
             {
                 if (value == null)
@@ -189,15 +214,14 @@ namespace GarteBex.Mobile
                 }
             }
 
-            // A missing key, an empty value or unparsable text all return false, and @default is
-            // never used.
+            // A missing key or an empty value returns @default, and unparsable text returns false.
             if (!string.IsNullOrEmpty(value))
             {
                 bool.TryParse(value, out var result);
                 return result;
             }
 
-            return false;
+            return @default;
         }
 
         // SET
