@@ -26,9 +26,10 @@ namespace GarteBex.Mobile
                 .FromAsync(() => StorageHelper.GetBooleanFromStorage(substitutionNotificationReadKey, false))
                 .BindTo(this, m => m.SubstitutionNotificationRead);
 
-            // WhenAnyValue fires at once with the initial false, so false may be written before
-            // the stored value loads. Switch drops a pending write when a newer value arrives.
+            // WhenAnyValue fires at once with the initial false, which is skipped so it is not written
+            // over the stored value. Switch drops a pending write when a newer value arrives.
             this.WhenAnyValue(m => m.SubstitutionNotificationRead)
+                .Skip(1)
                 .Select(p => Observable.FromAsync(() => StorageHelper.SetBooleanInStorage(substitutionNotificationReadKey, p)))
                 .Switch()
                 .Subscribe();
