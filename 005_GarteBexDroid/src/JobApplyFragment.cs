@@ -81,6 +81,12 @@ namespace GarteBex.Droid
         {
             base.OnViewCreated(view, savedInstanceState);
 
+            if (Job == null)
+            {
+                Dismiss();
+                return;
+            }
+
             // The view model must exist before WhenActivated runs BindViewModel, because every
             // binding there reads ViewModel.
             ViewModel = new JobApplyViewModel(Job);

@@ -51,6 +51,12 @@ namespace GarteBex.Droid
         {
             base.OnViewCreated(view, savedInstanceState);
             
+            if (Job == null)
+            {
+                Dismiss();
+                return;
+            }
+
             // Created here rather than in the constructor so it is built only once the view
             // exists.
             ViewModel = new JobCallClientViewModel(Job, CallClientScreenIntention);

@@ -43,6 +43,12 @@ namespace GarteBex.Droid
 		public override void OnViewCreated(View view, Bundle savedInstanceState)
 		{
 			base.OnViewCreated(view, savedInstanceState);
+			if (Job == null)
+			{
+				Dismiss();
+				return;
+			}
+
 			// The view model is created before WhenActivated so that every binding below has a
 			// source once activation runs.
 			ViewModel = new PaymentTermInfoViewModel(Job);
