@@ -329,7 +329,7 @@ namespace GarteBex.Droid
                 case CocNumberType.ON:
                     // Not-applicable still gets a decimal-number keyboard rather than a plain text
                     // one.
-                    CocNumberEditText.InputType = InputTypes.NumberFlagDecimal;
+                    CocNumberEditText.InputType = InputTypes.ClassNumber | InputTypes.NumberFlagDecimal;
                     break;
                 case CocNumberType.KVK:
                     CocNumberEditText.InputType = InputTypes.ClassNumber | InputTypes.NumberVariationNormal;
