@@ -73,7 +73,7 @@ namespace GarteBex.Mobile
         {
             // Subscribe to contractor manager updates
             ContractorManager.Instance
-                .ObservableForProperty(mm => mm.CurrentContractor)
+                .ObservableForProperty(mm => mm.CurrentContractor, skipInitial: false)
                 .Where(change => change.Value != null)
                 .Select(change => change.Value)
                 .Subscribe(HandleCurrentContractorUpdated);
