@@ -8,7 +8,7 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// Claiming, not claiming and cancelling a job from its detail screen (A11), through the host against the server
+    /// Claiming, not claiming and cancelling a job from its detail screen, through the host against the server
     /// replacement on a free loopback port, logged in by a stored login.
     /// </summary>
     [Collection("App")]

@@ -11,8 +11,8 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// A13 through the host, logged in by a stored login, from the jobs screen's declarable tab, against the server
-    /// replacement.
+    /// Declaring hours through the host, logged in by a stored login, from the jobs screen's declarable tab, against the
+    /// server replacement.
     /// </summary>
     [Collection("App")]
     public class JobDeclarationTests : HostTest

@@ -11,7 +11,7 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// A17 and A18 through the host, as complete@example.com (stored login): what the server says (maintenance, an
+    /// Server states and launches through the host, as complete@example.com (stored login): what the server says (maintenance, an
     /// update) and what the app is launched with (a push's extras, a link), each against a seed written for the test.
     /// </summary>
     [Collection("App")]

@@ -10,7 +10,7 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// Register (A5) and onboarding (A6) on the host, against the server replacement, each time on an empty data folder.
+    /// Register and onboarding on the host, against the server replacement, each time on an empty data folder.
     /// </summary>
     [Collection("App")]
     public class RegisterOnboardingTests : HostTest

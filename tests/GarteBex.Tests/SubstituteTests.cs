@@ -9,7 +9,7 @@ using Xunit;
 namespace GarteBex.Tests
 {
     /// <summary>
-    /// Substitutes (A12) through the host against the server replacement on a free loopback port, logged in by a stored
+    /// Substitutes through the host against the server replacement on a free loopback port, logged in by a stored
     /// login as Eva, whom Sam's seeded requests sr-1 (job 122) and sr-2 (job 123) ask to take over; Noah applied to
     /// substitute for her job 124.
     /// </summary>
