@@ -61,7 +61,7 @@ namespace GarteBex.Droid
 
             if (Job == null)
             {
-                DismissAllowingStateLoss();
+                Dismiss();
                 return;
             }
 

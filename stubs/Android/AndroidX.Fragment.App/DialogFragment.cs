@@ -43,9 +43,6 @@ namespace AndroidX.Fragment.App
 
         public virtual void Dismiss() => Dismiss(false);
 
-        /// <summary>No state is saved here, so this is Dismiss.</summary>
-        public virtual void DismissAllowingStateLoss() => Dismiss(false);
-
         public virtual void OnCancel(IDialogInterface dialog)
         {
         }
