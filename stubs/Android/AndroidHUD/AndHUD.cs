@@ -59,7 +59,7 @@ namespace AndroidHUD
         }
 
         /// <summary>Replaces the HUD showing; with a timeout, the new one dismisses itself on the main loop. The app shows and
-        /// dismisses from any thread (cells dismiss as they are made, off the main thread), so one call runs at a time.</summary>
+        /// dismisses from whatever thread it is on, so one call runs at a time.</summary>
         private void Open(HudRequest request)
         {
             Dialog dialog;
