@@ -1,5 +1,6 @@
 using Android.OS;
 using Android.Views;
+using AndroidX.Fragment.App;
 using ReactiveUI;
 using GarteBex.Mobile;
 
@@ -10,5 +11,13 @@ namespace GarteBex.Droid
     /// </summary>
     public class BaseBottomSheetDialogFragment : BaseBottomSheetDialogFragment<DummyViewModel>
     {
+        public BaseBottomSheetDialogFragment()
+        {
+        }
+
+        public BaseBottomSheetDialogFragment(FragmentActivity activity, ViewGroup viewGroup, IRefreshJobsDelegate refreshJobsDelegate = null)
+        : base(activity, viewGroup, refreshJobsDelegate)
+        {
+        }
     }
 }
