@@ -60,10 +60,19 @@ namespace GarteBex.Droid
             });
         }
 
+        bool initCompletedHandled;
+
         void HandleInitCompleted(Intent? intent)
         {
             if (intent == null)
             {
+                // CheckIntent and the Branch session both report a launch without a link; the
+                // next screen is started once.
+                if (initCompletedHandled)
+                {
+                    return;
+                }
+                initCompletedHandled = true;
                 BlobCache.Secure.GetLoginAsync()
                                 .ObserveOn(RxApp.MainThreadScheduler)
                                 .Subscribe(_ => TryShowJobs(), _ => ShowStart());
