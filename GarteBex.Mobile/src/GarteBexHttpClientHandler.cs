@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -68,7 +69,7 @@ namespace GarteBex.Mobile
                 try
                 {
                     // e.g. {"errors":[{"identifier":"009","property":"jobId","message":"jobId has to be greater than 0."}]}
-                    var errors = JsonConvert.DeserializeObject<GarteBexRestErrorList>(responseString);
+                    var errors = JsonConvert.DeserializeObject<JObject>(responseString)?["errors"]?.ToObject<GarteBexRestErrorList>();
                     errors?.Add(yoRequestError);
                     // Thrown inside the try, but only a parse failure is caught, so this
                     // escapes to the caller.

@@ -139,7 +139,7 @@ namespace GarteBexServer
                     {
                         var error = e as ApiError ?? new ApiError(500, "exception.default", e.Message);
                         status = error.Status;
-                        text = new JsonArray(new JsonObject { ["identifier"] = error.Identifier, ["property"] = null, ["message"] = error.Message }).ToJsonString(Output);
+                        text = new JsonObject { ["errors"] = new JsonArray(new JsonObject { ["identifier"] = error.Identifier, ["property"] = null, ["message"] = error.Message }) }.ToJsonString(Output);
                     }
                     if (db["userAgentStatus"] != null)
                         c.Response.Headers["X-User-Agent-Status"] = (string)db["userAgentStatus"];
