@@ -76,6 +76,8 @@ namespace GarteBex.Droid
         protected TabsAdapter _tabsAdapter;
         public TabsAdapter TabsAdapter { get => _tabsAdapter; set => this.RaiseAndSetIfChanged(ref _tabsAdapter, value); }
 
+        IDisposable notificationBannerEventHandler;
+
         public static Intent CreateIntent(Context context, PushNotificationData pushData)
         {
             var jobsActivityIntent = new Intent(context, typeof(JobsActivity));
@@ -114,7 +116,7 @@ namespace GarteBex.Droid
 
             TabsRecyclerView.SetLayoutManager(new SpanningLinearLayoutManager(this, SpanningLinearLayoutManager.Horizontal, false));
 
-            MessageBus.Current.Listen<NotificationBannerEvent>().Subscribe(HandleNotificationBannerEvent);
+            notificationBannerEventHandler = MessageBus.Current.Listen<NotificationBannerEvent>().Subscribe(HandleNotificationBannerEvent);
 
             this.WhenActivated(d =>
             {
@@ -154,6 +156,12 @@ namespace GarteBex.Droid
         {
             base.OnResume();
             AnalyticsHelper.TrackScreen(Screen.Jobs, ToString());
+        }
+
+        protected override void OnDestroy()
+        {
+            notificationBannerEventHandler?.Dispose();
+            base.OnDestroy();
         }
 
         private void OnBack()
