@@ -26,6 +26,7 @@ namespace GarteBex.Droid
         private JobTableCellViewModel selectedJobViewModel;
         private bool initialRefreshDone;
         private bool isItemClicked;
+        private IDisposable refreshJobSectionEventHandler;
 
         private JobSection JobSection { get; set; }
 
@@ -170,9 +171,10 @@ namespace GarteBex.Droid
             SwipeContainer.SetColorSchemeResources(2131034777, 2131034779, 2131034778);
             SwipeContainer.SetProgressBackgroundColorSchemeResource(Resource.Color.cardBackgroundDefault);
 
-            // The event bus subscription sits outside WhenActivated, so it stays alive for the
-            // whole fragment and reacts only to events for this fragment's section.
-            MessageBus
+            // The event bus subscription sits outside WhenActivated, so it stays alive as long as
+            // the view, which releases it in OnDestroyView, and reacts only to events for this
+            // fragment's section.
+            refreshJobSectionEventHandler = MessageBus
                 .Current
                 .Listen<RefreshJobSectionEvent>()
                 .ObserveOn(RxApp.MainThreadScheduler)
@@ -314,7 +316,7 @@ namespace GarteBex.Droid
                 disposables(this
                     .WhenAnyValue(x => x.ViewModel.JobTableCells)
                     .ObserveOn(RxApp.MainThreadScheduler)
-                    .Where(cells => Adapter == null)
+                    .Where(cells => RecyclerView.GetAdapter() == null)
                     .Subscribe(InitializeRecyclerView));
             
                 disposables(this
@@ -353,6 +355,12 @@ namespace GarteBex.Droid
                 
                 disposables(Observable.FromEventPattern(h => NoJobsPreferencesButton.Click += h, h => NoJobsPreferencesButton.Click -= h).ObserveOn(RxApp.MainThreadScheduler).Subscribe(_ => OpenJobFilter()));
             });
+        }
+
+        public override void OnDestroyView()
+        {
+            refreshJobSectionEventHandler?.Dispose();
+            base.OnDestroyView();
         }
 
         public override void OnResume()

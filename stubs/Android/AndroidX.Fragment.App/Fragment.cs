@@ -2,7 +2,7 @@
 // the main loop; the manager then takes each of its fragments as far through the lifecycle as its host has got (the
 // activity, or the parent fragment for ChildFragmentManager): OnAttach and OnCreate, then OnCreateView, the view put
 // into the container the transaction names, OnViewCreated, then OnResume; removing a fragment runs back down
-// (OnPause, the view taken out, OnDestroy, OnDetach).
+// (OnPause, OnDestroyView and the view taken out, OnDestroy, OnDetach).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,6 +62,10 @@ namespace AndroidX.Fragment.App
         }
 
         public virtual void OnHiddenChanged(bool hidden)
+        {
+        }
+
+        public virtual void OnDestroyView()
         {
         }
 
@@ -136,6 +140,7 @@ namespace AndroidX.Fragment.App
                         OnPause();
                         break;
                     case ViewCreated:
+                        OnDestroyView();
                         DestroyView();
                         View = null;
                         break;
