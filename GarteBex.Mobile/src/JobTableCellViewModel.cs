@@ -16,7 +16,7 @@ namespace GarteBex.Mobile
 	/// List cell for one job. HandleJob runs once for the job passed in and sets title, description
 	/// and action from its status. Statuses without a case leave these at their defaults.
 	/// </summary>
-	public class JobTableCellViewModel : ReactiveObject, IActivatableViewModel
+	public class JobTableCellViewModel : ReactiveObject, IActivatableViewModel, IDisposable
 	{
 		public ViewModelActivator Activator { get; } = new ViewModelActivator();
 		public readonly Job Job;
@@ -85,7 +85,7 @@ namespace GarteBex.Mobile
 			this.WhenAnyValue(vm => vm.Job).Subscribe(HandleJob);
 
 			// The label's resource key is built from the manager's variant. Changing
-			// SubstitutionTermVariant re-translates the label for every cell.
+			// SubstitutionTermVariant re-translates the label for every cell until it is disposed.
 			JobsManager.Instance
 				.WhenAnyValue(m => m.SubstitutionTermVariant)
 				.Select(v => ("JobTableCell_SubstituteJobLabel_Variant_" + v).Translate())
@@ -282,6 +282,14 @@ namespace GarteBex.Mobile
 			AnalyticsHelper.TrackEvent("claim_job", "", "", 0, true);
 			MessageBus.Current.SendMessage(new RefreshJobSectionEvent(JobSection.Declarable));
 			MessageBus.Current.SendMessage(new NotificationBannerEvent(BannerStyle.Success, AppResources.Jobs_DetailSuccessMessage.FormatAppResource()));
+		}
+
+		/// <summary>
+		/// Releases the label's subscription on the manager, which otherwise keeps the cell alive.
+		/// </summary>
+		public void Dispose()
+		{
+			_substituteJobLabelText.Dispose();
 		}
 
 		/// <summary>

@@ -170,6 +170,11 @@ namespace GarteBex.Mobile
             ReadyForExecutionJobs = new SourceList<JobTableCellViewModel>();
             DeclarableJobs = new SourceList<JobTableCellViewModel>();
             ArchivedJobs = new SourceList<JobTableCellViewModel>();
+            // Each list disposes the cells it drops, so a replaced cell lets go of this manager.
+            foreach (var list in new[] { OpenJobs, PendingJobs, ReadyForExecutionJobs, DeclarableJobs, ArchivedJobs })
+            {
+                list.Connect().DisposeMany().Subscribe();
+            }
 
             // GetJobs reloads a section from the start and replaces its list; GetMoreJobs appends
             // the next page after the last shown job.
