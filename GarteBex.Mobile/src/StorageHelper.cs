@@ -139,8 +139,7 @@ namespace GarteBex.Mobile
             {
                 if (value == null)
                 {
-                    // An empty fallback makes a key missing from both stores return null, not
-                    // @default.
+                    // An empty fallback makes a key missing from both stores return @default.
                     value = Preferences.Get(key, "");
                 }
             }
@@ -154,8 +153,7 @@ namespace GarteBex.Mobile
                 return result;
             }
 
-            // Returns null, because default for decimal? is null, whatever @default holds.
-            return default;
+            return @default;
         }
 
         /// <summary>
